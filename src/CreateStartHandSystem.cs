@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using System.Linq;
+using Entitas;
+using StartSystemSpace;
+
+/// <summary>
+/// Reacts to game-state changes during the deal and forwards each phase to a StartHand class in
+/// StartSystemSpace, chosen by index into g_class_name.
+/// </summary>
+public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
+    GameContext _context;
+    Contexts _context1;
+    /// <summary>
+    /// The order must match the STARTHAND values used as indexes. Each name is resolved by
+    /// reflection as "StartSystemSpace." + name, so renaming a class breaks the lookup.
+    /// </summary>
+    System.String[] g_class_name = new string[]{ "NormalStart", 
+                                            "Head2Start", 
+                                            "AnyStart", 
+                                            "Zhu14Xian13" ,
+                                            "EveryJump"};
+    public CreateStartHandSystem(Contexts contexts) : base(contexts.game) {
+        _context = contexts.game;
+        _context1 = contexts;
+    }
+
+    protected override ICollector<GameEntity> GetTrigger(IContext<GameEntity> context) {
+        return context.CreateCollector(GameMatcher.State);
+    }
+
+    protected override bool Filter(GameEntity entity) {
+        if (entity.state.value == GameState.Start) {
+            return true;
+        }
+        // Raw state numbers are admitted alongside the named ones; 69 is not admitted here,
+        // because it is only reached from inside Execute.
+        if (entity.state.value == 65
+            || entity.state.value == 67
+            || entity.state.value == 66) {
+            return true;
+        }
+
+        if (entity.state.value == GameState.DealKeep
+            || entity.state.value == 83) {
+            return true;
+        }
+
+        if (entity.state.value == 80) {
+            return true;
+        }
+
+        if (entity.state.value == GameState.StartMoveCardOut) {
+            return true;
+        }
+
+        return false;
+    }
+
+    protected override void Execute (List<GameEntity> entities)
+    {
+        // Shared services are reset only when a new deal begins, not on the later deal phases.
+        if (_context.state.value == GameState.Start) {
+            BackManager.Instance.Clear();
+            ParamService.Instance.Clear_Hu();
+            Person23Service.Instance.init();
+        }
+        // True means the state was just moved or cards are still sorting, so nothing else runs
+        // this pass.
+        if (check_start_scale())
+        {
+            return;
+        }
+        // check_any_finish may switch the state to 69, and the switch below reads the new value;
+        // this is how case 69 is reached.
+        if (_context.state.value == GameState.DealKeep)
+        {
+            check_any_finish();
+        }
+        switch (_context.state.value) {
+            case GameState.Start:
+            do_start_wait(_context);
+            break;
+            case 65:
+            case 67:
+            case GameState.DealKeep:
+            do_start(_context);
+            break;
+            case 66:
+            case 69:
+            case 80:
+            do_finish(_context);
+            break;
+            case 83:
+            do_any_end(_context);
+            break;
+            case GameState.StartMoveCardOut:
+            do_start_wait(_context);
+            break;
+            default:
+            break;
+        }
+    }
+
+    /// <summary>
+    /// On Start, NORMAL, Zhu14Xian13 and EveryJump first flag the cards owned by 1 or 28 for
+    /// sorting and move to StartMoveCardOut. Head2Start and AnyStart fall through to do_start_wait
+    /// at once.
+    /// </summary>
+    bool check_start_scale()
+    {
+        int class_id = get_class_id();
+
+        if (_context.state.value == GameState.Start)
+        {
+            switch (class_id)
+            {
+                case (int)STARTHAND.NORMAL:
+                case (int)STARTHAND.Zhu14Xian13:
+                case (int)STARTHAND.EveryJump:
+                    foreach (var card in _context.GetEntities().Where(e=>e.hasType
+                    && e.type.value == (int)ENTTYPE.Card
+                    && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
+                    {
+                        // Replacing ID1 with its own value still raises a replace event, so
+                        // listeners re-place each card.
+                        card.ReplaceID1(card.iD1.value);
+                        card.isCardSort = true;
+                    }
+                    _context.ReplaceState(GameState.StartMoveCardOut);
+                    return true;
+                default:
+                    
+                    break;
+            }
+        }
+
+        // While any of those cards still has isCardSort, the phase waits; once none do, it falls
+        // through to do_start_wait.
+        if (_context.state.value == GameState.StartMoveCardOut)
+        {
+            foreach (var card in _context.GetEntities().Where(e=>e.hasType
+                    && e.type.value == (int)ENTTYPE.Card
+                    && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
+            {
+                if (card.isCardSort)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    void do_start_wait (GameContext _context)
+    {
+        int class_id = get_class_id();
+        StartSystemSpace.StartHand _startHand = (StartHand)System.Activator.CreateInstance(System.Type.GetType("StartSystemSpace." + g_class_name[class_id]));
+        _startHand.do_start_wait(_context);
+    }
+
+    /// <summary>
+    /// The first matching rule wins, so Head2 outranks the others, and it applies only with a
+    /// 13-card hand.
+    /// </summary>
+    int get_class_id()
+    {
+        if (ParamService.Instance.Get_Head2() == 1 && ParamService.Instance.Get_Hand_Zhang() == 13) {
+
+            return (int)STARTHAND.Head2Start;
+        }
+
+        if (ParamService.Instance.Get_Any_Zhua() == 1) {
+
+            return (int)STARTHAND.AnyStart;
+        }
+
+        if (ParamService.Instance.Get_Zhu14X13_Zhua() == 1) {
+
+            return (int)STARTHAND.Zhu14Xian13;
+        }
+
+        if (ParamService.Instance.Get_Jump() == 3) {
+
+            return (int)STARTHAND.EveryJump;
+        }
+
+        return (int)STARTHAND.NORMAL;
+    }
+
+    void do_start (GameContext _context)
+    {
+        int class_id = get_start_class(_context);
+        StartHand _startHand = (StartHand)System.Activator.CreateInstance(System.Type.GetType("StartSystemSpace." + g_class_name[class_id]));
+        _startHand.do_start_1(_context);
+    }
+
+    /// <summary>
+    /// Unlisted states fall back to Head2Start.
+    /// </summary>
+    int get_start_class(GameContext _context)
+    {
+        switch (_context.state.value) {
+            case 65:
+            case 67:
+            return (int)STARTHAND.Head2Start;
+            case GameState.DealKeep:
+            return (int)STARTHAND.AnyStart;
+            default:
+            return (int)STARTHAND.Head2Start;
+            
+        }
+
+    }
+
+    void do_finish (GameContext _context) {
+        int class_id = get_finish_class(_context);
+        StartHand _startHand = (StartHand)System.Activator.CreateInstance(System.Type.GetType("StartSystemSpace." + g_class_name[class_id]));
+        _startHand.do_start_finish(_context);
+    }
+
+    /// <summary>
+    /// Unlisted states fall back to Head2Start.
+    /// </summary>
+    int get_finish_class(GameContext _context)
+    {
+        switch (_context.state.value) {
+
+            case 66:
+            return (int)STARTHAND.Head2Start;
+
+            case 69:
+            return (int)STARTHAND.AnyStart;
+
+            case 80:
+            return (int)STARTHAND.EveryJump;
+
+            default:
+            return (int)STARTHAND.Head2Start;
+        }
+    }
+
+    /// <summary>
+    /// State 83 always ends through AnyStart, whatever get_class_id would pick.
+    /// </summary>
+    void do_any_end (GameContext _context)
+    {
+        AnyStart startHand = new AnyStart();
+        startHand.do_any_end(_context);
+    }
+
+    /// <summary>
+    /// Move to 69 once the first any-zhua position has reached the player's total draw count.
+    /// </summary>
+    void check_any_finish()
+    {
+        int total_zhua = Person23Service.Instance.Get_Any_Zhua_Cnt();
+        if (CardPosService.Instance.Get_Any_Zhua_Pos()[0] >= total_zhua)
+        {
+            _context.ReplaceState(69);
+        }
+    }
+
+}

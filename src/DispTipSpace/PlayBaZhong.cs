@@ -1,0 +1,23 @@
+using System;
+
+namespace DispTipSpace {
+    public class PlayBaZhong : DispTip, IDispTip {
+        public int get_tip_height() {
+            return 300;
+        }
+
+        public string get_tip() {
+            // The hand ends once three players have won, and a win also needs one suit missing
+            // from the hand.
+            String str = "  巴中麻将" +
+                "\r\n" +
+                "\r\n【万条筒】108张\r\n打牌万条筒。" +
+                "\r\n【不能吃】\r\n可以碰、杠。" +
+                "\r\n【血战】\r\n3个玩家胡牌，牌局才能结束。胡牌玩家<3时，未胡牌玩家继" +
+                "\r\n续对局。" +
+                "\r\n【定缺】\r\n至少缺一门才能胡。" +
+                "\r\n【呼叫转移】\r\n杠牌后打出的牌点炮，则杠牌所得全部转移给胡牌玩家。\r\n";
+            return str;
+        }
+    }
+}

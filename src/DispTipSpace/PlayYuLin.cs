@@ -1,0 +1,26 @@
+using System;
+
+namespace DispTipSpace {
+    public class PlayYuLin : DispTip, IDispTip {
+        public int get_tip_height() {
+            return 350;
+        }
+
+        public string get_tip() {
+            // Up to four horses can hit, one per flipped tile. The wild is the rank above the
+            // flipped tile.
+            String str = "  玉林麻将" +
+                "\r\n" +
+                "\r\n【大众】136张\r\n打牌使用万条筒、东南西北、中发白。" +
+                "\r\n【不能吃】\r\n可以碰、杠。" +
+                "\r\n【一炮多响】\r\n可以点炮或自摸胡牌。允许一炮多响。" +
+                "\r\n【鬼】\r\n共4张，在手牌中可代替任何牌使用。抓牌后，翻开最后面牌" +
+                "\r\n垛上面的牌，该牌加1就是鬼。" +
+                "\r\n【买马】\r\n只有自摸玩家才可以买马。根据庄家位置决定自己的马牌：" +
+                "\r\n庄家为159东中，下家为26南发，对家为37西白，上家为48北。" +
+                "\r\n玩家自摸胡牌后翻4张牌，翻开的牌有几张与自己对应的马牌" +
+                "\r\n则中了几马。每中一码，增加一倍胡牌分数。\r\n";
+            return str;
+        }
+    }
+}

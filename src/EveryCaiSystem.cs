@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Entitas;
+
+public class EveryCaiSystem : ReactiveSystem<GameEntity> {
+
+    GameContext _context;
+    Contexts _context1;
+
+    public EveryCaiSystem(Contexts contexts) : base(contexts.game) {
+        _context = contexts.game;
+        _context1 = contexts;
+    }
+
+    protected override ICollector<GameEntity> GetTrigger(IContext<GameEntity> context) {
+        return context.CreateCollector(GameMatcher.State);
+    }
+
+    protected override bool Filter(GameEntity entity) {
+        return entity.state.value == GameState.DealEveryCai || entity.state.value == GameState.DealEveryCaiFinish;
+    }
+
+    protected override void Execute (List<GameEntity> entities)
+    {
+        // Replacing owner 1 with itself raises replace events so those cards refresh; play then
+        // goes to state 30.
+        if(_context.state.value == GameState.DealEveryCaiFinish)
+        {
+            foreach (var card in _context.GetEntities().Where(e=> e.hasType
+            && e.type.value == (int)ENTTYPE.Card
+            && e.cardOwner.value == 1)) {
+                card.ReplaceCardOwner(1);
+            }
+            _context.ReplaceState(30);
+        }else
+        {
+            // DispGUISystem turns this Asset into the EveryCai prefab, but only in a
+            // CANVAS_DISP_STATE state.
+            _context.CreateEntity().AddAsset("EveryCai");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public interface ISelListener
+{
+	/// <summary>
+	/// Callback that receives only the entity, with no value.
+	/// </summary>
+	void OnSel(GameEntity entity);
+}
