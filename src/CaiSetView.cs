@@ -37,11 +37,12 @@ public class CaiSetView : MonoBehaviour, IView, IStateListener
     }
 
     /// <summary>
-    /// Whenever the game state is set to CaiSet while this view is open, the view closes itself.
+    /// Whenever the game state is set to GAME_STATE_SET_CAI_CANCEL while this view is open, the
+    /// view closes itself.
     /// </summary>
     public void OnState(GameEntity entity, int value)
     {
-        if ((StateType)_gameContext.state.value == StateType.CaiSet)
+        if (_gameContext.state.value == ConstData.GAME_STATE_SET_CAI_CANCEL)
         {
             Destroy();
         }
@@ -293,7 +294,7 @@ public class CaiSetView : MonoBehaviour, IView, IStateListener
         // State1, the game state is left unchanged.
         foreach (var entity in _gameContext.GetEntities().Where(e => e.hasState1))
         {
-            _gameContext.ReplaceState((StateType)entity.state1.value);
+            _gameContext.ReplaceState(entity.state1.value);
             return;
         }
     }

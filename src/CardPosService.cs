@@ -28,8 +28,8 @@ public class CardPosService
     /// </summary>
     private int OUT_LINE_CNT = 17;
     /// <summary>
-    /// Indexed by screen position (the CLIENT_* values), each entry holding the open direction
-    /// shown on that screen. Get_Screen_Dir and get_pos_inf use the CLIENT_* values as indexes
+    /// Indexed by screen position (the SCREEN_* values), each entry holding the open direction
+    /// shown on that screen. Get_Screen_Dir and get_pos_inf use the SCREEN_* values as indexes
     /// here, so they must lie in 0..3.
     /// </summary>
     private int[] screen_dir = new int[4];
@@ -65,10 +65,10 @@ public class CardPosService
     {
         // Default layout: screen 0 opens east and the others follow south, west and north.
         // Update_Screen_Dir replaces this layout.
-        screen_dir[0] = ConstData.EAST_OPEN;
-        screen_dir[1] = ConstData.SOUTH_OPEN;
-        screen_dir[2] = ConstData.WEST_OPEN;
-        screen_dir[3] = ConstData.NORTH_OPEN;
+        screen_dir[0] = ConstData.DIR_EAST;
+        screen_dir[1] = ConstData.DIR_SOURTH;
+        screen_dir[2] = ConstData.DIR_WEST;
+        screen_dir[3] = ConstData.DIR_NORTH;
     }
 
     public void set_head2_start(int start)
@@ -148,13 +148,13 @@ public class CardPosService
         if (id % 2 == 0) id++;
         switch (Get_Screen_Dir(screen_pos))
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 return id;
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 return eastCnt + id;
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 return eastCnt + southCnt + id;
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 return eastCnt + southCnt + westCnt + id;
             default:
                 return id;
@@ -307,13 +307,13 @@ public class CardPosService
         int westCnt = cnt.WestCnt;
         switch (Get_Screen_Dir(screen_pos))
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 return id;
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 return eastCnt + id;
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 return eastCnt + southCnt + id;
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 return eastCnt + southCnt + westCnt + id;
             default:
                 return id;
@@ -335,13 +335,13 @@ public class CardPosService
         // before it. An unknown direction gives 0.
         switch (Get_Screen_Dir(screen_pos))
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 return 0;
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 return eastCnt;
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 return eastCnt + southCnt;
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 return eastCnt + southCnt + westCnt;
             default:
                 return 0;
@@ -364,13 +364,13 @@ public class CardPosService
         // the same value as the east start.
         switch (Get_Screen_Dir(screen_pos))
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 return (e - 1);
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 return (e + s - 1);
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 return (e + s + w - 1);
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 return (e + s + w + n - 1);
             default:
                 return 0;
@@ -441,7 +441,7 @@ public class CardPosService
     public int Get_Dir_Screen(int dir)
     {
         // Reverse lookup from open direction to screen. A direction that no screen has yields
-        // CLIENT_EAST.
+        // SCREEN_BOTTOM.
         for (int i = 0; i < 4; i++)
         {
             if (screen_dir[i] == dir)
@@ -449,7 +449,7 @@ public class CardPosService
                 return i;
             }
         }
-        return ConstData.CLIENT_EAST;
+        return ConstData.SCREEN_BOTTOM;
     }
     /// <summary>
     /// 获取屏幕的朝向
@@ -468,20 +468,20 @@ public class CardPosService
     public int Get_Screen_Dir(int screen)
     {
         // An unknown screen falls back to the east screen's direction.
-        int ret = screen_dir[ConstData.CLIENT_EAST];
+        int ret = screen_dir[ConstData.SCREEN_BOTTOM];
         switch (screen)
         {
-            case ConstData.CLIENT_EAST:
-                ret = screen_dir[ConstData.CLIENT_EAST];
+            case ConstData.SCREEN_BOTTOM:
+                ret = screen_dir[ConstData.SCREEN_BOTTOM];
                 break;
-            case ConstData.CLIENT_SOUTH:
-                ret = screen_dir[ConstData.CLIENT_SOUTH];
+            case ConstData.SCREEN_RIGHT:
+                ret = screen_dir[ConstData.SCREEN_RIGHT];
                 break;
-            case ConstData.CLIENT_WEST:
-                ret = screen_dir[ConstData.CLIENT_WEST];
+            case ConstData.SCREEN_TOP:
+                ret = screen_dir[ConstData.SCREEN_TOP];
                 break;
-            case ConstData.CLIENT_NORTH:
-                ret = screen_dir[ConstData.CLIENT_NORTH];
+            case ConstData.SCREEN_LEFT:
+                ret = screen_dir[ConstData.SCREEN_LEFT];
                 break;
         }
         return ret;
@@ -516,13 +516,13 @@ public class CardPosService
         // dir is an open direction, not a screen; Get_Screen_Cnt takes a screen.
         switch (dir)
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 return eastCnt;
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 return southCnt;
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 return westCnt;
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 return northCnt;
             default:
                 return 0;
@@ -537,9 +537,9 @@ public class CardPosService
     {
         ParamService.TDirCardCnt p = ParamService.Instance.Get_Dir_cnt();
         int[] dirs = Get_Screen_Dir();
-        int key = ConstData.EAST_OPEN;
+        int key = ConstData.DIR_EAST;
         int ret = p.EastCnt;
-        // A screen_pos outside 0..3 leaves key at EAST_OPEN and returns the east count.
+        // A screen_pos outside 0..3 leaves key at DIR_EAST and returns the east count.
         for (int i = 0; i < 4; i++)
         {
             if (i == screen_pos)
@@ -550,16 +550,16 @@ public class CardPosService
         }
         switch (key)
         {
-            case ConstData.EAST_OPEN:
+            case ConstData.DIR_EAST:
                 ret = p.EastCnt;
                 break;
-            case ConstData.SOUTH_OPEN:
+            case ConstData.DIR_SOURTH:
                 ret = p.SouthCnt;
                 break;
-            case ConstData.WEST_OPEN:
+            case ConstData.DIR_WEST:
                 ret = p.WestCnt;
                 break;
-            case ConstData.NORTH_OPEN:
+            case ConstData.DIR_NORTH:
                 ret = p.NorthCnt;
                 break;
         }
@@ -578,25 +578,25 @@ public class CardPosService
         {
             switch (start_screen_pos)
             {
-                case ConstData.CLIENT_EAST:
+                case ConstData.SCREEN_BOTTOM:
                     ret[0] = 0;
                     ret[1] = 1;
                     ret[2] = 2;
                     ret[3] = 3;
                     return ret;
-                case ConstData.CLIENT_SOUTH:
+                case ConstData.SCREEN_RIGHT:
                     ret[0] = 1;
                     ret[1] = 2;
                     ret[2] = 3;
                     ret[3] = 0;
                     return ret;
-                case ConstData.CLIENT_WEST:
+                case ConstData.SCREEN_TOP:
                     ret[0] = 2;
                     ret[1] = 3;
                     ret[2] = 0;
                     ret[3] = 1;
                     return ret;
-                case ConstData.CLIENT_NORTH:
+                case ConstData.SCREEN_LEFT:
                     ret[0] = 3;
                     ret[1] = 0;
                     ret[2] = 1;
@@ -614,25 +614,25 @@ public class CardPosService
         {
             switch (start_screen_pos)
             {
-                case ConstData.CLIENT_EAST:
+                case ConstData.SCREEN_BOTTOM:
                     ret[0] = 0;
                     ret[1] = 3;
                     ret[2] = 2;
                     ret[3] = 1;
                     return ret;
-                case ConstData.CLIENT_SOUTH:
+                case ConstData.SCREEN_RIGHT:
                     ret[0] = 1;
                     ret[1] = 0;
                     ret[2] = 3;
                     ret[3] = 2;
                     return ret;
-                case ConstData.CLIENT_WEST:
+                case ConstData.SCREEN_TOP:
                     ret[0] = 2;
                     ret[1] = 1;
                     ret[2] = 0;
                     ret[3] = 3;
                     return ret;
-                case ConstData.CLIENT_NORTH:
+                case ConstData.SCREEN_LEFT:
                     ret[0] = 3;
                     ret[1] = 2;
                     ret[2] = 1;
@@ -661,25 +661,25 @@ public class CardPosService
         {
             switch (start_screen_pos)
             {
-                case ConstData.CLIENT_EAST:
+                case ConstData.SCREEN_BOTTOM:
                     ret[0] = 0;
                     ret[1] = 1;
                     ret[2] = 2;
                     ret[3] = 3;
                     return ret;
-                case ConstData.CLIENT_SOUTH:
+                case ConstData.SCREEN_RIGHT:
                     ret[0] = 1;
                     ret[1] = 2;
                     ret[2] = 3;
                     ret[3] = 0;
                     return ret;
-                case ConstData.CLIENT_WEST:
+                case ConstData.SCREEN_TOP:
                     ret[0] = 2;
                     ret[1] = 3;
                     ret[2] = 0;
                     ret[3] = 1;
                     return ret;
-                case ConstData.CLIENT_NORTH:
+                case ConstData.SCREEN_LEFT:
                     ret[0] = 3;
                     ret[1] = 0;
                     ret[2] = 1;
@@ -697,25 +697,25 @@ public class CardPosService
         {
             switch (start_screen_pos)
             {
-                case ConstData.CLIENT_EAST:
+                case ConstData.SCREEN_BOTTOM:
                     ret[0] = 0;
                     ret[1] = 3;
                     ret[2] = 2;
                     ret[3] = 1;
                     return ret;
-                case ConstData.CLIENT_SOUTH:
+                case ConstData.SCREEN_RIGHT:
                     ret[0] = 1;
                     ret[1] = 0;
                     ret[2] = 3;
                     ret[3] = 2;
                     return ret;
-                case ConstData.CLIENT_WEST:
+                case ConstData.SCREEN_TOP:
                     ret[0] = 2;
                     ret[1] = 1;
                     ret[2] = 0;
                     ret[3] = 3;
                     return ret;
-                case ConstData.CLIENT_NORTH:
+                case ConstData.SCREEN_LEFT:
                     ret[0] = 3;
                     ret[1] = 2;
                     ret[2] = 1;
@@ -764,16 +764,16 @@ public class CardPosService
         {
             switch (i)
             {
-                case ConstData.CLIENT_EAST:
+                case ConstData.SCREEN_BOTTOM:
                     area_card_cnt = e;
                     break;
-                case ConstData.CLIENT_SOUTH:
+                case ConstData.SCREEN_RIGHT:
                     area_card_cnt = s;
                     break;
-                case ConstData.CLIENT_WEST:
+                case ConstData.SCREEN_TOP:
                     area_card_cnt = w;
                     break;
-                case ConstData.CLIENT_NORTH:
+                case ConstData.SCREEN_LEFT:
                     area_card_cnt = n;
                     break;
             }
@@ -1034,13 +1034,13 @@ public class CardPosService
         // Maps a wall-wide index to the open direction of its side, then to the screen showing it.
         // With 34 tiles a side, id1 50 lies on the south side.
         if (id1 < e)
-            dir = ConstData.EAST_OPEN;
+            dir = ConstData.DIR_EAST;
         else if (id1 < (e + s))
-            dir = ConstData.SOUTH_OPEN;
+            dir = ConstData.DIR_SOURTH;
         else if (id1 < (e + s + w))
-            dir = ConstData.WEST_OPEN;
+            dir = ConstData.DIR_WEST;
         else
-            dir = ConstData.NORTH_OPEN;
+            dir = ConstData.DIR_NORTH;
 
         dir = Get_Dir_Screen(dir);
         return dir;
@@ -1112,9 +1112,9 @@ public class CardPosService
         int open_dir = Get_Screen_Dir(screen_dir);
         // Inverse of Get_Guo_ADir_idx for the side opened on screen_dir. Any direction other than
         // east, south or west is treated as north.
-        if (open_dir == ConstData.EAST_OPEN) return idx;
-        else if (open_dir == ConstData.SOUTH_OPEN) return e + idx;
-        else if (open_dir == ConstData.WEST_OPEN) return e + s + idx;
+        if (open_dir == ConstData.DIR_EAST) return idx;
+        else if (open_dir == ConstData.DIR_SOURTH) return e + idx;
+        else if (open_dir == ConstData.DIR_WEST) return e + s + idx;
         else return e + s + w + idx;
     }
 

@@ -24,7 +24,7 @@ public sealed class CheckProduct : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.netState.value == NetStateConst.CheckProductS;
+        return entity.netState.value == ConstData.GAME_STATE_NET_CHECK_PRODUCT;
     }
 
     protected override void Execute(List<GameEntity> entities)
@@ -168,11 +168,11 @@ public sealed class CheckProduct : ReactiveSystem<GameEntity>
                 {
                     if (chk_result == 1)
                     {
-                        _context.ReplaceNetState(NetStateConst.VerifyUserS);
+                        _context.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
                     }
                     else
                     {
-                        _context.ReplaceNetState(NetStateConst.VerifyError);
+                        _context.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_FALSE);
                     }
 
                     socketSend.Shutdown(SocketShutdown.Both);

@@ -20,7 +20,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.SendTouchMsg;
+        return entity.state.value == ConstData.GAME_STATE_CHECK_TOUCH_MSG;
     }
 /////////////////////////////////////////////////////////////////////////////////////////////
 ////  通用的检查
@@ -47,7 +47,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             msg_entity.AddID1(player);
             msg_entity.AddPosition(new IntVector2(ConstData.HU_X[player], ConstData.HU_Y[player]));
             msg_entity.isInteractive = true;
-            msg_entity.AddType(ConstData.MSG);
+            msg_entity.AddType(ConstData.TYPE_MSG);
             msg_entity.AddAsset("msg");
         }
 
@@ -62,7 +62,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             msg_entity.AddPosition(new IntVector2(ConstData.GANG_X[player1], ConstData.GANG_Y[player1]));
             msg_entity.isInteractive = true;
             msg_entity.isCardSort = true;
-            msg_entity.AddType(ConstData.MSG);
+            msg_entity.AddType(ConstData.TYPE_MSG);
             msg_entity.AddAsset("msg");
         }
         private void Show_Cai_Hua(GameContext _context, int player)
@@ -75,7 +75,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             msg_entity.AddPosition(new IntVector2(ConstData.CHI_X[player1], ConstData.CHI_Y[player1]));
             msg_entity.isInteractive = true;
             msg_entity.isCardSort = true;
-            msg_entity.AddType(ConstData.MSG);
+            msg_entity.AddType(ConstData.TYPE_MSG);
             msg_entity.AddAsset("msg");
         }
 
@@ -104,7 +104,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
         {
             GameEntity[] touch_entities = _context.GetEntities();
             GameEntity touch = null;
-            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.Cards &&
+            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
             e.cardOwner.value >= 7 && e.cardOwner.value <= 10))
             {
                 touch = e;
@@ -116,7 +116,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
                 return;
             }
             int t_player = touch.cardOwner.value - 7;
-            int[] cnt_num = new int[player_config.Player4_Dir_cnt];
+            int[] cnt_num = new int[ConstData.ALL_DIR_CNT];
             int handCnt = ParamService.Instance.Get_Hand_Zhang();
             GameEntity[] e_hand = new GameEntity[handCnt];
 
@@ -124,8 +124,8 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             int e_data_cnt = 0;
             int[] e_id = new int[handCnt];
             int[] e_data = new int[handCnt];
-            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.Cards &&
-            e.cardOwner.value == player_config.Player4_Dir_start + t_player))
+            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
+            e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player))
             {
                 e_hand[e_hand_cnt++] = e;
             }
@@ -146,8 +146,8 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             }
 
             e_data_cnt = 0;
-            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.Cards &&
-            e.cardOwner.value == player_config.Player4_Dir_onlyOpen + t_player))
+            foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
+            e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player))
             {
                 e_data[e_data_cnt++] = e.iD.value;
             }
@@ -179,11 +179,11 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             }
             if (result_Hu == false && result_Gang == false && result_Liang == false && result_Touch == false)
             {
-                _context.ReplaceState(StateConst.WaitNextDiscard);
+                _context.ReplaceState(ConstData.GAME_STATE_TOUCH);
             }
             else
             {
-                _context.ReplaceState(StateConst.WaitOperation);
+                _context.ReplaceState(ConstData.GAME_STATE_TOUCH_MSG);
             }
         }
     }
@@ -238,7 +238,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
                         if (e_hand[j].iD.value == cur_id)
                         {
                             find1 = true;
-                            e_hand[j].ReplaceOpenCardDisp(ConstData.Open_None);
+                            e_hand[j].ReplaceOpenCardDisp(ConstData.GAME_KEY_NULL);
                             break;
                         }
                     }
@@ -246,7 +246,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
                     {
                         if (touch.iD.value == cur_id)
                         {
-                            touch.ReplaceOpenCardDisp(ConstData.Open_None);
+                            touch.ReplaceOpenCardDisp(ConstData.GAME_KEY_NULL);
                         }
                     }
                 }
@@ -266,7 +266,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             msg_entity.AddPosition(new IntVector2(ConstData.PENG_X[player1], ConstData.PENG_Y[player1]));
             msg_entity.isInteractive = true;
             msg_entity.isCardSort = true;
-            msg_entity.AddType(ConstData.MSG);
+            msg_entity.AddType(ConstData.TYPE_MSG);
             msg_entity.AddAsset("msg");
         }
 

@@ -162,6 +162,22 @@ public static class ConstData
     public const int GAME_KEY_NULL = 0;
     public const int GAME_KEY_SHIFT = 1;
 
+    /// <summary>
+    /// What ParamService.Get_Any_Zhua returns while the any-draw rule is on.
+    /// </summary>
+    public const int ANY_ZHUA_YES = 1;
+    /// <summary>
+    /// Indexes of the BgColor dropdown, saved as XiDir.BGColor.
+    /// </summary>
+    public const int BG_COLOR_BLACK = 0;
+    public const int BG_COLOR_GREEN = 1;
+    public const int BG_COLOR_BLUE = 2;
+    /// <summary>
+    /// ID of the GameBtnSet entity once the ma-colour dropdown has put a seat in its data[0]. The
+    /// entity is created with ID 0 and MaColorSystem acts only on a positive ID.
+    /// </summary>
+    public const int MOUSE_INPUT_NUMBER = 1;
+
     public const string PREFABS_PATH = "Prefabs/";
     /// <summary>
     /// DIR_* are compass seats and SCREEN_* are drawing positions. Both run 0 to 3, and a player id
@@ -256,6 +272,12 @@ public static class ConstData
     public const int TYPE_GUO = 4;
     public const int TYPE_TING = 5;
     public const int TYPE_TING_CARD = 6;
+
+    /// <summary>
+    /// Ting-list entries after the tile codes 0 to 33 and flower codes 34 to 41: TING_DISP_ALL
+    /// stands for more winning tiles than the list holds, TING_DISP_ALL + 1 heads a list cut to six.
+    /// </summary>
+    public const int TING_DISP_ALL = 42;
 
     public const float ZHU_POS_X = 4.71f;
     public const float ZHU_POS_Y = 3.39f;
@@ -419,4 +441,37 @@ public static class ConstData
     public const int HU_TYPE_MING_GUI4 = 11;
     public const int HU_TYPE_GANG_HU = 12;
 
+}
+
+/// <summary>
+/// Card-count gears: the numbers GearView sets, SetView.get_dir_cnt turns into seat counts
+/// (east, south, west, north in the comments) and NetCardCnt.change_gear finds from the relay's.
+/// </summary>
+public static class EnumGear
+{
+    public const int Gear_144 = 1;      // 36 36 36 36
+    public const int Gear_ZHOU10 = 2;   // 34 36 34 36
+    public const int Gear_100 = 3;      // 34 34 34 34
+    public const int Gear_128 = 4;      // 32 32 32 32
+    public const int Gear_120 = 5;      // 30 30 30 30
+    public const int Gear_112 = 6;      // 28 28 28 28
+    public const int Gear_136 = 7;      // 26 28 26 28
+    public const int Gear_DONG = 8;     // 24 26 24 26
+    public const int Gear_ZHANG = 9;    // 24 24 24 0
+    public const int Gear_WAN = 12;     // 28 30 28 30
+    public const int Gear_ER = 13;      // 28 28 28 26
+    public const int Gear_ZHA = 14;     // 28 28 28 0
+    public const int Gear_15 = 15;      // 24 20 20 20
+    public const int Gear_ER_84 = 16;   // 20 22 20 22
+    public const int Gear_XIAN88 = 18;  // 22 20 22 20
+    public const int Gear_72 = 19;      // 18 18 18 18
+    public const int Gear_23 = 23;      // 32 34 32 34
+    public const int Gear_24 = 24;      // 32 32 32 0
+    public const int Gear_25 = 25;      // 30 32 30 32
+    public const int Gear_26 = 26;      // 32 32 32 30
+    public const int Gear_104 = 27;     // 26 26 26 26
+    public const int Gear_28 = 28;      // 26 26 26 24
+    public const int Gear_29 = 29;      // 24 24 24 24
+    public const int Gear_38 = 38;      // 34 34 34 6
+    public const int Gear_KouKou = 39;  // 28 26 28 26
 }

@@ -22,13 +22,13 @@ public sealed class CreateExercise : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.CreateExercise;
+        return entity.state.value == ConstData.GAME_STATE_EXERCISE_WAIT;
     }
 
     protected override void Execute(List<GameEntity> entities)
     {
 
-        _context.ReplaceState(StateConst.SendExercise);
+        _context.ReplaceState(ConstData.GAME_STATE_EXERCISE);
 
         int i;
         int card_cnt = ParamService.Instance.Get_Card_cnt();
@@ -58,10 +58,10 @@ public sealed class CreateExercise : ReactiveSystem<GameEntity>
 
         int pos;
 
-        int E_dir_id = CardPosService.Instance.Get_Dir_Screen(CardPosConstData.PlayerE);
-        int S_dir_id = CardPosService.Instance.Get_Dir_Screen(CardPosConstData.PlayerS);
-        int W_dir_id = CardPosService.Instance.Get_Dir_Screen(CardPosConstData.PlayerW);
-        int N_dir_id = CardPosService.Instance.Get_Dir_Screen(CardPosConstData.PlayerN);
+        int E_dir_id = CardPosService.Instance.Get_Dir_Screen(ConstData.DIR_EAST);
+        int S_dir_id = CardPosService.Instance.Get_Dir_Screen(ConstData.DIR_SOURTH);
+        int W_dir_id = CardPosService.Instance.Get_Dir_Screen(ConstData.DIR_WEST);
+        int N_dir_id = CardPosService.Instance.Get_Dir_Screen(ConstData.DIR_NORTH);
 
         int[] dirid = new int[card_cnt];
         int[] reinum = new int[card_cnt];
@@ -104,10 +104,10 @@ public sealed class CreateExercise : ReactiveSystem<GameEntity>
                 reinum[i] = pos;
             }
 
-            f.AddCardOwner(player_config.PosDir);
+            f.AddCardOwner(ConstData.OWNER_GAME_DESK);
             f.AddID2(i);
 
-            f.AddType(ConstData.Cards);
+            f.AddType(ConstData.TYPE_CARD);
 
             f.isInteractive = true;
             f.AddAsset("Card");
@@ -132,9 +132,9 @@ public sealed class CreateExercise : ReactiveSystem<GameEntity>
             grayDir[1] = que_data_tmp[1];
         }
         GameEntity q = _context.CreateEntity();
-        q.AddType(ConstData.Status);
+        q.AddType(ConstData.TYPE_SELECT_ZHU);
         q.AddAsset("select_zhuang");
-        for (i = 0; i < player_config.Player4_Dir_cnt; i++)
+        for (i = 0; i < ConstData.ALL_DIR_CNT; i++)
         {
             int cur_screen = CardPosService.Instance.Get_Screen_Dir(i);
             if (DataOperateService.Instance.check_grp_exist(grayDir, grayCnt, cur_screen) == false)
@@ -143,7 +143,7 @@ public sealed class CreateExercise : ReactiveSystem<GameEntity>
                 q.AddID(i);
                 q.AddPosition(Get_dir_pos(i));
                 q.isInteractive = true;
-                q.AddType(ConstData.Status);
+                q.AddType(ConstData.TYPE_SELECT_ZHU);
                 q.AddAsset("zhu");
             }
         }

@@ -18,7 +18,7 @@ public sealed class CreateGameGui : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.EntryPoint;
+        return entity.state.value == ConstData.GAME_STATE_GAME_ENTER;
     }
 
     protected override void Execute(List<GameEntity> entities)

@@ -15,26 +15,26 @@ public sealed class CreateGameState : IInitializeSystem
         GameEntity entity = _gameContext.CreateEntity();
 
         ParamService.Instance.Init();
-        entity.AddNetState(NetStateConst.Initial);
+        entity.AddNetState(ConstData.GAME_STATE_NET_NULL);
         entity.AddSpeciaKey(0);
 
         int flag = 0;
         if (flag == 2)
         {
-            entity.AddState(StateConst.EntryPoint);
-            entity.AddState1(StateConst.EntryPoint);
+            entity.AddState(ConstData.GAME_STATE_GAME_ENTER);
+            entity.AddState1(ConstData.GAME_STATE_GAME_ENTER);
             return;
         }
         else if (flag == 1)
         {
-            entity.AddState(StateConst.ProductAuthForSetting);
-            entity.AddState1(StateConst.ProductAuthForSetting);
+            entity.AddState(ConstData.GAME_STATE_PARAM);
+            entity.AddState1(ConstData.GAME_STATE_PARAM);
             return;
         }
         else
         {
-            entity.AddState(StateConst.PlayForSetting);
-            entity.AddState1(StateConst.PlayForSetting);
+            entity.AddState(ConstData.GAME_STATE_MAIN);
+            entity.AddState1(ConstData.GAME_STATE_MAIN);
         }
         entity.AddAsset("Main");
     }

@@ -23,7 +23,7 @@ public sealed class CreateHandSortSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.DealTiles;
+        return entity.state.value == ConstData.GAME_STATE_START_SORT;
     }
 
     protected override void Execute(List<GameEntity> entities)
@@ -42,12 +42,12 @@ public sealed class CreateHandSortSystem : ReactiveSystem<GameEntity>
             hand_cnt[i] = 0;
         }
 
-        foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.Cards &&
-          e.cardOwner.value >= player_config.Player4_Dir_start && e.cardOwner.value <= player_config.Player4_Dir_cont))
+        foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
+          e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4))
         {
             if (e.iD1.value == -1)
             {
-                player_idx = Get_Player_IDX(e.cardOwner.value - player_config.Player4_Dir_start);
+                player_idx = Get_Player_IDX(e.cardOwner.value - ConstData.OWNER_GAME_PLAYER_1);
                 if (player_idx < 0)
                 {
 
@@ -60,7 +60,7 @@ public sealed class CreateHandSortSystem : ReactiveSystem<GameEntity>
         {
             if (hand_cnt[i] != card_cnt)
             {
-                _context.ReplaceState(StateConst.DealTiles);
+                _context.ReplaceState(ConstData.GAME_STATE_START_SORT);
                 return;
             }
         }
@@ -77,10 +77,10 @@ public sealed class CreateHandSortSystem : ReactiveSystem<GameEntity>
         }
         foreach (var e in _context.GetEntities().Where(e => e.hasState1))
         {
-            e.state1.value = StateConst.RecordState;
+            e.state1.value = ConstData.GAME_STATE_START_TOUCH;
             break;
         }
-        _context.ReplaceState(StateConst.CheckWhetherMsg);
+        _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
     }
 
     private int Get_Player_IDX(int player_id)
@@ -93,7 +93,7 @@ public sealed class CreateHandSortSystem : ReactiveSystem<GameEntity>
         int active_dir;
 
         bool find = false;
-        for (i = 0; i < player_config.player_dir_cnt; i++)
+        for (i = 0; i < ConstData.ALL_DIR_CNT; i++)
         {
             active_dir = CardPosService.Instance.Get_Screen_Dir(i);
             if (DataOperateService.Instance.check_grp_exist(grp_dir, grp_cnt, active_dir) == false)

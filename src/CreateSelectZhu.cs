@@ -19,12 +19,12 @@ public sealed class CreateSelectZhu : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.BetweenExercise;
+        return entity.state.value == ConstData.GAME_STATE_EXERCISE;
     }
 
     protected override void Execute(List<GameEntity> entities)
     {
-        _context.ReplaceState(StateConst.ChooseDealer);
+        _context.ReplaceState(ConstData.GAME_STATE_SELECT_ZHU);
 
     }
 }

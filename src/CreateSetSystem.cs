@@ -19,7 +19,7 @@ public sealed class CreateSetSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == StateConst.SettingAct;
+        return entity.state.value == ConstData.GAME_STATE_PARAM;
     }
 
     protected override void Execute(List<GameEntity> entities)

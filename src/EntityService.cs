@@ -58,7 +58,7 @@ public class EntityService {
 
 	public void Clear_Arrow(){
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_ARROW) {
+			if (e.hasType && e.type.value == ConstData.TYPE_ARROW) {
 				e.isDestroyed = true;
 			}
 		}
@@ -67,7 +67,7 @@ public class EntityService {
 	public void Clear_Forecast_Arrow(){
 		foreach (var e in _context.GetEntities()) {
 			// Only arrows whose iD1 ends in a digit from 4 to 9 are removed.
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_ARROW && e.iD1.value%10>=4) {
+			if (e.hasType && e.type.value == ConstData.TYPE_ARROW && e.iD1.value%10>=4) {
 				e.isDestroyed = true;
 			}
 		}		
@@ -79,9 +79,9 @@ public class EntityService {
 	/// </summary>
 	public int Get_Player_Hand(int player_id,int[] t_hand){
 		int i = 0;
-		int r_player_id = PARAM_CONST.CARD_OWNER_1 + player_id;
+		int r_player_id = ConstData.OWNER_GAME_PLAYER_1 + player_id;
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == r_player_id) {
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == r_player_id) {
 				t_hand[i++] = e.iD.value;
 			}
 		}
@@ -95,7 +95,7 @@ public class EntityService {
 	public int Get_Player_Out(){
 		int res = 0;
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == PARAM_CONST.CARD_OWNER_Out) {
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG) {
 				res = e.iD.value;
 			}
 		}
@@ -107,7 +107,7 @@ public class EntityService {
 		foreach (var e in _context.GetEntities()) {
 			// Counts only owner 20 + player cards facing screen direction 0 and treats each as a
 			// set of three. Example: 2 such cards give 6.
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD &&   e.cardOwner.value == 20+player &&e.screenDir.value==0) {
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD &&   e.cardOwner.value == 20+player &&e.screenDir.value==0) {
 				i++;
 			}
 		}
@@ -128,8 +128,8 @@ public class EntityService {
 		int[] t_gang = new int[20];
 		int t_gang_cnt = 0;
 		foreach(var e in _context.GetEntities()){
-			if(e.hasType &&   e.type.value==(int)PARAM_CONST.TYPE_CARD){
-				if (e.cardOwner.value==PARAM_CONST.CARD_PENG_Player_1+player || e.cardOwner.value == 20 + player) {
+			if(e.hasType &&   e.type.value==ConstData.TYPE_CARD){
+				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value == 20 + player) {
 					i++;
 					t_card[t_card_cnt++] = e.iD.value;
 				}
@@ -154,8 +154,8 @@ public class EntityService {
 	public int Get_Player_Peng_Card(int player,int[] card){
 		int card_index = 0;
 		foreach(var e in _context.GetEntities()){
-			if(e.hasType &&e.type.value==(int)PARAM_CONST.TYPE_CARD){				
-				if (e.cardOwner.value==PARAM_CONST.CARD_PENG_Player_1+player || e.cardOwner.value==20+player || e.cardOwner.value==PARAM_CONST.CARD_CG_Player_1+player) {
+			if(e.hasType &&e.type.value==ConstData.TYPE_CARD){				
+				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value==20+player || e.cardOwner.value==ConstData.OWNER_P1_GANG+player) {
 					card [card_index++] = e.iD.value;
 				}
 			}
@@ -166,7 +166,7 @@ public class EntityService {
 	public int Get_Player_Peng_Pos(int player){
 		int i = 0;
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == PARAM_CONST.CARD_PENG_Player_1 + player) {
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + player) {
 				i++;
 			}
 		}
@@ -178,7 +178,7 @@ public class EntityService {
 	public int Get_Out_Cnt(){
 		int i = 0;
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == PARAM_CONST.CARD_OWNER_OUT){
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_OUT){
 				i++;
 			}
 		}
@@ -188,7 +188,7 @@ public class EntityService {
 	public int Get_Player_Hua_Cnt(int player){
 		int i = 0;
 		foreach (var e in _context.GetEntities()) {
-			if (e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == player+PARAM_CONST.CARD_HUA_PLAYER_1){
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == player+ConstData.OWNER_GAME_HUA_1){
 				i++;
 			}
 		}
@@ -255,7 +255,7 @@ public class EntityService {
 
 	public GameEntity get_entity(int t_screen_dir,int t_dir_id){
 		GameEntity r_entity = null;
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==(int)PARAM_CONST.CARD_DESK)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_GAME_DESK)){
 			if(t_screen_dir==e.screenDir.value&&t_dir_id==e.iD1.value){
 				r_entity = e;
 				break;
@@ -267,7 +267,7 @@ public class EntityService {
 	public GameEntity Get_Desk_Card(int start_pos,int cur_pos){
 		GameEntity t_entity = null;
 		CardPosService.DESK_CARD_INF t_card_inf = CardPosService.Instance.get_pos_inf (start_pos, cur_pos);
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==(int)PARAM_CONST.CARD_DESK)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_GAME_DESK)){
 			if(e.iD1.value==t_card_inf.screen_pos && e.screenDir.value==t_card_inf.dir_id){
 				t_entity = e;
 				break;
@@ -278,7 +278,7 @@ public class EntityService {
 
 	public int get_zhu_screen_pos(){
 		int i = 0;
-		foreach (var e in _context.GetEntities().Where(e=>e.isSel && e.hasType && e.type.value==(int)PARAM_CONST.TYPE_ZHU)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.isSel && e.hasType && e.type.value==ConstData.TYPE_SELECT_ZHU)) {
 			if (e.hasPosition && e.hasID) {
 				i = e.iD.value;
 				break;
@@ -311,7 +311,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [i] = new BackManager.TBackData ();
 			t_mem.t_data_set.back_data [i].data = new int[6];
 		}
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_CARD&&e.hasID2)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_CARD&&e.hasID2)) {
 			int t_id = e.iD2.value;
 			t_mem.t_data_set.back_data[t_id].data[0] = e.type.value;
 			t_mem.t_data_set.back_data[t_id].data[1] = e.screenDir.value;  
@@ -369,7 +369,7 @@ public class EntityService {
 		int t_msg_cnt = 0;
 		int t_hu_flag = 0;
 
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			if (e.isSel && e.iD.value == 3) {
 				t_hu_flag = 1;
 			}
@@ -386,7 +386,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [i].data = new int[6];
 		}
 		
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.hasID2)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.hasID2)) {
 			int t_id = e.iD2.value;
 			t_mem.t_data_set.back_data [t_id].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_id].data [1] = e.screenDir.value;
@@ -399,7 +399,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [t_id].data_cnt = 6;
 		}
 		int t_index = card_cnt;
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			t_mem.t_data_set.back_data [t_index].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_index].data [1] = e.iD.value;
 			t_mem.t_data_set.back_data [t_index].data [2] = e.iD1.value;
@@ -425,7 +425,7 @@ public class EntityService {
 		int[] t_error = new int[50];
 		int t_error_cnt = BackManager.Instance.Get_Previous_Ting (_context.curPlayer.player_id, t_error);
 		
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			t_msg_cnt++;
 		} 
 		t_msg_cnt = t_msg_cnt + card_cnt;
@@ -438,7 +438,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [i] = new BackManager.TBackData ();
 			t_mem.t_data_set.back_data [i].data = new int[6];
 		}
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_CARD&&e.hasID2)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_CARD&&e.hasID2)) {
 			int t_id = e.iD2.value;
 			t_mem.t_data_set.back_data [t_id].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_id].data [1] = e.screenDir.value;
@@ -451,7 +451,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [t_id].data_cnt = 6;
 		}
 		int t_index = card_cnt;
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			t_mem.t_data_set.back_data [t_index].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_index].data [1] = e.iD.value;
 			t_mem.t_data_set.back_data [t_index].data [2] = e.iD1.value;
@@ -499,11 +499,11 @@ public class EntityService {
 		BackManager.Memento t_mem;
 		int card_cnt = ParamService.Instance.Get_Card_cnt ();
 		int t_msg_cnt = 0;
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			t_msg_cnt++;
 		} 
 		int t_sel_cnt = 0;
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value>=PARAM_CONST.CARD_OWNER_EAT_Player_1 && e.cardOwner.value<=PARAM_CONST.CARD_OWNER_EAT_Player_1+3)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.cardOwner.value>=ConstData.OWNER_P1_EAT_SEL && e.cardOwner.value<=ConstData.OWNER_P1_EAT_SEL+3)){
 			t_sel_cnt++;
 		}
 		t_sel_cnt=t_sel_cnt + card_cnt + t_msg_cnt;
@@ -517,7 +517,7 @@ public class EntityService {
 			t_mem.t_data_set.back_data [i] = new BackManager.TBackData ();
 			t_mem.t_data_set.back_data [i].data = new int[6];
 		}		
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.hasID2)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.hasID2)) {
 			int t_id = e.iD2.value;
 			t_mem.t_data_set.back_data [t_id].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_id].data [1] = e.screenDir.value;
@@ -529,14 +529,14 @@ public class EntityService {
 			t_mem.t_data_set.back_data [t_id].data_cnt = 6;
 		}
 		t_index = card_cnt;
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_MSG_DISP)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_MSG)) {
 			t_mem.t_data_set.back_data [t_index].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_index].data [1] = e.iD.value;
 			t_mem.t_data_set.back_data [t_index].data [2] = e.iD1.value;
 			t_mem.t_data_set.back_data [t_index].data_cnt = 3;
 			t_index++;
 		}
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value>=PARAM_CONST.CARD_OWNER_EAT_Player_1 && e.cardOwner.value<=PARAM_CONST.CARD_OWNER_EAT_Player_1+3)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.cardOwner.value>=ConstData.OWNER_P1_EAT_SEL && e.cardOwner.value<=ConstData.OWNER_P1_EAT_SEL+3)){
 			t_mem.t_data_set.back_data [t_index].data [0] = e.type.value;
 			t_mem.t_data_set.back_data [t_index].data [2] = e.cardOwner.value;
 			t_mem.t_data_set.back_data [t_index].data [3] = e.iD1.value;
@@ -555,7 +555,7 @@ public class EntityService {
 	/// True only for the hu menu item and only when player is in the current hu set.
 	/// </summary>
 	public bool Check_Hu_Msg(int msg_id,int player){
-		if (msg_id != (int)PARAM_CONST.MSG_ITEM.MSG_MENU_HU) {
+		if (msg_id != ConstData.MSG_HU) {
 			return false;
 		}
 		int[] t_player_set = new int[4];
@@ -579,7 +579,7 @@ public class EntityService {
 	/// winning tile.
 	/// </summary>
 	public bool check_player_ting(int player){
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType && (e.type.value==(int)PARAM_CONST.TYPE_NOTING_MSG)&&e.iD1.value == player)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType && (e.type.value==ConstData.TYPE_TING)&&e.iD1.value == player)){
 			return true;
 		}
 		return false;
@@ -590,7 +590,7 @@ public class EntityService {
 	/// </summary>
 	public int get_msg_card(){
 		int res = -1;
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==PARAM_CONST.CARD_OWNER_Out)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_GAME_OUT_MSG)){
 			res = e.iD.value;
 		}
 		return res;
@@ -607,7 +607,7 @@ public class EntityService {
 	public bool check_eat_card_sel(int card,int player){
 		int t_eat_cnt = 0;
 		GameEntity[] t_eat_set = new GameEntity[20];
-		foreach(var e in _contexts.game.GetEntities().Where(e=>e.hasType && e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==PARAM_CONST.CARD_OWNER_EAT_Player_1+player)){
+		foreach(var e in _contexts.game.GetEntities().Where(e=>e.hasType && e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_P1_EAT_SEL+player)){
 			t_eat_set [t_eat_cnt++] = e;
 		}
 		if (t_eat_cnt == 0) {
@@ -736,7 +736,7 @@ public class EntityService {
 
 	/// <summary>
 	/// Finds every tile in 0..33 that completes the current player's hand, writes them to ting_hu
-	/// and returns how many. It also rebuilds the ting messages and flower-card display states, so
+	/// and returns how many. It also rebuilds the ting messages and forecast-tile display states, so
 	/// every backup that calls it changes what is on screen. ting_hu needs room for up to 34
 	/// entries.
 	/// </summary>
@@ -747,11 +747,11 @@ public class EntityService {
 		
 		int cur_player = _context.curPlayer.player_id;
 		// Selected cards are left out, so the hand is tested without the card currently picked.
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&!e.isSel&&e.type.value==(int)PARAM_CONST.TYPE_CARD&& e.cardOwner.value==PARAM_CONST.CARD_OWNER_1+cur_player)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&!e.isSel&&e.type.value==ConstData.TYPE_CARD&& e.cardOwner.value==ConstData.OWNER_GAME_PLAYER_1+cur_player)) {
 			t_card [t_card_cnt] = e.iD.value;
 			t_card_cnt++;
 		}
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&!e.isSel&&e.type.value==(int)PARAM_CONST.TYPE_CARD&& e.cardOwner.value==PARAM_CONST.CARD_OWNER_GET_PLAYER_1+cur_player)) {
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType&&!e.isSel&&e.type.value==ConstData.TYPE_CARD&& e.cardOwner.value==ConstData.OWNER_TOUCH_PLAYER_1+cur_player)) {
 			t_card [t_card_cnt] = e.iD.value;
 			t_card_cnt++;
 		}
@@ -776,8 +776,8 @@ public class EntityService {
 			}
 
 		}
-		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == (int)PARAM_CONST.TYPE_CARD && e.cardOwner.value == PARAM_CONST.CARD_OWNER_HUA_PLAYER_1+cur_player)) {
-			e.ReplaceCloseCardDisp ((int)PARAM_CONST.CARD_STATE.CARD_MASK);
+		foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_1+cur_player)) {
+			e.ReplaceCloseCardDisp (ConstData.CLOSE_TINGHU);
 		}
 		// Each candidate is checked against a fresh copy of the hand plus that one tile, so no
 		// earlier candidate carries over into the next test.
@@ -792,17 +792,17 @@ public class EntityService {
 		GameEntity[] t_disp_set = new GameEntity[50];
 		int t_disp_cnt = 0;
 		if (ting_cnt > 0) {
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == (int)PARAM_CONST.TYPE_NOTING_MSG && e.iD1.value == cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_TING && e.iD1.value == cur_player)) {
 				e.isDestroyed = true;
 			}
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == (int)PARAM_CONST.TYPE_TING_DISP_MSG && e.screenDir.value == cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_TING_CARD && e.screenDir.value == cur_player)) {
 				e.isDestroyed = true;
 			}
 			GameEntity t_entity;
 			t_entity = _context.CreateEntity ();
-			t_entity.AddID ((int)PARAM_CONST.MENU_ITEM.MENU_BU_TING);
+			t_entity.AddID (ConstData.MSG_TING);
 			t_entity.AddID1 (cur_player);
-			t_entity.AddType ((int)PARAM_CONST.TYPE_NOTING_MSG);
+			t_entity.AddType (ConstData.TYPE_TING);
 			t_entity.AddAsset ("msg");
 			// More winning tiles than get_ting_max gives a single summary message. More than 7
 			// gives a header and the first six tiles with ID1 values 1 to 6. Otherwise every tile
@@ -810,18 +810,18 @@ public class EntityService {
 			if (ting_cnt > get_ting_max ()) {
 				GameEntity t_msg;
 				t_msg = _context.CreateEntity ();
-				t_msg.AddID (PARAM_CONST.MSG_DISP);
+				t_msg.AddID (ConstData.TING_DISP_ALL);
 				t_msg.AddID1 (0);
 				t_msg.AddScreenDir (cur_player);
-				t_msg.AddType ((int)PARAM_CONST.TYPE_TING_DISP_MSG);
+				t_msg.AddType (ConstData.TYPE_TING_CARD);
 				t_msg.AddAsset ("Ting");
 			} else if (ting_cnt > 7) {
 				GameEntity t_msg;
 				t_msg = _context.CreateEntity ();
-				t_msg.AddID (PARAM_CONST.MSG_DISP+1);
+				t_msg.AddID (ConstData.TING_DISP_ALL+1);
 				t_msg.AddID1 (0);
 				t_msg.AddScreenDir (cur_player);
-				t_msg.AddType ((int)PARAM_CONST.TYPE_TING_DISP_MSG);
+				t_msg.AddType (ConstData.TYPE_TING_CARD);
 				t_msg.AddAsset ("Ting");
 				int t_msg_cnt = 6;
 				for (i = 0; i < t_msg_cnt; i++) {
@@ -829,7 +829,7 @@ public class EntityService {
 					t_msg.AddID (ting_hu [i]);
 					t_msg.AddID1 (i + 1);
 					t_msg.AddScreenDir (cur_player);
-					t_msg.AddType ((int)PARAM_CONST.TYPE_TING_DISP_MSG);
+					t_msg.AddType (ConstData.TYPE_TING_CARD);
 					t_msg.AddAsset ("Ting");
 				}
 			} else {
@@ -839,12 +839,12 @@ public class EntityService {
 					t_msg.AddID (ting_hu [i]);
 					t_msg.AddID1 (i);
 					t_msg.AddScreenDir (cur_player);
-					t_msg.AddType ((int)PARAM_CONST.TYPE_TING_DISP_MSG);
+					t_msg.AddType (ConstData.TYPE_TING_CARD);
 					t_msg.AddAsset ("Ting");
 				}
 			}
 			ParamService.Instance.Set_Ting_Dir (cur_player);
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==PARAM_CONST.CARD_OWNER_HUA_PLAYER_1+cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_FORECAST_PLAYER_1+cur_player)) {
 				if (DataOperte.Instance.check_grp_exist (ting_hu, ting_cnt, e.iD.value) == true) {
 					e.ReplaceOpenCardDisp (1);
 				} else {
@@ -852,25 +852,25 @@ public class EntityService {
 				}
 			}
 		} else {
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == (int)PARAM_CONST.TYPE_NOTING_MSG && e.iD1.value == cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_TING && e.iD1.value == cur_player)) {
 				e.isDestroyed = true;
 			}
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == (int)PARAM_CONST.TYPE_TING_DISP_MSG && e.screenDir.value == cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_TING_CARD && e.screenDir.value == cur_player)) {
 				e.isDestroyed = true;
 			}
 			ParamService.Instance.Clear_Ting_Dir (cur_player);
 		}
 
-		// If no flower card was collected, either because there is no ting or because every flower
-		// card is a winning tile, all of the player's flower cards are checked for a gang instead.
+		// If no forecast tile was collected, either because there is no ting or because every forecast
+		// tile is a winning tile, all of the player's forecast tiles are checked for a gang instead.
 		if (t_disp_cnt == 0) {
-			foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==PARAM_CONST.CARD_OWNER_HUA_PLAYER_1+cur_player)) {
+			foreach (var e in _context.GetEntities().Where(e=>e.hasType&&e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_FORECAST_PLAYER_1+cur_player)) {
 				t_disp_set[t_disp_cnt++] = e;
 			}
 		}
 		for (i = 0; i < t_disp_cnt; i++) {
 			if (check_hand_gang (cur_player, t_disp_set [i].iD.value) == true) {
-				t_disp_set [i].ReplaceOpenCardDisp ((int)PARAM_CONST.CARD_STATE.GANG_EN);
+				t_disp_set [i].ReplaceOpenCardDisp (ConstData.CLOSE_FRT_GANG);
 			} 
 		}
 		return ting_cnt;
@@ -928,7 +928,7 @@ public class EntityService {
 			}
 		}
 		j = 0;
-		foreach(var e in _context.GetEntities().Where(e=>e.hasType &&e.type.value==(int)PARAM_CONST.TYPE_CARD && e.cardOwner.value==PARAM_CONST.CARD_PENG_Player_1+player)){
+		foreach(var e in _context.GetEntities().Where(e=>e.hasType &&e.type.value==ConstData.TYPE_CARD && e.cardOwner.value==ConstData.OWNER_P1_PENG+player)){
 			t_card [j++] = e.iD.value;
 		}
 		int t_e_cnt = 0;

@@ -45,7 +45,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     GameEntity g_entity = (GameEntity)entity;
     this.g_entity = g_entity;
     _gameContext = (GameContext)context;
-    _gameContext.ReplaceState(State.Welcome);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_WAIT);
 
     g_entity.AddNetStateListener(this);
     g_entity.AddStateListener(this);
@@ -112,11 +112,11 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       return;
     }
 
-    if(_gameContext.netState.value != NetState.Init)
+    if(_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
     {
       if(!check_light_status())
       {
-        _gameContext.ReplaceNetState(NetState.Light_Ready);
+        _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_EXIT_CLOSE);
         return;
       }
     }
@@ -124,7 +124,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     {
       if (!check_light_status())
       {
-        _gameContext.ReplaceNetState(NetState.Reset_So_Light_Ready);
+        _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF);
         Invoke("light_off",1);
       }
       return;
@@ -132,36 +132,36 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
     All_Destroy();
     destroy();
-    _gameContext.ReplaceNetState(NetState.Init);
-    _gameContext.ReplaceState(State.Exit);
+    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_APP_EXIT);
   }
   private bool check_light_status()
   {
-    if (_gameContext.netState.value == NetState.Reset_So_Light_SendFinish)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_OK)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Reset_So_Light_Ready)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Light_SendFinish)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON_OK)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Reset_So_Light_SendFinish_And_Open)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_OK)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Light_SendFinish90)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_FINISH)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Reset_So_Light_SendFinish90)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_ERROR)
     {
       return true;
     }
-    if (_gameContext.netState.value == NetState.Reset_So_Light_SendFinish90_And_Open)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_ERROR)
     {
       return true;
     }
@@ -200,8 +200,8 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       g_card_cnt = cn;
     }
 
-    if (_gameContext.state.value == State.RCP_OneRuler ||
-      _gameContext.state.value == State.OperateCard)
+    if (_gameContext.state.value == ConstData.GAME_STATE_TOUCH ||
+      _gameContext.state.value == ConstData.GAME_STATE_ZHU)
     {
       if (Input.GetKey(KeyCode.LeftControl))
       {
@@ -264,42 +264,42 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
   public void OnNetState(GameEntity entity, int value)
   {
-    if (_gameContext.netState.value == NetState.VerifiedFalse)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_FAIL)
     {
       Debug.Log("net fail");
-      _gameContext.ReplaceNetState(NetState.Init);
+      _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
       Change_Light(0);
     }
-    else if (_gameContext.netState.value == NetState.Verified)
+    else if (_gameContext.netState.value == ConstData.GAME_STATE_NET_SEND)
     {
       Change_Light(2);
     }
-    else if (_gameContext.netState.value == NetState.SendFinish)
+    else if (_gameContext.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT)
     {
       Change_Light(1);
     }
-    else if (_gameContext.netState.value == NetState.CreateFinish)
+    else if (_gameContext.netState.value == ConstData.GAME_STATE_NET_EXIT_FINISH)
     {
       if(CardPosService.Instance.get_eee_flag() == 1)
       {
         if(!check_light_status())
         {
-          _gameContext.ReplaceNetState(NetState.Reset_So_Light_Ready);
+          _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF);
           Invoke("light_off",1);
         }
         return;
       }
       Net_Exit();
     }
-    else if(_gameContext.netState.value == NetState.Reset_So_Light_SendFinish_And_Open)
+    else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_OK)
     {
-      _gameContext.ReplaceNetState(NetState.Init);
+      _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
       CancelInvoke("light_off");
       Net_Exit();
     }
-    else if(_gameContext.netState.value == NetState.Reset_So_Light_SendFinish90_And_Open)
+    else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF_ERROR)
     {
-      _gameContext.ReplaceNetState(NetState.Init);
+      _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
       CancelInvoke("light_off");
       Net_Exit();
     }
@@ -307,16 +307,16 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
   public void OnState(GameEntity entity, int value)
   {
-    if (_gameContext.state.value == State.OperateCard)
+    if (_gameContext.state.value == ConstData.GAME_STATE_ZHU)
     {
       disp_ruler();
     }
-    else if (_gameContext.state.value == State.OperateEnd ||
-      _gameContext.state.value == State.Welcome2)
+    else if (_gameContext.state.value == ConstData.GAME_STATE_START_WAIT ||
+      _gameContext.state.value == ConstData.GAME_STATE_HEAD2_START)
     {
       close_ruler();
     }
-    else if (_gameContext.state.value == State.Deal_Finish && ParamService.Instance.Get_Head2() == 1 &&
+    else if (_gameContext.state.value == ConstData.GAME_STATE_HEAD2_POS && ParamService.Instance.Get_Head2() == 1 &&
      ParamService.Instance.Get_Hand_Zhang() == 13)
     {
       disp_ruler1();
@@ -325,41 +325,41 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
   public void Exercise_Click()
   {
-    if (_gameContext.netState.value != NetState.Init)
+    if (_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
     {
       return;
     }
-    if (_gameContext.state.value == State.Welcome || _gameContext.state.value == State.Init)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GAME_WAIT || _gameContext.state.value == ConstData.GAME_STATE_GAME_ENTER)
     {
-      _gameContext.ReplaceState(State.SetExercise);
+      _gameContext.ReplaceState(ConstData.GAME_STATE_EXERCISE_WAIT);
     }
   }
 
   public void Cai_Set_Click()
   {
-    if (_gameContext.state.value == State.OpenSet)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GAME_SET)
     {
       return;
     }
-    if (_gameContext.state.value == State.Bao_Ting_State)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GUO_WAIT)
     {
       return;
     }
-    if (_gameContext.state.value == State.Bao_Hun_State)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GUO)
     {
       return;
     }
-    if (_gameContext.state.value == State.SetAutoHun)
+    if (_gameContext.state.value == ConstData.GAME_STATE_EVERY_CAI_SET)
     {
       return;
     }
-    if (_gameContext.state.value == State.SetAutoKe)
+    if (_gameContext.state.value == ConstData.GAME_STATE_SET_CAI)
     {
-      _gameContext.ReplaceState(State.SetDealer);
+      _gameContext.ReplaceState(ConstData.GAME_STATE_SET_CAI_CANCEL);
       return;
     }
     int last_state = _gameContext.state.value;
-    _gameContext.ReplaceState(State.SetAutoKe);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_SET_CAI);
     foreach (var e in _gameContext.GetEntities())
     {
       if (e.hasState1)
@@ -371,17 +371,17 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   }
   public void Guo_Click()
   {
-    if (_gameContext.state.value == State.Bao_Ting_State || _gameContext.state.value == State.Bao_Hun_State)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GUO_WAIT || _gameContext.state.value == ConstData.GAME_STATE_GUO)
     {
-      _gameContext.ReplaceState(State.Bao_End);
+      _gameContext.ReplaceState(ConstData.GAME_STATE_SET_GUO_CANCEL);
       return;
     }
-    if (_gameContext.state.value != State.OperateCard)
+    if (_gameContext.state.value != ConstData.GAME_STATE_ZHU)
     {
       return;
     }
     int last_state = _gameContext.state.value;
-    _gameContext.ReplaceState(State.Bao_Ting_State);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_GUO_WAIT);
     foreach (var e in _gameContext.GetEntities())
     {
       if (e.hasState1)
@@ -400,10 +400,10 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     }
     close_ruler();
     All_Destroy();
-    _gameContext.ReplaceState(State.Welcome);
-    if (_gameContext.netState.value == NetState.SendReady)
+    _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_WAIT);
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_GAME)
     {
-      _gameContext.ReplaceNetState(NetState.SendReady);
+      _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_GAME);
     }
   }
 
@@ -413,11 +413,11 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     {
       return;
     }
-    if (_gameContext.netState.value != NetState.Init)
+    if (_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
     {
       if(!check_light_status())
       {
-        _gameContext.ReplaceNetState(NetState.Light_Ready);
+        _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_EXIT_CLOSE);
         return;
       }
     }
@@ -425,7 +425,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     {
       if (!check_light_status())
       {
-        _gameContext.ReplaceNetState(NetState.Reset_So_Light_Ready);
+        _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF);
         Invoke("light_off",1);
       }
       return;
@@ -433,30 +433,30 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     close_ruler();
     All_Destroy();
     destroy();
-    _gameContext.ReplaceNetState(NetState.Init);
-    _gameContext.ReplaceState(State.INI);
+    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_MAIN);
   }
 
   private void light_off()
   {
-    _gameContext.ReplaceNetState(NetState.Light_SendFinish90);
+    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_FINISH);
     Net_Exit();
   }
   private void Net_Exit()
   {
     All_Destroy();
     destroy();
-    _gameContext.ReplaceNetState(NetState.Init);
-    _gameContext.ReplaceState(State.INI);
+    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_MAIN);
   }
 
   public void Rotate_Click()
   {
-    if (_gameContext.state.value != State.OperateCard)
+    if (_gameContext.state.value != ConstData.GAME_STATE_ZHU)
     {
       return;
     }
-    _gameContext.ReplaceState(State.Rotate);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_ROTATE_WAIT);
     disp_ruler();
   }
   private void Ma_Down_Create()
@@ -529,33 +529,33 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     transform.Find("DropdownMa").GetComponent<Dropdown>().value = 0;
     switch (_gameContext.state.value)
     {
-      case State.Init:
-      case State.Welcome:
-      case State.Exercise:
-      case State.SetExercise:
-      case State.Welcome1:
-      case State.OperateCard:
-      case State.SetAutoKe:
-      case State.Bao_Ting_State:
-      case State.Bao_Hun_State:
-      case State.INI:
-      case State.RCP_Ready:
-      case State.Rotate:
-      case State.RCP_NT:
+      case ConstData.GAME_STATE_GAME_ENTER:
+      case ConstData.GAME_STATE_GAME_WAIT:
+      case ConstData.GAME_STATE_GAME:
+      case ConstData.GAME_STATE_EXERCISE_WAIT:
+      case ConstData.GAME_STATE_SELECT_ZHU:
+      case ConstData.GAME_STATE_ZHU:
+      case ConstData.GAME_STATE_SET_CAI:
+      case ConstData.GAME_STATE_GUO_WAIT:
+      case ConstData.GAME_STATE_GUO:
+      case ConstData.GAME_STATE_MAIN:
+      case ConstData.GAME_STATE_TOUCH_MSG:
+      case ConstData.GAME_STATE_ROTATE_WAIT:
+      case ConstData.GAME_STATE_ROTATE:
         return;
     }
     if (value == 0)
     {
       return;
     }
-    g_entity.iD.value = (int)GameId.Mouse_Input_Number;
+    g_entity.iD.value = ConstData.MOUSE_INPUT_NUMBER;
     g_entity.data.value[0] = value;
     foreach (var e in _gameContext.GetEntities().Where(e => e.hasState1))
     {
       e.state1.value = _gameContext.state.value;
       break;
     }
-    _gameContext.ReplaceState(State.OpenEnter);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_MA_COLOR_WAIT);
 
   }
 
@@ -570,7 +570,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       e.state1.value = _gameContext.state.value;
       break;
     }
-    _gameContext.ReplaceState(State.OpenBackms);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_BACK_WAIT);
   }
   public void OnRest_Click()
   {
@@ -584,16 +584,16 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       e.state1.value = _gameContext.state.value;
       break;
     }
-    _gameContext.ReplaceState(State.OpenResetms);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_RESET);
   }
   public void OnLink_Click()
   {
-    if (_gameContext.netState.value == NetState.SendFinish || _gameContext.netState.value == NetState.Verified || _gameContext.netState.value == NetState.Connected)
+    if (_gameContext.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT || _gameContext.netState.value == ConstData.GAME_STATE_NET_SEND || _gameContext.netState.value == ConstData.GAME_STATE_NET_OPEN)
     {
-      _gameContext.ReplaceNetState(NetState.Reset);
+      _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_CLOSE);
       Change_Light(0);
     }
-    else if (_gameContext.netState.value == NetState.Sending || _gameContext.netState.value == NetState.Connected || _gameContext.netState.value == NetState.SendReady)
+    else if (_gameContext.netState.value == ConstData.GAME_STATE_NET_OPEN_WAIT || _gameContext.netState.value == ConstData.GAME_STATE_NET_OPEN || _gameContext.netState.value == ConstData.GAME_STATE_NET_GAME)
     {
       return;
     }
@@ -615,29 +615,29 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   }
   private void Open_Net()
   {
-    _gameContext.ReplaceNetState(NetState.Sending);
+    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_OPEN_WAIT);
   }
   public void Set_Click()
   {
-    if (_gameContext.state.value == State.SetAutoKe)
+    if (_gameContext.state.value == ConstData.GAME_STATE_SET_CAI)
     {
       return;
     }
-    if (_gameContext.state.value == State.Bao_Hun_State)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GUO)
     {
       return;
     }
-    if (_gameContext.state.value == State.Bao_Ting_State)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GUO_WAIT)
     {
       return;
     }
-    if (_gameContext.state.value == State.SetAutoHun)
+    if (_gameContext.state.value == ConstData.GAME_STATE_EVERY_CAI_SET)
     {
       return;
     }
-    if (_gameContext.state.value == State.OpenSet)
+    if (_gameContext.state.value == ConstData.GAME_STATE_GAME_SET)
     {
-      _gameContext.ReplaceState(State.OpenSetms);
+      _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_SET_CANCEL);
       return;
     }
     foreach (var e in _gameContext.GetEntities().Where(e => e.hasState1))
@@ -645,7 +645,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       e.state1.value = _gameContext.state.value;
       break;
     }
-    _gameContext.ReplaceState(State.OpenSet);
+    _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_SET);
     var entity = _gameContext.CreateEntity();
     entity.AddAsset("GameSet");
   }
@@ -659,7 +659,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     if (value > 0)
     {
       Ma_Down_Create();
-      int last_state = State.Welcome;
+      int last_state = ConstData.GAME_STATE_GAME_WAIT;
       foreach (var e in _gameContext.GetEntities().Where(e => e.hasState1))
       {
         last_state = e.state1.value;
@@ -978,7 +978,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       y = rightButtomPosition.y - y1;
     }
     bool is_ok = false;
-    foreach (var e in _gameContext.GetEntities().Where(e=>e.hasType && e.type.value == (int)Card.Type.Mo_Cards && e.cardOwner.value == 1))
+    foreach (var e in _gameContext.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1))
     {
       if (e.position.value.x >= x1 && e.position.value.x <= x1 + x && e.position.value.y >= y1 && e.position.value.y <= y1 + y)
       {
@@ -994,13 +994,13 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
         e.state1.value = _gameContext.state.value;
         break;
       }
-      if (_gameContext.state.value == State.OperateCard)
+      if (_gameContext.state.value == ConstData.GAME_STATE_ZHU)
       {
-        _gameContext.ReplaceState(State.OpenEnter_SelZhua);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_SEL_ZHU_MA_SET);
       }
       else
       {
-        _gameContext.ReplaceState(State.OpenEnter_SelChu);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_OUT_MA_SET);
       }
     }
   }
@@ -1037,16 +1037,16 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     bool is_ok = true;
     switch (_gameContext.state.value)
     {
-      case State.Bao_Hun_State:
+      case ConstData.GAME_STATE_GUO:
         is_ok = false;
         break;
-      case State.Bao_Ting_State:
+      case ConstData.GAME_STATE_GUO_WAIT:
         is_ok = false;
         break;
-      case State.SetAutoKe:
+      case ConstData.GAME_STATE_SET_CAI:
         is_ok = false;
         break;
-      case State.OpenSet:
+      case ConstData.GAME_STATE_GAME_SET:
         is_ok = false;
         break;
     }
@@ -1084,20 +1084,20 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   {
     switch (_gameContext.state.value)
     {
-      case State.Init:
-      case State.Welcome:
-      case State.Exercise:
-      case State.SetExercise:
-      case State.Welcome1:
-      case State.OperateCard:
-      case State.SetTing:
-      case State.SetHun:
-      case State.SetTing_End:
-      case State.SetHun_End:
-      case State.SetAutoKe:
-      case State.Bao_Ting_State:
-      case State.Bao_Hun_State:
-      case State.OpenSet:
+      case ConstData.GAME_STATE_GAME_ENTER:
+      case ConstData.GAME_STATE_GAME_WAIT:
+      case ConstData.GAME_STATE_GAME:
+      case ConstData.GAME_STATE_EXERCISE_WAIT:
+      case ConstData.GAME_STATE_SELECT_ZHU:
+      case ConstData.GAME_STATE_ZHU:
+      case ConstData.GAME_STATE_START_WAIT:
+      case ConstData.GAME_STATE_START_HAND:
+      case ConstData.GAME_STATE_START_SORT:
+      case ConstData.GAME_STATE_TOUCH_WAIT:
+      case ConstData.GAME_STATE_SET_CAI:
+      case ConstData.GAME_STATE_GUO_WAIT:
+      case ConstData.GAME_STATE_GUO:
+      case ConstData.GAME_STATE_GAME_SET:
         return false;
     }
     return true;
@@ -1106,15 +1106,15 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   {
     switch (_gameContext.state.value)
     {
-      case State.Init:
-      case State.Welcome:
-      case State.Exercise:
-      case State.SetExercise:
-      case State.Welcome1:
-      case State.SetAutoKe:
-      case State.Bao_Ting_State:
-      case State.Bao_Hun_State:
-      case State.OpenSet:
+      case ConstData.GAME_STATE_GAME_ENTER:
+      case ConstData.GAME_STATE_GAME_WAIT:
+      case ConstData.GAME_STATE_GAME:
+      case ConstData.GAME_STATE_EXERCISE_WAIT:
+      case ConstData.GAME_STATE_SELECT_ZHU:
+      case ConstData.GAME_STATE_SET_CAI:
+      case ConstData.GAME_STATE_GUO_WAIT:
+      case ConstData.GAME_STATE_GUO:
+      case ConstData.GAME_STATE_GAME_SET:
         return false;
     }
     return true;
@@ -1141,15 +1141,15 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
   private void disp_ruler()
   {
-    int cnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.South) / 2;
-    int rcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.West) / 2;
-    int tcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.North) / 2;
-    int lcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.East) / 2;
+    int cnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_BOTTOM) / 2;
+    int rcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_RIGHT) / 2;
+    int tcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_TOP) / 2;
+    int lcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_LEFT) / 2;
     string bottom_name = "Bottom_Ruler";
     string left_name = "Left_Ruler";
     string right_name = "Right_Ruler";
     string top_name = "Top_Ruler";
-    if (ParamService.Instance.Get_Any_Zhua() == (int)Param.AnyZhua.Yes)
+    if (ParamService.Instance.Get_Any_Zhua() == ConstData.ANY_ZHUA_YES)
     {
       bottom_name = "Any_Bottom_Ruler";
       left_name = "Any_Left_Ruler";
@@ -1168,15 +1168,15 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
 
   private void disp_ruler1()
   {
-    int cnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.South) / 2;
-    int rcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.West) / 2;
-    int tcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.North) / 2;
-    int lcnt = CardPosService.Instance.Get_Screen_Cnt((int)CardPosService.Screen.East) / 2;
+    int cnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_BOTTOM) / 2;
+    int rcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_RIGHT) / 2;
+    int tcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_TOP) / 2;
+    int lcnt = CardPosService.Instance.Get_Screen_Cnt(ConstData.SCREEN_LEFT) / 2;
     string bottom_name = "Bottom_Ruler";
     string left_name = "Left_Ruler";
     string right_name = "Right_Ruler";
     string top_name = "Top_Ruler";
-    if (ParamService.Instance.Get_Any_Zhua() == (int)Param.AnyZhua.Yes)
+    if (ParamService.Instance.Get_Any_Zhua() == ConstData.ANY_ZHUA_YES)
     {
       bottom_name = "Any_Bottom_Ruler";
       left_name = "Any_Left_Ruler";
@@ -1232,7 +1232,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     string left_name = "Left_Ruler";
     string right_name = "Right_Ruler";
     string top_name = "Top_Ruler";
-    if (ParamService.Instance.Get_Any_Zhua() == (int)Param.AnyZhua.Yes)
+    if (ParamService.Instance.Get_Any_Zhua() == ConstData.ANY_ZHUA_YES)
     {
       bottom_name = "Any_Bottom_Ruler";
       left_name = "Any_Left_Ruler";
@@ -1248,11 +1248,11 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   {
     switch (ParamService.Instance.Get_Bg_Color())
     {
-      case (int)Param.BG.Black:
+      case ConstData.BG_COLOR_BLACK:
         return new Color32(41, 36, 33, 255);
-      case (int)Param.BG.Green:
+      case ConstData.BG_COLOR_GREEN:
         return new Color32(46, 139, 87, 255);
-      case (int)Param.BG.Blue:
+      case ConstData.BG_COLOR_BLUE:
         return new Color32(72, 61, 139, 255);
       default:
         return new Color32(0, 0, 0, 255);

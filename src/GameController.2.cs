@@ -2,11 +2,11 @@ using UnityEngine;
 using Entitas;
 using Entitas.Unity;
 
-public class GameController : MonoBehaviour {
+public partial class GameController : MonoBehaviour {
     EntityService _entityService;
     StartHandService _startHandService;
     GameContext _context;
-    void Start()
+    void init_services()
     {
         _context = Contexts.sharedInstance.game;
         _entityService = EntityService.singleton;

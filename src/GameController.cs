@@ -1,11 +1,12 @@
 using UnityEngine;
 using Entitas;
 
-public class GameController : MonoBehaviour {
+public partial class GameController : MonoBehaviour {
     public Services services = Services.singleton;
     Systems _systems;
 
     void Start() {
+        init_services();
         var contexts = Contexts.sharedInstance;
         services.Initialize(contexts, this);
         _systems = new GameSystems(contexts, this);

@@ -1,4 +1,5 @@
 using Entitas;
+using Entitas.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using System;
 using Entitas;
+using Entitas.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
@@ -74,12 +75,12 @@ public class GameSetView : MonoBehaviour, IView, IStateListener
     }
 
     /// <summary>
-    /// A state change to GameHuaSet is treated as a cancel. It has no effect while the flower panel
-    /// is open.
+    /// A state change to GAME_STATE_GAME_SET_CANCEL is treated as a cancel. It has no effect while
+    /// the flower panel is open.
     /// </summary>
     public void OnState(GameEntity entity, int value)
     {
-        if (_gameContext.state.value == (int)ShowUtils.State.GameHuaSet)
+        if (_gameContext.state.value == ConstData.GAME_STATE_GAME_SET_CANCEL)
         {
             OnCancel_Click();
         }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Entitas;
 using UnityEngine.UI;
-using Com.Prog.Game;
+using Entitas.Unity;
 
 /// <summary>
 /// View for one card on the table. It follows its entity's ID1 to place itself by seat and slot,

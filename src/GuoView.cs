@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Entitas.Unity;
 
 public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 	GameEntity g_entity;

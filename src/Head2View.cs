@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Entitas.Unity;
 
 public class Head2View : MonoBehaviour,IView,IDestroyedListener {
 	GameEntity g_entity;

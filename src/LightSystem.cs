@@ -8,8 +8,8 @@ using System.Text;
 using DG.Tweening;
 
 /// <summary>
-/// Connects to the lighting controller over TCP when NetState becomes LIGHT_LOGIN or LIGHT_CLACK,
-/// and drops the link on LIGHT_CLOSE. A background thread handles the controller's frames and
+/// Connects to the lighting controller over TCP when NetState becomes LIGHT_ON or LIGHT_OFF,
+/// and drops the link on LIGHT_FINISH. A background thread handles the controller's frames and
 /// writes the resulting NetState back.
 /// </summary>
 public class LightSystem : ReactiveSystem<GameEntity>
@@ -33,31 +33,31 @@ public class LightSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.netState.value == NetworkState.LIGHT_LOGIN
-                 || entity.netState.value == NetworkState.LIGHT_CLOSE
-                 || entity.netState.value == NetworkState.LIGHT_CLACK;
+        return entity.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON
+                 || entity.netState.value == ConstData.GAME_STATE_NET_LIGHT_FINISH
+                 || entity.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF;
     }
 
     protected override void Execute(List<GameEntity> entities)
     {
         // This reads the unique NetState rather than the collected entities, so only the latest
         // value in a batch is acted on.
-        if (this._context.netState.value == NetworkState.LIGHT_CLOSE)
+        if (this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_FINISH)
         {
             if (socketSend != null)
             {
-                // LIGHT_CLOSE only ends the link locally and sends no light-off frame. LIGHT_CLACK
+                // LIGHT_FINISH only ends the link locally and sends no light-off frame. LIGHT_OFF
                 // is the state that switches the light off.
                 c_thread.Abort();
                 socketSend.Shutdown(SocketShutdown.Both);
                 socketSend.Close();
                 socketSend = null;
 
-                _context.ReplaceNetState(NetworkState.NONE);
+                _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
             }
             else
             {
-                _context.ReplaceNetState(NetworkState.NONE);
+                _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
             }
 
             return;
@@ -83,23 +83,23 @@ public class LightSystem : ReactiveSystem<GameEntity>
         catch
         {
             Debug.Log("连接错误!!!");
-            // A failed connect turns LIGHT_LOGIN into LIGHT_LOGIN_ERR and LIGHT_CLACK into
-            // LIGHT_CLOSE_ERR.
-            if (this._context.netState.value == NetworkState.LIGHT_LOGIN)
+            // A failed connect turns LIGHT_ON into LIGHT_ON_ERROR and LIGHT_OFF into
+            // LIGHT_OFF_ERROR.
+            if (this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON)
             {
-                _context.ReplaceNetState(NetworkState.LIGHT_LOGIN_ERR);
+                _context.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_ON_ERROR);
             }
             else
             {
-                _context.ReplaceNetState(NetworkState.LIGHT_CLOSE_ERR);
+                _context.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF_ERROR);
             }
         }
     }
 
 	/// <summary>
 	/// Runs on the background thread. A zero-length read means the controller closed the
-	/// connection, so the loop ends, the socket is closed and NetState goes back to NONE. An
-	/// exception on one read skips to the next read.
+	/// connection, so the loop ends, the socket is closed and NetState goes back to
+	/// GAME_STATE_NET_NULL. An exception on one read skips to the next read.
 	/// </summary>
 	private void Received(object o)
 	{
@@ -129,13 +129,13 @@ public class LightSystem : ReactiveSystem<GameEntity>
 		            if(buffer[3] == 0x02)
 		            {
 					    register_client(buffer);
-		                // The state at registration time picks the command: LIGHT_LOGIN sends
-		                // light on, LIGHT_CLACK sends light off.
-		                if(this._context.netState.value == NetworkState.LIGHT_LOGIN)
+		                // The state at registration time picks the command: LIGHT_ON sends
+		                // light on, LIGHT_OFF sends light off.
+		                if(this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON)
 		                {
 		                    send_light_on();
 		                }
-		                else if(this._context.netState.value == NetworkState.LIGHT_CLACK)
+		                else if(this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_OFF)
 		                {
 		                    send_light_off();
 		                }
@@ -164,7 +164,7 @@ public class LightSystem : ReactiveSystem<GameEntity>
 		socketSend.Close();
 		socketSend = null;
 
-		_context.ReplaceNetState(NetworkState.NONE);
+		_context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
 	}
 
    	/// <summary>
@@ -327,7 +327,7 @@ public class LightSystem : ReactiveSystem<GameEntity>
 
 	/// <summary>
 	/// Accepts only type 0x0E with the trailer at offsets 12-14, and only when bytes 4-11 spell the
-	/// configured product id. Every state other than LIGHT_LOGIN ends in LIGHT_CLOSE_OK, so the
+	/// configured product id. Every state other than LIGHT_ON ends in LIGHT_OFF_OK, so the
 	/// light-off reply lands there too.
 	/// </summary>
 	private void analysis_data(byte[] buffer)
@@ -358,16 +358,16 @@ public class LightSystem : ReactiveSystem<GameEntity>
 		        return;
 		    }
 
-		    if(this._context.netState.value == NetworkState.LIGHT_LOGIN)
+		    if(this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON)
 		    {
 
-		        _context.ReplaceNetState(NetworkState.LIGHT_LOGIN_OK);
+		        _context.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_ON_OK);
 
 		    }
 		    else
 		    {
 
-		        _context.ReplaceNetState(NetworkState.LIGHT_CLOSE_OK);
+		        _context.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF_OK);
 		    }
 
 		}

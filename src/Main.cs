@@ -9,6 +9,7 @@ using System.Threading;
 using System.Net;
 using System.Net.Sockets;
 using Entitas;
+using Entitas.Unity;
 
 /// <summary>
 /// Start screen, shown while state is 28. Play starts from here only after the network and product

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Entitas;
+using Entitas.Unity;
 
 /// <summary>
 /// A tappable action prompt, or, for type 5, a ting marker placed by seat.

@@ -26,19 +26,19 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        if (entity.netState.value == NetStateType.NetConnect || entity.netState.value == NetStateType.NetDisConnect)
+        if (entity.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH || entity.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE)
         {
             return true;
         }
-        if (entity.netState.value == NetStateType.NetSetCard)
+        if (entity.netState.value == ConstData.GAME_STATE_NET_SET_CARD)
         {
             return true;
         }
-        if (entity.netState.value == NetStateType.Win)
+        if (entity.netState.value == ConstData.GAME_STATE_NET_SET_CARD_CLOSE)
         {
             return true;
         }
-        if (entity.netState.value == NetStateType.Drop)
+        if (entity.netState.value == ConstData.GAME_STATE_NET_SET_CARD_EXIT)
         {
             return true;
         }
@@ -47,7 +47,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
 
     protected override void Execute(List<GameEntity> entities)
     {
-        if (_context.netState.value == NetStateType.NetDisConnect || _context.netState.value == NetStateType.Win || _context.netState.value == NetStateType.Drop)
+        if (_context.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE || _context.netState.value == ConstData.GAME_STATE_NET_SET_CARD_CLOSE || _context.netState.value == ConstData.GAME_STATE_NET_SET_CARD_EXIT)
         {
 
             if (socketSend != null)
@@ -56,13 +56,13 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
                 socketSend.Shutdown(SocketShutdown.Both);
                 socketSend.Close();
                 socketSend = null;
-                if (_context.netState.value == NetStateType.NetDisConnect)
+                if (_context.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE)
                 {
-                    _context.ReplaceNetState(NetStateType.NetClose);
+                    _context.ReplaceNetState(ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE_FINISH);
                 }
                 else
                 {
-                    _context.ReplaceNetState(NetStateType.NetNone);
+                    _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
                 }
             }
             return;
@@ -90,7 +90,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
         catch
         {
             Debug.Log("连接错误!!!");
-            _context.ReplaceNetState(NetStateType.NetNone);
+            _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
         }
     }
 
@@ -118,11 +118,11 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
                     if (buffer[3] == 0x02)
                     {
                         register_client(buffer);
-                        if (_context.netState.value == NetStateType.NetSetCard)
+                        if (_context.netState.value == ConstData.GAME_STATE_NET_SET_CARD)
                         {
                             send_set_card();
                         }
-                        else if (_context.netState.value == NetStateType.NetConnect)
+                        else if (_context.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH)
                         {
                             send_search_card();
                         }
@@ -151,7 +151,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
         socketSend.Shutdown(SocketShutdown.Both);
         socketSend.Close();
         socketSend = null;
-        _context.ReplaceNetState(NetStateType.NetNone);
+        _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
     }
     void register_client(byte[] t_buffer)
     {
@@ -332,7 +332,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
             Debug.Log("客户端得到设置张数指令错误!!!");
             return;
         }
-        _context.ReplaceNetState(NetStateType.NetOk);
+        _context.ReplaceNetState(ConstData.GAME_STATE_NET_SET_CARD_OK);
     }
     void get_card_net(byte[] buffer)
     {
@@ -475,7 +475,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
 
         if (gear > 0)
         {
-            _context.ReplaceNetState(NetStateType.NetBack);
+            _context.ReplaceNetState(ConstData.GAME_STATE_NET_CARD_SEARCH_OK);
         }
         Debug.Log("---net search---change_gear:" + gear);
         _context.ReplaceGear(gear);

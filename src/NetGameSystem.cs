@@ -21,7 +21,7 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 
   	protected override bool Filter(GameEntity entity)
   	{
-		return (entity.netState.value == NetStateType.Ready);
+		return (entity.netState.value == ConstData.GAME_STATE_NET_GAME);
   	}
 
   	protected override void Execute(List<GameEntity> entities)
@@ -32,10 +32,10 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 		int cards=NetCardServer.Instance.get_data(server_card);
 		if(cards==0)
 		{
-			_context.ReplaceNetState(NetStateType.Send);
+			_context.ReplaceNetState(ConstData.GAME_STATE_NET_SEND);
 			return;
 		}
-		_context.ReplaceState(StateType.Start);
+		_context.ReplaceState(ConstData.GAME_STATE_EXERCISE);
 		string str="";
 		for(i=0;i<cards;i++)
 		{
@@ -104,7 +104,7 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 				pos_dir[i] = scr_dir_n;
 				pos_screen_id[i] = cnt_num;
 			}
-			gameEntity_card.AddCardOwner(CardOwnerType.Computer);
+			gameEntity_card.AddCardOwner(ConstData.OWNER_GAME_DESK);
 			gameEntity_card.AddID2(i);
 			gameEntity_card.AddType(0);
 			gameEntity_card.isInteractive = true;

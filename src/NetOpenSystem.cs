@@ -37,22 +37,22 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return ((entity.netState.value == NetStateType.Open)
-		|| (entity.netState.value == NetStateType.Close)|| (entity.netState.value == NetStateType.Back) || (entity.netState.value == NetStateType.Stop));
+		return ((entity.netState.value == ConstData.GAME_STATE_NET_OPEN_WAIT)
+		|| (entity.netState.value == ConstData.GAME_STATE_NET_CLOSE)|| (entity.netState.value == ConstData.GAME_STATE_NET_OPEN_WAIT1) || (entity.netState.value == ConstData.GAME_STATE_NET_EXIT_CLOSE));
 	}
 
 	protected override void Execute(List<GameEntity> entities)
 	{
-		if(_context.netState.value == NetStateType.Back)
+		if(_context.netState.value == ConstData.GAME_STATE_NET_OPEN_WAIT1)
 		{
-			_context.ReplaceNetState(NetStateType.Send);
+			_context.ReplaceNetState(ConstData.GAME_STATE_NET_SEND);
 			return;
 		}
-		else if((_context.netState.value == NetStateType.Close) || (_context.netState.value == NetStateType.Stop))
+		else if((_context.netState.value == ConstData.GAME_STATE_NET_CLOSE) || (_context.netState.value == ConstData.GAME_STATE_NET_EXIT_CLOSE))
 		{
-			if(_context.netState.value == NetStateType.Close)
+			if(_context.netState.value == ConstData.GAME_STATE_NET_CLOSE)
 			{
-				_context.ReplaceNetState(NetStateType.NetNone);
+				_context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
 			}
 			
 			if(r_thread!=null)
@@ -80,15 +80,15 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 				socketWatch.Close();
 				socketWatch = null;
 			}
-			if (_context.netState.value == NetStateType.Stop)
+			if (_context.netState.value == ConstData.GAME_STATE_NET_EXIT_CLOSE)
 			{
-				_context.ReplaceNetState(NetStateType.Down);
+				_context.ReplaceNetState(ConstData.GAME_STATE_NET_EXIT_FINISH);
 			}
 			return;
 
 		}
 		
-		_context.ReplaceNetState(NetStateType.Start);
+		_context.ReplaceNetState(ConstData.GAME_STATE_NET_OPEN);
 
 		Debug.Log("NetOpenSystem");
 		try
@@ -110,7 +110,7 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 		catch
 		{
 			Debug.Log("服务器启动失败...");
-			_context.ReplaceNetState(NetStateType.Error);
+			_context.ReplaceNetState(ConstData.GAME_STATE_NET_FAIL);
 		}
 	}
 	private void Listen(object o)
@@ -124,7 +124,7 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 				c_socketSend = serverWatch.Accept();
 				Debug.Log(c_socketSend.RemoteEndPoint.ToString() + ":连接成功!");
 
-				_context.ReplaceNetState(NetStateType.Send);
+				_context.ReplaceNetState(ConstData.GAME_STATE_NET_SEND);
 
 				r_thread = new Thread(Received);
 				r_thread.IsBackground = true;
@@ -156,7 +156,7 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 						if (num == 0)
 						{
 							Debug.Log("receive 000!!!");
-							_context.ReplaceNetState(NetStateType.Disco);
+							_context.ReplaceNetState(ConstData.GAME_STATE_NET_WAIT_CLIENT);
 							break;
 						}
 						else if(num==14)
@@ -179,7 +179,7 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 					}
 					catch
 					{
-						_context.ReplaceNetState(NetStateType.Disco);
+						_context.ReplaceNetState(ConstData.GAME_STATE_NET_WAIT_CLIENT);
 						Debug.Log("连接异常断开！！");
 						break;
 					}
@@ -353,9 +353,9 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 			return;
 		}
 		NetCardServer.Instance.add_data(card, card_pos);
-		if (_context.netState.value == NetStateType.Send)
+		if (_context.netState.value == ConstData.GAME_STATE_NET_SEND)
 		{
-			_context.ReplaceNetState(NetStateType.Ready);
+			_context.ReplaceNetState(ConstData.GAME_STATE_NET_GAME);
 		}
 	}
 	int translate_card(byte code)

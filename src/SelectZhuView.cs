@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Entitas;
+using Entitas.Unity;
 
 
 public class SelectZhuView : MonoBehaviour, IView , IDestroyedListener

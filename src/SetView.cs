@@ -105,7 +105,7 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
         // empty ID skips both this and the local popup path.
         if (!is_eee_flag(g_product.ID) && g_product.ID.Length > 0)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Server_Cnt);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_CARD_SEARCH);
         }
 	}
 	
@@ -162,14 +162,14 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
         // stays open with the text already empty.
         CardCnt_Set_OK();
         Save_Set();
-        _gameContext.ReplaceState((int)EnumGameState.GS_Destroy_Set_View);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_MAIN);
         destroy();
 
         // Any active network state is replaced with the exit confirm so the server side learns the
-        // panel closed. With NS_Null nothing is sent.
-        if (_gameContext.netState.value != (int)EnumNetState.NS_Null)
+        // panel closed. With GAME_STATE_NET_NULL nothing is sent.
+        if (_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Server_EXIT_CONFIRM);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_SET_CARD_EXIT);
         }
     }
 
@@ -194,12 +194,12 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
             return;
         }
 
-        _gameContext.ReplaceState((int)EnumGameState.GS_Destroy_Set_View);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_MAIN);
         destroy();
 
-        if (_gameContext.netState.value != (int)EnumNetState.NS_Null)
+        if (_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Server_EXIT_CONFIRM);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_SET_CARD_EXIT);
         }
     }
 
@@ -223,24 +223,24 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
         Debug.Log("--OnCardCnt_Click-0----state:" + _gameContext.netState.value);
         // These states mean a server request is already pending, so further presses are dropped
         // until OnNetState resets them.
-        if (_gameContext.netState.value == (int)EnumNetState.NS_Click_Join
-            || _gameContext.netState.value == (int)EnumNetState.NS_Click_Enter
-            || _gameContext.netState.value == (int)EnumNetState.NS_Click_Token)
+        if (_gameContext.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH
+            || _gameContext.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE_FINISH
+            || _gameContext.netState.value == ConstData.GAME_STATE_NET_SET_CARD_CLOSE)
         {
             return;
         }
 
         // Once any network exchange is active, the press is forwarded to the server as a gear
         // request instead of opening the local popup.
-        if (_gameContext.netState.value != (int)EnumNetState.NS_Null)
+        if (_gameContext.netState.value != ConstData.GAME_STATE_NET_NULL)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Click_Cnt);//点击按钮档位设定
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE);//点击按钮档位设定
             return;
         }
 
         if (!is_eee_flag(g_product.ID) && g_product.ID.Length > 0)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Click_Join);//房卡进入服务器
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_CARD_SEARCH);//房卡进入服务器
             return;
         }
 
@@ -255,12 +255,12 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
     }
 
     /// <summary>
-    /// Ignored once the state is NS_HaveNet, because the server has fixed the gear. A gear of 0 or
-    /// below is also ignored.
+    /// Ignored once the state is GAME_STATE_NET_SET_CARD_OK, because the server has fixed the gear.
+    /// A gear of 0 or below is also ignored.
     /// </summary>
     public void OnGear(GameEntity entity, int gear)
     {
-        if(_gameContext.netState.value == (int)EnumNetState.NS_HaveNet)
+        if(_gameContext.netState.value == ConstData.GAME_STATE_NET_SET_CARD_OK)
         {
             return ;//服务器确定档位后，本地不能在修改档位，否则会出错。
         }
@@ -273,7 +273,7 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
             set_card_cnt(gear, total);
 
             // Shows the NetCardCnt marker only when this gear came from the network exchange.
-            if (_gameContext.netState.value == (int)EnumNetState.NS_WITH_NET_CNT_SET)
+            if (_gameContext.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_OK)
             {
                 Debug.Log("net gear!!!");
                 set_card_cnt_net();
@@ -287,18 +287,18 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
     /// </summary>
     public void OnNetState(GameEntity entity, int value)
     {
-        if (value == (int)EnumNetState.NS_NET_CNT_ERROR )
+        if (value == ConstData.GAME_STATE_NET_FAIL )
         {
-            // On a count error the state is reset to NS_Null first, so the repeated
+            // On a count error the state is reset to GAME_STATE_NET_NULL first, so the repeated
             // OnCardCnt_Click takes the account or local path instead of being forwarded again.
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Null);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
             OnCardCnt_Click();
         }
-        else if (value == (int)EnumNetState.NS_Net_Gear_Nouse)
+        else if (value == ConstData.GAME_STATE_NET_CARD_SEARCH_OK)
         {
             // The lock state is set before applying the server gear, which is read from the
             // context gear component, not from a parameter.
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Net_Gear_Lock);//服务器确定档位后，本地不能在修改档位，否则会出错。
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_SET_CARD_OK);//服务器确定档位后，本地不能在修改档位，否则会出错。
 
             int gear = _gameContext.gear.gear;
             if (gear > 0)
@@ -310,19 +310,19 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
                 set_card_cnt_net();
             }
         }
-        else if(_gameContext.netState.value == (int)EnumNetState.NS_Click_Enter)
+        else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_CARD_SEARCH_CLOSE_FINISH)
         {
             // The state is reset before the local popup opens, so the next OnCardCnt_Click is not
             // swallowed by the pending-click check.
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Null);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
 
 			 gear_entity = _gameContext.CreateEntity();
 			 gear_entity.AddCloseCardDisp(0);
 			 gear_entity.AddAsset("CardGear");
         }
-        else if(_gameContext.netState.value == (int)EnumNetState.NS_Click_Token)
+        else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_SET_CARD_CLOSE)
         {
-            _gameContext.ReplaceNetState((int)EnumNetState.NS_Null);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
         }
     }
 

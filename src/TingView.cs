@@ -1,4 +1,6 @@
 using UnityEngine;
+using Entitas;
+using Entitas.Unity;
 /// <summary>
 /// Shows one waiting tile for its entity and places it by seat direction. It removes itself when
 /// the entity is marked Destroyed.
@@ -97,7 +99,7 @@ public class TingView : MonoBehaviour, IView,IDestroyedListener
         // rotation.
         switch (screenDir)
         {
-            case (int)ScreenDir.EAST:
+            case ConstData.DIR_EAST:
                 x = east_x;
                 y = east_y;
                 // Each index id1 moves the tile one tile-width from the base point, and index 0
@@ -107,7 +109,7 @@ public class TingView : MonoBehaviour, IView,IDestroyedListener
                 v3 = new Vector3(x, y, 10);
                 transform.localPosition = v3;
                 break;
-            case (int)ScreenDir.NAN:
+            case ConstData.DIR_SOURTH:
                 x = nan_x;
                 y = nan_y;
                 y = y + g_width / 100 * id1;
@@ -117,14 +119,14 @@ public class TingView : MonoBehaviour, IView,IDestroyedListener
                 // link.
                 transform.Rotate(new Vector3(0, 0, 90));
                 break;
-            case (int)ScreenDir.XI:
+            case ConstData.DIR_WEST:
                 x = xi_x;
                 y = xi_y;
                 x = x - g_width / 100 * id1;
                 v3 = new Vector3(x, y, 10);
                 transform.localPosition = v3;
                 break;
-            case (int)ScreenDir.BEI:
+            case ConstData.DIR_NORTH:
                 x = bei_x;
                 y = bei_y;
                 y = y - g_width / 100 * id1;

@@ -1,4 +1,6 @@
 using UnityEngine;
+using Entitas;
+using Entitas.Unity;
 /// <summary>
 /// Seat direction marker. Its sprite is picked from the seat table, and it jumps to a fixed spot
 /// when selected.

@@ -5,8 +5,8 @@ namespace StartHandSpace
     public class Head2Start : StartHand
     {
         /// <summary>
-        /// Advances one step per call through IDLE, START_HAND_HEAD2 and START_HAND_HEAD3. Any
-        /// other state splits the head blocks off the wall and enters START_HAND. Each early return
+        /// Advances one step per call through HEAD2_START, HEAD2_WAIT and HEAD2_FINISH. Any
+        /// other state splits the head blocks off the wall and enters HEAD2_POS. Each early return
         /// leaves the state unchanged, so the same step runs again on the next call.
         /// </summary>
         public override void do_start_hand(GameEntity[] t_entity_set, int t_screen_dir, int t_dir_id)
@@ -16,11 +16,11 @@ namespace StartHandSpace
             GameContext _context = get_context();
             switch (_context.state.value)
             {
-                case C_STATE.IDLE:
+                case ConstData.GAME_STATE_HEAD2_START:
                     int head_start;
                     // In jump mode 3 the first pass only creates the EveryJump marker and hands
-                    // over to JUMP_TOUZI. The deal goes on when IDLE is entered again with the
-                    // marker present.
+                    // over to HEAD2_EVERY_JUMP. The deal goes on when HEAD2_START is entered again
+                    // with the marker present.
                     if (ParamService.Instance.Get_Jump() == 3)
                     {
                         foreach (GameEntity e in _context.GetEntities().Where(e => e.hasAsset && e.asset.value == "EveryJump"))
@@ -33,7 +33,7 @@ namespace StartHandSpace
                             t_select = _context.CreateEntity();
                             t_select.AddID(1);
                             t_select.AddAsset("EveryJump");
-                            _context.ReplaceState(C_STATE.JUMP_TOUZI);
+                            _context.ReplaceState(ConstData.GAME_STATE_HEAD2_EVERY_JUMP);
                             return;
                         }
                     }
@@ -47,7 +47,7 @@ namespace StartHandSpace
                     {
                         // In jump mode 3 the selected wall card replaces the start side and id
                         // passed in, and its selection is cleared.
-                        foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+                        foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
                         {
                             t_screen_dir = e.screenDir.value;
                             t_dir_id = e.iD1.value;
@@ -57,17 +57,17 @@ namespace StartHandSpace
                     }
                     update_desk_pos(_context, t_screen_dir, t_dir_id);
                     head_start = update_head_pos(_context, t_zhu_screen_dir, t_screen_dir, t_dir_id);
-                    // A negative value means a head card is still missing, so the state stays IDLE
-                    // and the step is retried.
+                    // A negative value means a head card is still missing, so the state stays
+                    // HEAD2_START and the step is retried.
                     if (head_start < 0)
                     {
                         return;
                     }
                     CardPosService.Instance.set_head2_start(head_start);
-                    _context.ReplaceState(C_STATE.START_HAND_HEAD2);
+                    _context.ReplaceState(ConstData.GAME_STATE_HEAD2_WAIT);
                     break;
-                case C_STATE.START_HAND_HEAD2:
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == (int)C_CARD.TYPE.CARD))
+                case ConstData.GAME_STATE_HEAD2_WAIT:
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD))
                     {
                         // Waits while any selected card still has an owner from 37 to 40.
                         if (e.cardOwner.value >= 37 && e.cardOwner.value <= 40)
@@ -75,15 +75,15 @@ namespace StartHandSpace
                             return;
                         }
                     }
-                    _context.ReplaceState(C_STATE.START_HAND_HEAD3);
+                    _context.ReplaceState(ConstData.GAME_STATE_HEAD2_FINISH);
                     break;
-                case C_STATE.START_HAND_HEAD3:
+                case ConstData.GAME_STATE_HEAD2_FINISH:
                     do_start_hand_finish(_context, t_entity_set, t_zhu_screen_dir);
                     break;
                 default:
-                    _context.ReplaceState(C_STATE.START_HAND);
+                    _context.ReplaceState(ConstData.GAME_STATE_HEAD2_POS);
                     int[] owner = new int[2];
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
                     {
                         if (e.isSel)
                         {
@@ -97,7 +97,7 @@ namespace StartHandSpace
                         }
                         e.ReplaceID1(owner[1]);
                     }
-                    // This marker is consumed in IDLE.
+                    // This marker is consumed in HEAD2_START.
                     t_select = _context.CreateEntity();
                     t_select.AddAsset("select_head2");
                     break;
@@ -108,7 +108,7 @@ namespace StartHandSpace
             GameEntity t_select = null;
             // Waits until no selected wall card still carries the isCardSort flag set by
             // update_head_pos.
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 if (e.isCardSort)
                 {
@@ -145,7 +145,7 @@ namespace StartHandSpace
             int t_new = 0;
             // Places each wall card by its offset from the head start. One out-of-range offset
             // aborts the whole deal before anything is dealt.
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 t_id = TouchSortService.Instance.get_start_id(e.iD1.value, e.screenDir.value, start_id, t_card_cnt);
                 if (t_id >= t_card_cnt)
@@ -299,7 +299,7 @@ namespace StartHandSpace
                 index = id[j];
                 if (t_entity_set[index] != null)
                 {
-                    t_entity_set[index].ReplaceOpenCardDisp((int)C_ZHAMA.CARD_END_COLOR);
+                    t_entity_set[index].ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
                     return;
                 }
             }
@@ -322,11 +322,11 @@ namespace StartHandSpace
             bool ret_val = true;
             switch (t_screen)
             {
-                case (int)C_STATE.DIR.EAST:
+                case ConstData.DIR_EAST:
                     if (id1 < 6)
                     {
                         pos[1] = id1;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     else if (id1 < (t_east - 6))
                     {
@@ -337,14 +337,14 @@ namespace StartHandSpace
                     else
                     {
                         pos[1] = id1 - (t_east - 6) + 6;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     break;
-                case (int)C_STATE.DIR.SOUTH:
+                case ConstData.DIR_SOURTH:
                     if (id1 < 6)
                     {
                         pos[1] = id1;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     else if (id1 < (t_south - 6))
                     {
@@ -355,14 +355,14 @@ namespace StartHandSpace
                     else
                     {
                         pos[1] = id1 - (t_south - 6) + 6;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     break;
-                case (int)C_STATE.DIR.WEST:
+                case ConstData.DIR_WEST:
                     if (id1 < 6)
                     {
                         pos[1] = id1;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     else if (id1 < (t_west - 6))
                     {
@@ -373,14 +373,14 @@ namespace StartHandSpace
                     else
                     {
                         pos[1] = id1 - (t_west - 6) + 6;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     break;
-                case (int)C_STATE.DIR.NORTH:
+                case ConstData.DIR_NORTH:
                     if (id1 < 6)
                     {
                         pos[1] = id1;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     else if (id1 < (t_north - 6))
                     {
@@ -391,7 +391,7 @@ namespace StartHandSpace
                     else
                     {
                         pos[1] = id1 - (t_north - 6) + 6;
-                        pos[0] = (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + screen; // gp
+                        pos[0] = ConstData.OWNER_GAME_DESK_HEAD2_1 + screen; // gp
                     }
                     break;
             }
@@ -415,7 +415,7 @@ namespace StartHandSpace
             int t_screen_cnt = get_dir_cnt(t_screen_dir, t_dir_cnt, dir_id);
 
             int[] pos = new int[2];
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 get_pos(t_screen_dir, start_dir_idx, update_start_id1, e.screenDir.value, e.iD1.value, pos, t_dir_cnt, dir_id, t_screen_cnt);
                 e.ReplaceScreenDir(pos[0]);
@@ -457,7 +457,7 @@ namespace StartHandSpace
             {
                 if (start_id1 < t_dir_cnt[index])
                 {
-                    head[i].ReplaceCardOwner((int)C_STATE.CARD_OWNER.GP_IN_HAND_0);
+                    head[i].ReplaceCardOwner(ConstData.OWNER_GAME_DESK);
                     head[i].ReplaceScreenDir(CardPosService.Instance.Get_Dir_Screen(dir_id[index]));
                     head[i].ReplaceID1(start_id1);
                     head[i].isCardSort = true;
@@ -469,7 +469,7 @@ namespace StartHandSpace
                     // one side.
                     start_id1 = 0;
                     index++;
-                    head[i].ReplaceCardOwner((int)C_STATE.CARD_OWNER.GP_IN_HAND_0);
+                    head[i].ReplaceCardOwner(ConstData.OWNER_GAME_DESK);
                     head[i].ReplaceScreenDir(CardPosService.Instance.Get_Dir_Screen(dir_id[index]));
                     head[i].ReplaceID1(start_id1);
                     head[i].isCardSort = true;
@@ -508,16 +508,16 @@ namespace StartHandSpace
             int ret_val = start_id1;
             switch (t_screen)
             {
-                case (int)C_STATE.DIR.EAST:
+                case ConstData.DIR_EAST:
                     ret_val = start_id1;
                     break;
-                case (int)C_STATE.DIR.SOUTH:
+                case ConstData.DIR_SOURTH:
                     ret_val = start_id1 + cur_cnt[0];
                     break;
-                case (int)C_STATE.DIR.WEST:
+                case ConstData.DIR_WEST:
                     ret_val = start_id1 + cur_cnt[0] + cur_cnt[1];
                     break;
-                case (int)C_STATE.DIR.NORTH:
+                case ConstData.DIR_NORTH:
                     ret_val = start_id1 + cur_cnt[0] + cur_cnt[1] + cur_cnt[2];
                     break;
             }
@@ -549,35 +549,35 @@ namespace StartHandSpace
             {
                 switch (t_screen)
                 {
-                    case (int)C_STATE.DIR.EAST:
+                    case ConstData.DIR_EAST:
                         if (cur_cnt[0] != 0)
                         {
                             dir_cnt[index] = cur_cnt[0];
-                            dir_id[index] = (int)C_STATE.ID.ID_EAST;
+                            dir_id[index] = ConstData.DIR_EAST;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.SOUTH:
+                    case ConstData.DIR_SOURTH:
                         if (cur_cnt[1] != 0)
                         {
                             dir_cnt[index] = cur_cnt[1];
-                            dir_id[index] = (int)C_STATE.ID.ID_SOUTH;
+                            dir_id[index] = ConstData.DIR_SOURTH;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.WEST:
+                    case ConstData.DIR_WEST:
                         if (cur_cnt[2] != 0)
                         {
                             dir_cnt[index] = cur_cnt[2];
-                            dir_id[index] = (int)C_STATE.ID.ID_WEST;
+                            dir_id[index] = ConstData.DIR_WEST;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.NORTH:
+                    case ConstData.DIR_NORTH:
                         if (cur_cnt[3] != 0)
                         {
                             dir_cnt[index] = cur_cnt[3];
-                            dir_id[index] = (int)C_STATE.ID.ID_NORTH;
+                            dir_id[index] = ConstData.DIR_NORTH;
                             index++;
                         }
                         break;
@@ -656,35 +656,35 @@ namespace StartHandSpace
             {
                 switch (t_screen)
                 {
-                    case (int)C_STATE.DIR.EAST:
+                    case ConstData.DIR_EAST:
                         if (cur_cnt[0] != 0)
                         {
                             dir_cnt[index] = cur_cnt[0];
-                            dir_id[index] = (int)C_STATE.ID.ID_EAST;
+                            dir_id[index] = ConstData.DIR_EAST;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.SOUTH:
+                    case ConstData.DIR_SOURTH:
                         if (cur_cnt[1] != 0)
                         {
                             dir_cnt[index] = cur_cnt[1];
-                            dir_id[index] = (int)C_STATE.ID.ID_SOUTH;
+                            dir_id[index] = ConstData.DIR_SOURTH;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.WEST:
+                    case ConstData.DIR_WEST:
                         if (cur_cnt[2] != 0)
                         {
                             dir_cnt[index] = cur_cnt[2];
-                            dir_id[index] = (int)C_STATE.ID.ID_WEST;
+                            dir_id[index] = ConstData.DIR_WEST;
                             index++;
                         }
                         break;
-                    case (int)C_STATE.DIR.NORTH:
+                    case ConstData.DIR_NORTH:
                         if (cur_cnt[3] != 0)
                         {
                             dir_cnt[index] = cur_cnt[3];
-                            dir_id[index] = (int)C_STATE.ID.ID_NORTH;
+                            dir_id[index] = ConstData.DIR_NORTH;
                             index++;
                         }
                         break;
@@ -732,7 +732,7 @@ namespace StartHandSpace
         /// </summary>
         private GameEntity get_head2_entity(GameContext _context, int rely, int idx, int player)
         {
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HEAD_0 + player))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK_HEAD2_1 + player))
             {
                 if (((rely * 6) + idx) == e.iD1.value)
                 {

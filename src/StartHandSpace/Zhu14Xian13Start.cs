@@ -18,7 +18,7 @@ namespace StartHandSpace
             GameContext _context = get_context();
             _context.ReplaceTouchPos(t_start, -1);
             // One out-of-range offset aborts the deal before anything is dealt.
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)C_CARD.TYPE.CARD && e.cardOwner.value == (int)C_STATE.CARD_OWNER.GP_IN_HAND_0))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 j = TouchSortService.Instance.get_start_id(e.iD1.value, e.screenDir.value, t_start, t_card_cnt);
                 if (j >= t_card_cnt)
