@@ -177,6 +177,29 @@ public static class ConstData
     /// entity is created with ID 0 and MaColorSystem acts only on a positive ID.
     /// </summary>
     public const int MOUSE_INPUT_NUMBER = 1;
+    /// <summary>
+    /// ParamService.get_bu_hua value whose replacement for a flower is drawn forward from
+    /// touchPos.cur_pos, as HuaService and HuaSystem do for 0.
+    /// </summary>
+    public const int Bu_Hua = 0;
+    /// <summary>
+    /// ParamService.Get_Reverse_Touch value for drawing forward (CardPosService.get_start_id).
+    /// </summary>
+    public const int Fowrad_Touch = 0;
+    /// <summary>
+    /// Copies get_reply_data must find: four in hand make a kong, two in a player's OWNER_P*_PENG
+    /// block make a pung.
+    /// </summary>
+    public const int GANG_GEN_REPLY = 4;
+    public const int PENG_REPLY = 2;
+    /// <summary>
+    /// Indexes of CreateStartHandSystem.g_class_name, so they keep its order.
+    /// </summary>
+    public const int START_HAND_NORMAL = 0;
+    public const int START_HAND_HEAD2 = 1;
+    public const int START_HAND_ANY = 2;
+    public const int START_HAND_ZHU14X13 = 3;
+    public const int START_HAND_EVERY_JUMP = 4;
 
     public const string PREFABS_PATH = "Prefabs/";
     /// <summary>
@@ -248,6 +271,10 @@ public static class ConstData
     public const int OWNER_GAME_HUA_2 = 42;
     public const int OWNER_GAME_HUA_3 = 43;
     public const int OWNER_GAME_HUA_4 = 44;
+    /// <summary>
+    /// Added to a player's OWNER_P*_PENG owner it gives the same player's OWNER_P*_GANG owner.
+    /// </summary>
+    public const int OWNER_PENG_TO_GANG = OWNER_P1_GANG - OWNER_P1_PENG;
 
 
     public const int DISABLE_INPUT = 0;
@@ -339,6 +366,15 @@ public static class ConstData
     public const float ARROW_FORECAST_TOP_SHIFT = 0.38f;
 
     public const  int ARROW_FORECAST_START = 4;
+    /// <summary>
+    /// Strides that pack an arrow's ID1 in the decimal digits ArrowView reads back: units the
+    /// player (plus ARROW_FORECAST_START for a forecast), tens the stack slot, hundreds the
+    /// ARROW_TYPE_* value + 1, thousands the centre index and ten-thousands the centre count.
+    /// </summary>
+    public const int ARROW_ID1_SLOT = 10;
+    public const int ARROW_ID1_TYPE = 100;
+    public const int ARROW_ID1_UP_ID = 1000;
+    public const int ARROW_ID1_UP_CNT = 10000;
 
     public static string ARROW_EAT_RIGHT = "Arrow_Right1";
     public static string ARROW_PENG_RIGHT = "Arrow_Right2";

@@ -29,7 +29,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     }
 
     protected override bool Filter(GameEntity entity) {
-        if (entity.state.value == GameState.Start) {
+        if (entity.state.value == ConstData.GAME_STATE_START_WAIT) {
             return true;
         }
         // Raw state numbers are admitted alongside the named ones; 69 is not admitted here,
@@ -40,7 +40,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
             return true;
         }
 
-        if (entity.state.value == GameState.DealKeep
+        if (entity.state.value == ConstData.GAME_STATE_ANY_ZHUA
             || entity.state.value == 83) {
             return true;
         }
@@ -49,7 +49,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
             return true;
         }
 
-        if (entity.state.value == GameState.StartMoveCardOut) {
+        if (entity.state.value == ConstData.GAME_STATE_START_WAIT_1) {
             return true;
         }
 
@@ -59,7 +59,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     protected override void Execute (List<GameEntity> entities)
     {
         // Shared services are reset only when a new deal begins, not on the later deal phases.
-        if (_context.state.value == GameState.Start) {
+        if (_context.state.value == ConstData.GAME_STATE_START_WAIT) {
             BackManager.Instance.Clear();
             ParamService.Instance.Clear_Hu();
             Person23Service.Instance.init();
@@ -72,17 +72,17 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         }
         // check_any_finish may switch the state to 69, and the switch below reads the new value;
         // this is how case 69 is reached.
-        if (_context.state.value == GameState.DealKeep)
+        if (_context.state.value == ConstData.GAME_STATE_ANY_ZHUA)
         {
             check_any_finish();
         }
         switch (_context.state.value) {
-            case GameState.Start:
+            case ConstData.GAME_STATE_START_WAIT:
             do_start_wait(_context);
             break;
             case 65:
             case 67:
-            case GameState.DealKeep:
+            case ConstData.GAME_STATE_ANY_ZHUA:
             do_start(_context);
             break;
             case 66:
@@ -93,7 +93,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
             case 83:
             do_any_end(_context);
             break;
-            case GameState.StartMoveCardOut:
+            case ConstData.GAME_STATE_START_WAIT_1:
             do_start_wait(_context);
             break;
             default:
@@ -110,15 +110,15 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     {
         int class_id = get_class_id();
 
-        if (_context.state.value == GameState.Start)
+        if (_context.state.value == ConstData.GAME_STATE_START_WAIT)
         {
             switch (class_id)
             {
-                case (int)STARTHAND.NORMAL:
-                case (int)STARTHAND.Zhu14Xian13:
-                case (int)STARTHAND.EveryJump:
+                case (int)ConstData.START_HAND_NORMAL:
+                case (int)ConstData.START_HAND_ZHU14X13:
+                case (int)ConstData.START_HAND_EVERY_JUMP:
                     foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                    && e.type.value == (int)ENTTYPE.Card
+                    && e.type.value == (int)ConstData.TYPE_CARD
                     && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
                     {
                         // Replacing ID1 with its own value still raises a replace event, so
@@ -126,7 +126,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
                         card.ReplaceID1(card.iD1.value);
                         card.isCardSort = true;
                     }
-                    _context.ReplaceState(GameState.StartMoveCardOut);
+                    _context.ReplaceState(ConstData.GAME_STATE_START_WAIT_1);
                     return true;
                 default:
                     
@@ -136,10 +136,10 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
 
         // While any of those cards still has isCardSort, the phase waits; once none do, it falls
         // through to do_start_wait.
-        if (_context.state.value == GameState.StartMoveCardOut)
+        if (_context.state.value == ConstData.GAME_STATE_START_WAIT_1)
         {
             foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                    && e.type.value == (int)ENTTYPE.Card
+                    && e.type.value == (int)ConstData.TYPE_CARD
                     && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
             {
                 if (card.isCardSort)
@@ -166,25 +166,25 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     {
         if (ParamService.Instance.Get_Head2() == 1 && ParamService.Instance.Get_Hand_Zhang() == 13) {
 
-            return (int)STARTHAND.Head2Start;
+            return (int)ConstData.START_HAND_HEAD2;
         }
 
         if (ParamService.Instance.Get_Any_Zhua() == 1) {
 
-            return (int)STARTHAND.AnyStart;
+            return (int)ConstData.START_HAND_ANY;
         }
 
         if (ParamService.Instance.Get_Zhu14X13_Zhua() == 1) {
 
-            return (int)STARTHAND.Zhu14Xian13;
+            return (int)ConstData.START_HAND_ZHU14X13;
         }
 
         if (ParamService.Instance.Get_Jump() == 3) {
 
-            return (int)STARTHAND.EveryJump;
+            return (int)ConstData.START_HAND_EVERY_JUMP;
         }
 
-        return (int)STARTHAND.NORMAL;
+        return (int)ConstData.START_HAND_NORMAL;
     }
 
     void do_start (GameContext _context)
@@ -202,11 +202,11 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         switch (_context.state.value) {
             case 65:
             case 67:
-            return (int)STARTHAND.Head2Start;
-            case GameState.DealKeep:
-            return (int)STARTHAND.AnyStart;
+            return (int)ConstData.START_HAND_HEAD2;
+            case ConstData.GAME_STATE_ANY_ZHUA:
+            return (int)ConstData.START_HAND_ANY;
             default:
-            return (int)STARTHAND.Head2Start;
+            return (int)ConstData.START_HAND_HEAD2;
             
         }
 
@@ -226,16 +226,16 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         switch (_context.state.value) {
 
             case 66:
-            return (int)STARTHAND.Head2Start;
+            return (int)ConstData.START_HAND_HEAD2;
 
             case 69:
-            return (int)STARTHAND.AnyStart;
+            return (int)ConstData.START_HAND_ANY;
 
             case 80:
-            return (int)STARTHAND.EveryJump;
+            return (int)ConstData.START_HAND_EVERY_JUMP;
 
             default:
-            return (int)STARTHAND.Head2Start;
+            return (int)ConstData.START_HAND_HEAD2;
         }
     }
 

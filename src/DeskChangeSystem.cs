@@ -19,7 +19,7 @@ public class DeskChangeSystem : ReactiveSystem<GameEntity> {
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.DeskChange;
+        return entity.state.value == ConstData.GAME_STATE_DESK_CHANGE_FINISH;
     }
 
     protected override void Execute (List<GameEntity> entities)
@@ -27,16 +27,16 @@ public class DeskChangeSystem : ReactiveSystem<GameEntity> {
         // While any card owned by 1 still has isCardSort, re-set DeskChange so this system runs
         // again. Forecasts are refreshed only after sorting ends.
         foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                && e.type.value == (int)ENTTYPE.Card
+                && e.type.value == (int)ConstData.TYPE_CARD
                 && e.cardOwner.value == 1))
             {
                 if (card.isCardSort)
                 {
-                    _context.ReplaceState(GameState.DeskChange);
+                    _context.ReplaceState(ConstData.GAME_STATE_DESK_CHANGE_FINISH);
                     return;
                 }
             }
         ForeCastService.Instance.Update_all_Forecast(_context,true);
-        _context.ReplaceState(GameState.TingPai);
+        _context.ReplaceState(ConstData.GAME_STATE_FORECAST_ARROW);
     }
 }

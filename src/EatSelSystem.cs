@@ -18,7 +18,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
     }
 
     protected override bool Filter(GameEntity entity) {
-        return entity.state.value == GameState.EatSel;
+        return entity.state.value == ConstData.GAME_STATE_EAT_SEL;
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         // The claimed tile is owned by 15; only the first one is used, and with none nothing
         // happens.
         foreach (var card in _context.GetEntities().Where(e => e.hasType
-                                                       && e.type.value == (int)ENTTYPE.Card
+                                                       && e.type.value == (int)ConstData.TYPE_CARD
                                                        && e.cardOwner.value == 15)) {
             peng_entity = card;
             get_peng_card = true;
@@ -51,12 +51,12 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         }
         // Claimed tile goes to the meld position, face toward the player, owner 20 + player.
         peng_entity.ReplaceID1(CardPosService.Instance.Get_Peng_Pos(t_player_id));
-        peng_entity.ReplaceScreenDir(GetScreenDirection.Self);
+        peng_entity.ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
         peng_entity.ReplaceCardOwner(20 + t_player_id);
 
         //找到吃牌
         foreach (var card in _context.GetEntities().Where(e => e.hasType
-                                            && e.type.value == (int)ENTTYPE.Card
+                                            && e.type.value == (int)ConstData.TYPE_CARD
                                             && e.cardOwner.value == (24 + t_player_id))) {
             // Owner 24 + player marks the offered run choices, and t_eat holds at most 10 of them.
             // The selected one's group is iD1 / 10, e.g. iD1 37 gives group 3.
@@ -101,7 +101,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         t_zu_cnt = ParamService.Instance.Get_Hu_Dir(t_zu_info);
 
         foreach (var card in _context.GetEntities().Where(e=> e.hasType
-            && e.type.value ==(int)ENTTYPE.Arrow
+            && e.type.value ==(int)ConstData.TYPE_ARROW
         )) {
             if (!DataOperateService.Instance.check_grp_exist(t_zu_info,t_zu_cnt,card.iD1.value)) {
                  card.isDestroyed = true;
@@ -111,14 +111,14 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         // A flower in hand takes precedence over the kong check.
         if (ParamService.Instance.check_hua_enable() && ParamService.Instance.get_hua_type() == 1) {
             if (check_hand_hua()) {
-                _context.ReplaceState(GameState.HuaDone);
+                _context.ReplaceState(ConstData.GAME_STATE_PENG_OUT_HUA);
                 return;
             }
         }
         // Only the first entity with state1 receives CanKou or CanGang before the move to Piao.
-        int tst_val = GameState.CanKou;
+        int tst_val = ConstData.GAME_STATE_PENG_OUT_WAIT;
         if (check_hand_gang()) {
-            tst_val = GameState.CanGang;
+            tst_val = ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT;
         }
 
 
@@ -127,7 +127,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         gamestate.state1.value = tst_val;
         break;
         }
-        _context.ReplaceState(GameState.Piao);
+        _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
     }
     /// <summary>
     /// Takes the first hand tile matching eat1 and the first matching eat2. With eat1 equal to
@@ -148,7 +148,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
 
         foreach (var en in _context.GetEntities().Where(e=>
         e.hasType
-        && e.type.value == (int)ENTTYPE.Card
+        && e.type.value == (int)ConstData.TYPE_CARD
         && e.cardOwner.value == 3 + t_player_id)) {
 
             if(!have_eat1 && en.iD.value == eat1)
@@ -222,7 +222,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
 
         //手中及明牌是否有刚
         foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType
-                                            && e.type.value == (int)ENTTYPE.Card
+                                            && e.type.value == (int)ConstData.TYPE_CARD
                                             && e.cardOwner.value == 16 + curPlayer)) {
             t_put_pek_id[t_put_pek_cnt] = entity.iD.value;
             t_put_pek_cnt++;

@@ -575,6 +575,23 @@ public class EntityService {
 	}
 
 	/// <summary>
+	/// A number button's number (a seat counted from 1) goes to the GameBtnSet entity as the ma
+	/// dropdown's does in GameBtnSetView.Ma_Color_Click, and the ma colour marking runs, coming back
+	/// to the current state.
+	/// </summary>
+	public void Send_text_number(int id){
+		foreach (var e in _context.GetEntities().Where(e=>e.hasAsset && e.asset.value=="GameBtnSet")) {
+			e.iD.value = ConstData.MOUSE_INPUT_NUMBER;
+			e.data.value[0] = id;
+		}
+		foreach (var e in _context.GetEntities().Where(e=>e.hasState1)) {
+			e.state1.value = _context.state.value;
+			break;
+		}
+		_context.ReplaceState(ConstData.GAME_STATE_MA_COLOR_WAIT);
+	}
+
+	/// <summary>
 	/// A no-ting message entity for the player exists only after Check_Ting has found at least one
 	/// winning tile.
 	/// </summary>

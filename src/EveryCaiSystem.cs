@@ -17,17 +17,17 @@ public class EveryCaiSystem : ReactiveSystem<GameEntity> {
     }
 
     protected override bool Filter(GameEntity entity) {
-        return entity.state.value == GameState.DealEveryCai || entity.state.value == GameState.DealEveryCaiFinish;
+        return entity.state.value == ConstData.GAME_STATE_EVERY_CAI_SET || entity.state.value == ConstData.GAME_STATE_EVERY_CAI_FINISH;
     }
 
     protected override void Execute (List<GameEntity> entities)
     {
         // Replacing owner 1 with itself raises replace events so those cards refresh; play then
         // goes to state 30.
-        if(_context.state.value == GameState.DealEveryCaiFinish)
+        if(_context.state.value == ConstData.GAME_STATE_EVERY_CAI_FINISH)
         {
             foreach (var card in _context.GetEntities().Where(e=> e.hasType
-            && e.type.value == (int)ENTTYPE.Card
+            && e.type.value == (int)ConstData.TYPE_CARD
             && e.cardOwner.value == 1)) {
                 card.ReplaceCardOwner(1);
             }

@@ -22,7 +22,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
     }
 
     protected override bool Filter(GameEntity entity) {
-        return  entity.state.value == GameState.GangWaitTouch;
+        return  entity.state.value == ConstData.GAME_STATE_GANG_TOUCH;
     }
 
     protected override void Execute (List<GameEntity> entities)
@@ -30,7 +30,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
         // A flower already in hand is handled first and no tile is drawn.
         if (ParamService.Instance.check_hua_enable() && ParamService.Instance.get_hua_type() == 1) {
             if (HuaService.Instance.check_hand_hua(_context)) {
-                _context.ReplaceState(GameState.HuaDoneMa);
+                _context.ReplaceState(ConstData.GAME_STATE_GANG_HUA);
                 return;
             }
         }
@@ -45,7 +45,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             t_card_set[each_id] = null;
         }
         foreach (var id in _context.GetEntities().Where(e=>e.hasType
-                                                       && e.type.value == (int)ENTTYPE.Card
+                                                       && e.type.value == (int)ConstData.TYPE_CARD
                                                        && e.cardOwner.value == 1)) {
             //获取方向
             get_cnt = get_start_id(id.iD1.value,id.screenDir.value,click_id,card_cnt);
@@ -78,7 +78,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             if (t_card_set[t_gang_touch_id[each_id]] == null) {
                 continue;
             }
-            t_card_set[t_gang_touch_id[each_id]].ReplaceOpenCardDisp(InitTouchPos.TouchDispPos.PengPos);
+            t_card_set[t_gang_touch_id[each_id]].ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
             break;
             }
             if (t_card_set[t_gang_touch_id[each_id]] != null) {
@@ -92,7 +92,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
 
                 if(ParamService.Instance.check_is_hua(t_result.iD.value))
                 {
-                    t_result.ReplaceCloseCardDisp(InitTouchPos.TouchDispPos.PengPos);
+                    t_result.ReplaceCloseCardDisp(ConstData.CLOSE_DESK_END);
                     t_huaCnt = EntityService.singleton.Get_Player_Hua_Cnt(_context.curPlayer.player_id);
                     t_card_set[t_gang_touch_id[each_id]].ReplaceID1(t_huaCnt);
                     // Owner 41 + player is the flower area; ID1 is the current flower count, so
@@ -115,7 +115,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             if (t_card_set[t_gang_touch_id[each_id]] == null) {
                 continue;
             }
-            t_card_set[t_gang_touch_id[each_id]].ReplaceOpenCardDisp(InitTouchPos.TouchDispPos.PengPos);
+            t_card_set[t_gang_touch_id[each_id]].ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
             break;
             }
             if (t_card_set[t_gang_touch_id[each_id]] != null) {
@@ -128,7 +128,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
 
                 if(ParamService.Instance.check_is_hua(t_result.iD.value))
                 {
-                    t_result.ReplaceCloseCardDisp(InitTouchPos.TouchDispPos.PengPos);
+                    t_result.ReplaceCloseCardDisp(ConstData.CLOSE_DESK_END);
                     t_huaCnt = EntityService.singleton.Get_Player_Hua_Cnt(_context.curPlayer.player_id);
                     t_card_set[t_gang_touch_id[each_id]].ReplaceID1(t_huaCnt);
                     t_card_set[t_gang_touch_id[each_id]].ReplaceCardOwner(41 + _context.curPlayer.player_id);
@@ -148,14 +148,14 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
         if (t_result == null) {
             return;
         }
-        t_result.ReplaceOpenCardDisp(InitTouchPos.TouchDispPos.PengPos);
-        t_result.ReplaceCardOwner((int)ENTOWNER.Chi0 + _context.curPlayer.player_id);
+        t_result.ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
+        t_result.ReplaceCardOwner((int)ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
 
         // Relies on ENTOWNER's numeric order: every owner from Play1Out to Hand3 gets ID1 -1.
         foreach (var id in _context.GetEntities().Where(e=>e.hasType
-                                            && e.type.value == (int)ENTTYPE.Card
-                                            && e.cardOwner.value >= (int)ENTOWNER.Play1Out
-                                            && e.cardOwner.value <= (int)ENTOWNER.Hand3)) {
+                                            && e.type.value == (int)ConstData.TYPE_CARD
+                                            && e.cardOwner.value >= (int)ConstData.OWNER_FORECAST_PLAYER_1
+                                            && e.cardOwner.value <= (int)ConstData.OWNER_FORECAST_PLAYER_4)) {
             id.ReplaceID1(-1);
         }
         // 可能有决听
@@ -166,7 +166,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
         gamestate.state1.value = 30;
         break;
         }
-        _context.ReplaceState(GameState.TingPai);
+        _context.ReplaceState(ConstData.GAME_STATE_FORECAST_ARROW);
     }
 
     /// <summary>

@@ -24,11 +24,11 @@ public class GuoSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        if(entity.state.value == GameStateType.Guo||entity.state.value == GameStateType.GuoClear || entity.state.value == GameStateType.GuoRecover)
+        if(entity.state.value == ConstData.GAME_STATE_GUO||entity.state.value == ConstData.GAME_STATE_GUO_FINISH || entity.state.value == ConstData.GAME_STATE_SET_GUO_CANCEL)
         {
             return true;
         }
-        if(entity.state.value == GameStateType.StartDraw)
+        if(entity.state.value == ConstData.GAME_STATE_GUO_WAIT)
         {
             return true;
         }
@@ -37,20 +37,20 @@ public class GuoSystem : ReactiveSystem<GameEntity>
 
     protected override void Execute(List<GameEntity> entities)
     {
-        if (_context.state.value == GameStateType.GuoClear)
+        if (_context.state.value == ConstData.GAME_STATE_GUO_FINISH)
         {
-            foreach (GameEntity entity1 in _context.GetEntities().Where(e=>e.hasType && e.type.value == CardType.BOTTOM && e.cardOwner.value == Owner.HOST))
+            foreach (GameEntity entity1 in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 // Replacing State with the same value fires the collector again. This check
                 // therefore repeats on a later execute until no host bottom card is flagged
                 // isCardSort.
                 if (entity1.isCardSort)
                 {
-                    _context.ReplaceState(GameStateType.GuoClear);
+                    _context.ReplaceState(ConstData.GAME_STATE_GUO_FINISH);
                     return;
                 }
             }
-            foreach (GameEntity entity2 in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 entity2.isDestroyed = true;
             }
@@ -67,12 +67,12 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             }
             return;
         }
-        else if (_context.state.value == GameStateType.GuoRecover)
+        else if (_context.state.value == ConstData.GAME_STATE_SET_GUO_CANCEL)
         {
             // Recovery reuses the teardown path.
-            _context.ReplaceState(GameStateType.GuoClear);
+            _context.ReplaceState(ConstData.GAME_STATE_GUO_FINISH);
             return;
-        }else if(_context.state.value == GameStateType.Guo)
+        }else if(_context.state.value == ConstData.GAME_STATE_GUO)
         {
             // Only the first GuoSet entity is read. Its iD selects the operation, and iD2 and data
             // carry the parameters.
@@ -80,46 +80,46 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             {
                 switch (entity.iD.value)
                 {
-                    case GuoID.ALL_DONG:
+                    case ConstData.ALL_GUO_DONG:
                         Do_All_Dong(entity.iD2.value);
                         break;
-                    case GuoID.ALL_ZHANG:
+                    case ConstData.ALL_GUO_ZHANG:
                         Do_All_Zhang(entity.iD2.value);
                         break;
-                    case GuoID.ALL_DONG_HALF:
+                    case ConstData.ALL_GUO_DONGHALF:
                         Do_All_DongHalf(entity.iD2.value);
                         break;
-                    case GuoID.TIAO_ZHANG:
+                    case ConstData.DIR_TIAO_ZHANG:
                         Do_Tiao_Zhang(entity);
                         break;
-                    case GuoID.TIAO_DONG:
+                    case ConstData.DIR_TIAO_DONG:
                         Do_Tiao_Dong(entity);
                         break;
-                    case GuoID.GUO_ZHANG:
+                    case ConstData.DIR_GUO_ZHANG:
                         Do_Guo_Zhang(entity);
                         break;
-                    case GuoID.GUO_DONG:
+                    case ConstData.DIR_GUO_DONG:
                         Do_Guo_Dong(entity);
                         break;
-                    case GuoID.GUO_TWO:
+                    case ConstData.DIR_2_GUO:
                         Do_2_Guo(entity);
                         break;
-                    case GuoID.UP_DOWN:
+                    case ConstData.DIR_UP_DOWN:
                         Do_Up_Down(entity);
                         break;
-                    case GuoID.UP_DOWN_ALL:
+                    case ConstData.DIR_UP_DOWN_ALL:
                         Do_Up_Down_All(entity);
                         break;
-                    case GuoID.RECLY_ZHANG:
+                    case ConstData.DIR_RECLY_ZHANG:
                         Do_Recly_Zhang(entity);
                         break;
-                    case GuoID.BACK:
+                    case ConstData.GUO_BACK:
                         Do_Back();
                         break;
-                    case GuoID.RESET:
+                    case ConstData.GUO_RESET:
                         Do_Reset();
                         break;
-                    case GuoID.OK:
+                    case ConstData.GUO_OK:
                         Do_Guo_OK();
                         break;
                     default:
@@ -127,7 +127,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
                 }
                 break;
             }
-        }else if(_context.state.value == GameStateType.StartDraw)
+        }else if(_context.state.value == ConstData.GAME_STATE_GUO_WAIT)
         {
             // Discards undo history left over from an earlier round, so step keys start again at
             // 0.
@@ -144,14 +144,14 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             infoEntity.AddID2(0);
             infoEntity.AddData(param_info);
             infoEntity.AddAsset("GuoSet");
-            foreach (GameEntity cardEntity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.BOTTOM && e.cardOwner.value == Owner.HOST))
+            foreach (GameEntity cardEntity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 var id1 = CardPosService.Instance.Get_GUO_id1(cardEntity.screenDir.value, cardEntity.iD1.value);
                 GameEntity guoEntity = _context.CreateEntity();
                 guoEntity.AddID(cardEntity.iD.value);
                 guoEntity.AddID1(id1);
                 guoEntity.AddID2(id1);
-                guoEntity.AddType(CardType.GUO);
+                guoEntity.AddType(ConstData.TYPE_GUO);
                 guoEntity.AddAsset("GuoCard");
             }
         }
@@ -161,7 +161,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
     {
         int cardCnt = ParamService.Instance.Get_Card_cnt();
         int[] poss = new int[cardCnt];
-        foreach (GameEntity entity in _context.GetEntities().Where(e=>e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             int id1 = entity.iD1.value;
             poss[entity.iD2.value] = id1;
@@ -183,7 +183,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
     {
         int cardCnt = ParamService.Instance.Get_Card_cnt();
         int[] poss = new int[cardCnt];
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             int id1 = entity.iD1.value;
             poss[entity.iD2.value] = id1;
@@ -272,7 +272,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
                 }
             }
         }
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             int id1 = entity.iD1.value;
             poss[entity.iD2.value] = id1;
@@ -296,7 +296,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         GameEntity[] entities = new GameEntity[2];
         int[] id1s = new int[2];
         int id1;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             poss[entity.iD2.value] = id1;
@@ -333,7 +333,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         GameEntity[] entities1 = new GameEntity[2];
         int[] id1s1 = new int[2];
         int id1;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             poss[entity.iD2.value] = id1;
@@ -368,7 +368,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         {
             id1s[1] = id1s[0] - 1;
         }
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             if(entity.iD1.value == id1s[1])
             {
@@ -420,7 +420,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         {
             g_id_set[i] = id_set[i + 1];
         }
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -443,7 +443,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_min_id = id_set[0] + g_id1_min;
             int need_max_id = g_id1_min - 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e=>e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if(entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -472,7 +472,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_max_id = id_set[0] + g_id1_max;
             int need_min_id = g_id1_max + 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if (entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -518,7 +518,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         {
             g_id_set[i] = id_set[i + 1];
         }
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -544,7 +544,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_min_id = id_set[0] + g_id1_min;
             int need_max_id = g_id1_min - 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if (entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -567,7 +567,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_max_id = id_set[0] + g_id1_max;
             int need_min_id = g_id1_max + 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if (entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -611,7 +611,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         {
             g_id_set[i] = id_set[i + 1];
         }
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -634,7 +634,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_min_id = id_set[0] + g_id1_min;
             int need_max_id = g_id1_min - 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if (entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -657,7 +657,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             int need_max_id = id_set[0] + g_id1_max;
             int need_min_id = g_id1_max + 1;
             j = 0;
-            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+            foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
             {
                 if (entity.iD1.value >= need_min_id && entity.iD1.value <= need_max_id)
                 {
@@ -685,7 +685,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         int[] id1s = new int[cnt];
         int id1;
         int j = 0;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -729,7 +729,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         int[] id1s = new int[ka_screenCnt];
         int id1;
         int j = 0;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -782,7 +782,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             g_id_set[i] = ids[i + 1];
         }
         int id1;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             id1 = entity.iD1.value;
             screenPos[entity.iD2.value] = id1;
@@ -898,7 +898,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         // step is the next free key, so the latest operation's snapshot sits at step - 1.
         step--;
         Memento memento = g_manger.Back(step);
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             entity.ReplaceID1(memento.pos[entity.iD2.value]);
         }
@@ -913,7 +913,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         // Snapshot 0 holds the positions before the first move. Later snapshots are dropped by
         // Clear.
         Memento memento = g_manger.Back(step);
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             entity.ReplaceID1(memento.pos[entity.iD2.value]);
         }
@@ -925,13 +925,13 @@ public class GuoSystem : ReactiveSystem<GameEntity>
         int[] screenPos = new int[all_cnt];
         int id1;
         int deg,id1_1;
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.GUO))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_GUO))
         {
             screenPos[entity.iD2.value] = entity.iD1.value;
         }
         int[] new_deg = new int[ParamService.Instance.Get_Card_cnt()];
         int[] new_id1 = new int[ParamService.Instance.Get_Card_cnt()];
-        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.BOTTOM && e.cardOwner.value == Owner.HOST))
+        foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {
             id1 = CardPosService.Instance.Get_GUO_id1(entity.screenDir.value, entity.iD1.value);
             deg = CardPosService.Instance.Get_Guo_Dir(screenPos[id1]);
@@ -944,7 +944,7 @@ public class GuoSystem : ReactiveSystem<GameEntity>
             new_id1[entity.iD2.value] = id1_1;
         }
         CardPosService.Instance.Back_Card_Pos(new_deg, new_id1, all_cnt);
-        _context.ReplaceState(GameStateType.GuoClear);
+        _context.ReplaceState(ConstData.GAME_STATE_GUO_FINISH);
     }
 
     /// <summary>

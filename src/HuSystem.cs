@@ -21,11 +21,11 @@ public class HuSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.TO_HU;
+        return entity.state.value == ConstData.GAME_STATE_HU;
     }
     protected override void Execute(List<GameEntity> entities)
     {
-        foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == CardType.WALL) && e.cardOwner.value >= CardOwner.TOP_CLOSE_HAND && e.cardOwner.value <= CardOwner.RIGHT_CLOSE_HAND))
+        foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD) && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4))
         {
             amp.ReplaceID1(-1);
         }
@@ -39,7 +39,7 @@ public class HuSystem : ReactiveSystem<GameEntity>
                 amp2.state1.value = 10;
                 break;
             }
-            _context.ReplaceState(GameState.RETURN_TO_HU);
+            _context.ReplaceState(ConstData.GAME_STATE_BACK_FORECAST_ARROW);
         }
     }
 }

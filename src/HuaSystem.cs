@@ -25,18 +25,18 @@ public class HuaSystem : ReactiveSystem<GameEntity>
     /// </summary>
     protected override bool Filter(GameEntity entity)
     {     
-        if(entity.state.value == GameState.TO_HUA1 || 
-            entity.state.value == GameState.RETURN_TO_HUA1 )
+        if(entity.state.value == ConstData.GAME_STATE_TOUCH_HUA || 
+            entity.state.value == ConstData.GAME_STATE_TOUCH_HUA_SORT )
         {
             return true;
         }
-        else if(entity.state.value == GameState.TO_HUA2 || 
-            entity.state.value == GameState.RETURN_TO_HUA2 )
+        else if(entity.state.value == ConstData.GAME_STATE_GANG_HUA || 
+            entity.state.value == ConstData.GAME_STATE_GANG_HUA_SORT )
         {
             return true;
         }
-        else if(entity.state.value == GameState.TO_HUA3 || 
-            entity.state.value == GameState.RETURN_TO_HUA3 )
+        else if(entity.state.value == ConstData.GAME_STATE_PENG_OUT_HUA || 
+            entity.state.value == ConstData.GAME_STATE_PENG_OUT_HUA_SORT )
         {
             return true;
         }
@@ -45,19 +45,19 @@ public class HuaSystem : ReactiveSystem<GameEntity>
     }   
     protected override void Execute(List<GameEntity> entities)
     {
-        if(_context.state.value == GameState.RETURN_TO_HUA1 ||
-            _context.state.value == GameState.RETURN_TO_HUA2 ||
-            _context.state.value == GameState.RETURN_TO_HUA3)
+        if(_context.state.value == ConstData.GAME_STATE_TOUCH_HUA_SORT ||
+            _context.state.value == ConstData.GAME_STATE_GANG_HUA_SORT ||
+            _context.state.value == ConstData.GAME_STATE_PENG_OUT_HUA_SORT)
         {
             hand_sort();
 
             // The RETURN_TO_HUA2 pass uses 20, RETURN_TO_HUA3 uses 18 and RETURN_TO_HUA1 uses 10.
             int speed = 10;
-            if (_context.state.value == GameState.RETURN_TO_HUA2)
+            if (_context.state.value == ConstData.GAME_STATE_GANG_HUA_SORT)
             {
                 speed = 20;
             }
-            else if (_context.state.value == GameState.RETURN_TO_HUA3)
+            else if (_context.state.value == ConstData.GAME_STATE_PENG_OUT_HUA_SORT)
             {
                 speed = 18;
             }
@@ -70,7 +70,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
             }
 
             // All three return states end in the same wait state.
-            _context.ReplaceState(GameState.WAIT_RETURN_HUA1);
+            _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
             return;
         }
 
@@ -81,7 +81,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         int cur_player = _context.curPlayer.player_id;
         
         // The current player's hand is owner 3 + player id.
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == CardType.WALL && e.cardOwner.value == 3 + cur_player))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + cur_player))
         {
             int t_id = entity.iD.value;
             if (ParamService.Instance.check_is_hua(t_id))
@@ -103,30 +103,30 @@ public class HuaSystem : ReactiveSystem<GameEntity>
             hand_hua_id = EntityService.singleton.Get_Player_Hua_Cnt(cur_player); ;
             tmp_spread_set[k].ReplaceID1(hand_hua_id);
             tmp_spread_set[k].ReplaceCloseCardDisp(3);
-            tmp_spread_set[k].ReplaceCardOwner(CardOwner.TOP_CLOSE_FLOW1 + cur_player);
+            tmp_spread_set[k].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + cur_player);
             // Draws one replacement per flower set aside.
             repair_flow(cur_player);
         }
         if (ParamService.Instance.get_bu_hua() == 0)
         {
-            foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == CardType.WALL) && e.cardOwner.value >= CardOwner.TOP_CLOSE_HAND && e.cardOwner.value <= CardOwner.RIGHT_CLOSE_HAND))
+            foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD) && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4))
             {
                 amp.ReplaceID1(-1);
             }
             ForeCastService.Instance.Update_all_Forecast(_context, true);
         }
         // TO_HUA2 and any other state fall through to RETURN_TO_HUA2.
-        if (_context.state.value == GameState.TO_HUA1)
+        if (_context.state.value == ConstData.GAME_STATE_TOUCH_HUA)
         {
-            _context.ReplaceState(GameState.RETURN_TO_HUA1);
+            _context.ReplaceState(ConstData.GAME_STATE_TOUCH_HUA_SORT);
         }
-        else if (_context.state.value == GameState.TO_HUA3)
+        else if (_context.state.value == ConstData.GAME_STATE_PENG_OUT_HUA)
         {
-            _context.ReplaceState(GameState.RETURN_TO_HUA3);
+            _context.ReplaceState(ConstData.GAME_STATE_PENG_OUT_HUA_SORT);
         }
         else
         {
-            _context.ReplaceState(GameState.RETURN_TO_HUA2);
+            _context.ReplaceState(ConstData.GAME_STATE_GANG_HUA_SORT);
         }
     }
 
@@ -146,7 +146,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         int start = _context.touchPos.start_pos;
         int pre_valid_cnt = 0;
         GameEntity t_entity = null;
-        foreach (var entity in _context.GetEntities().Where(e => (e.hasType && e.type.value == CardType.WALL && e.cardOwner.value == 1)))
+        foreach (var entity in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1)))
         {
             pre_valid_pos = get_start_id(entity.iD1.value, entity.screenDir.value, start, card_cnt);
             if (pre_valid_pos >= card_cnt)
@@ -194,7 +194,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
                     hand_hua_id = EntityService.singleton.Get_Player_Hua_Cnt(cur_player); ;
                     tmp_play_set[gang_touch_id[i]].ReplaceCloseCardDisp(3);
                     tmp_play_set[gang_touch_id[i]].ReplaceID1(hand_hua_id);
-                    tmp_play_set[gang_touch_id[i]].ReplaceCardOwner(CardOwner.TOP_CLOSE_FLOW1 + cur_player);
+                    tmp_play_set[gang_touch_id[i]].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + cur_player);
                     continue;
                 }
                 tmp_play_set[gang_touch_id[i]].ReplaceOpenCardDisp(3);
@@ -230,7 +230,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
                 }
                 real_cnt = EntityService.singleton.Get_Player_Hua_Cnt(cur_player);
                 t_entity.ReplaceID1(real_cnt);
-                t_entity.ReplaceCardOwner(CardOwner.TOP_CLOSE_FLOW1 + cur_player);
+                t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + cur_player);
                 t_entity = null;
             }
         }
@@ -373,7 +373,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         GameEntity[] tmp_entity_set = new GameEntity[zhang];
         int cur_player = _context.curPlayer.player_id;
         int t_id = 3 + cur_player;
-            foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == CardType.WALL) && e.cardOwner.value == t_id))
+            foreach (var amp in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD) && e.cardOwner.value == t_id))
             {
                 tmp_entity_set[ind++] = amp;
             }

@@ -28,21 +28,21 @@ public class MaColorSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.MA_COLOR
-                || entity.state.value == GameState.MA_COLOR_FINISH
-                || entity.state.value == GameState.MA_COLOR_CHANGE;
+        return entity.state.value == ConstData.GAME_STATE_MA_COLOR_WAIT
+                || entity.state.value == ConstData.GAME_STATE_MA_COLOR
+                || entity.state.value == ConstData.GAME_STATE_MA_CLEAR_COLOR;
     }
 
     protected override void Execute(List<GameEntity> entities)
     {
-        if (this._context.state.value == GameState.MA_COLOR_CHANGE)
+        if (this._context.state.value == ConstData.GAME_STATE_MA_CLEAR_COLOR)
         {
             // Setting the same state value again fires the State collector again, so this branch
             // re-runs until no hand tile has isCardSort.
-            if(this._context.GetEntities().Where(e=>e.hasType && e.type.value == GameConstants.ID
-                                    && e.cardOwner.value == GameConstants.INCARD).Any(e=>e.isCardSort))
+            if(this._context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD
+                                    && e.cardOwner.value == ConstData.OWNER_GAME_DESK).Any(e=>e.isCardSort))
             {
-                _context.ReplaceState(GameState.MA_COLOR_CHANGE);
+                _context.ReplaceState(ConstData.GAME_STATE_MA_CLEAR_COLOR);
 
                 return;
             }
@@ -63,8 +63,8 @@ public class MaColorSystem : ReactiveSystem<GameEntity>
             // With no positive id the state is left unchanged and no tile is marked.
             if(pai_btn.iD.value <= 0) { return; }
 
-           foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.type.value == GameConstants.ID
-                                  && e.cardOwner.value == GameConstants.INCARD))
+           foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD
+                                  && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
            {
                 // data.value[0] is the bonus tile's seat number, counted from 1.
                 if(Check_Ma_Color(pai_btn.data.value[0],e.iD.value))
@@ -76,20 +76,20 @@ public class MaColorSystem : ReactiveSystem<GameEntity>
                 }
            }
 
-            _context.ReplaceState(GameState.MA_COLOR_FINISH);
+            _context.ReplaceState(ConstData.GAME_STATE_MA_COLOR);
         }
-        else if(this._context.state.value == GameState.MA_COLOR_FINISH)
+        else if(this._context.state.value == ConstData.GAME_STATE_MA_COLOR)
         {
-            if(this._context.GetEntities().Where(e=>e.hasType && e.type.value == GameConstants.ID
-                                  && e.cardOwner.value == GameConstants.INCARD).Any(e=>e.isCardSort))
+            if(this._context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD
+                                  && e.cardOwner.value == ConstData.OWNER_GAME_DESK).Any(e=>e.isCardSort))
             {
-                _context.ReplaceState(GameState.MA_COLOR_FINISH);
+                _context.ReplaceState(ConstData.GAME_STATE_MA_COLOR);
 
                 return;
             }
 
             // With no State1 entity the state stays MA_COLOR_FINISH and this branch fires again.
-            int nextstate = GameState.MA_COLOR_FINISH;
+            int nextstate = ConstData.GAME_STATE_MA_COLOR;
             foreach(var e in this._context.GetEntities().Where(e=>e.hasState1)) 
             {
                 nextstate = e.state1.value;
@@ -100,13 +100,13 @@ public class MaColorSystem : ReactiveSystem<GameEntity>
         }
         else
         {
-            foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.type.value == GameConstants.ID
-                                    && e.cardOwner.value == GameConstants.INCARD))
+            foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD
+                                    && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 e.isCardSort = true;
                 e.ReplaceID1(e.iD1.value);
             }
-            _context.ReplaceState(GameState.MA_COLOR_CHANGE);
+            _context.ReplaceState(ConstData.GAME_STATE_MA_CLEAR_COLOR);
         }
     }
 
@@ -247,7 +247,7 @@ public class MaColorSystem : ReactiveSystem<GameEntity>
 	{
 	    int dir = 0;
 	
-	    foreach(var e in this._context.GetEntities().Where(e=>e.isSel && e.hasType && e.type.value == GameConstants.ZHU))
+	    foreach(var e in this._context.GetEntities().Where(e=>e.isSel && e.hasType && e.type.value == ConstData.TYPE_SELECT_ZHU))
 	    {
 	        if(e.hasPosition && e.hasID)
 			{ 

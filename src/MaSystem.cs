@@ -28,9 +28,9 @@ public class MaSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.MA_START
-                || entity.state.value == GameState.MA_FINISH
-                || entity.state.value == GameState.MA_INCARD;
+        return entity.state.value == ConstData.GAME_STATE_MA
+                || entity.state.value == ConstData.GAME_STATE_CLEAR_MA
+                || entity.state.value == ConstData.GAME_STATE_CLEAR_MA_WAIT;
     }
 
     protected override void Execute(List<GameEntity> entities)
@@ -38,10 +38,10 @@ public class MaSystem : ReactiveSystem<GameEntity>
         GameEntity card = null;
         int next_state = -1;
 		
-		if(this._context.state.value == GameState.MA_FINISH)
+		if(this._context.state.value == ConstData.GAME_STATE_CLEAR_MA)
 		{
-		    if(this._context.GetEntities().Where(e=>e.hasType && e.isSel && e.type.value == GameConstants.ID
-				                && e.cardOwner.value == GameConstants.INCARD).Any())
+		    if(this._context.GetEntities().Where(e=>e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD
+				                && e.cardOwner.value == ConstData.OWNER_GAME_DESK).Any())
 			{
 				// The state is not set again here, so this system runs again only when something
 				// else replaces the state.
@@ -60,11 +60,11 @@ public class MaSystem : ReactiveSystem<GameEntity>
 		
 		    _context.ReplaceState(next_state);
 		}
-		else if(this._context.state.value == GameState.MA_INCARD)
+		else if(this._context.state.value == ConstData.GAME_STATE_CLEAR_MA_WAIT)
 		{
 		    foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.isSel 
-					              && e.type.value == GameConstants.ID 
-		                          && e.cardOwner.value == GameConstants.MACARD))
+					              && e.type.value == ConstData.TYPE_CARD 
+		                          && e.cardOwner.value == ConstData.OWNER_GAME_MA))
 			{
 				card = e;
 				break;
@@ -75,15 +75,15 @@ public class MaSystem : ReactiveSystem<GameEntity>
 				return;
 			}
 
-		    card.ReplaceCardOwner(GameConstants.INCARD);
+		    card.ReplaceCardOwner(ConstData.OWNER_GAME_DESK);
 		
-		    _context.ReplaceState(GameState.MA_FINISH);
+		    _context.ReplaceState(ConstData.GAME_STATE_CLEAR_MA);
 		}
 		else
 		{
 		    foreach(var e in this._context.GetEntities().Where(e=>e.hasType && e.isSel 
-					              && e.type.value == GameConstants.ID
-		                          && e.cardOwner.value == GameConstants.INCARD))
+					              && e.type.value == ConstData.TYPE_CARD
+		                          && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
 			{
 				// Only the first selected hand tile moves, and its selection is cleared before its
 				// owner changes.
@@ -94,7 +94,7 @@ public class MaSystem : ReactiveSystem<GameEntity>
 		
 		    if(card == null) return;
 		
-		    card.ReplaceCardOwner(GameConstants.MACARD);
+		    card.ReplaceCardOwner(ConstData.OWNER_GAME_MA);
 		
 		    next_state = -1;
 		    foreach(var e in this._context.GetEntities().Where(e=>e.hasState1))

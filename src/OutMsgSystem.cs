@@ -32,7 +32,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 		bool is_find = false;
 		GameEntity t_entity = null;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == 15 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 15 select e)
 		{
 			t_entity = t;
 			is_find = true;
@@ -104,7 +104,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 						t_entity.AddID1(tempid[i]);
 						t_entity.AddPosition(CardPosService.Instance.Get_Msg_Hu_Pos(tempid[i]));
 						t_entity.isInteractive = true;
-						t_entity.AddType(cardType.msg);
+						t_entity.AddType(ConstData.TYPE_MSG);
 						t_entity.AddAsset("msg");
 					}
 				}
@@ -123,7 +123,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 					t_entity.AddID1(CardPosService.Instance.Get_Player_Id(i_dir));
 					t_entity.AddPosition(CardPosService.Instance.Get_Msg_Pos(i_dir));
 					t_entity.isInteractive = true;
-					t_entity.AddType(cardType.msg);
+					t_entity.AddType(ConstData.TYPE_MSG);
 					t_entity.AddAsset("msg");
 					// Only directions 1 and 2 mark the matching tiles in the claimer's hand.
 					if (i_dir == 1 || i_dir == 2)
@@ -146,7 +146,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 		t_entity.AddID1(c_player);
 		t_entity.AddPosition(new IntVector2(ConstData.MO_X[c_player], ConstData.MO_Y[c_player]));
 		t_entity.isInteractive = true;
-		t_entity.AddType(cardType.msg);
+		t_entity.AddType(ConstData.TYPE_MSG);
 		t_entity.AddAsset("msg");
 
 		player_sound(t_out_dir);
@@ -188,7 +188,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 					ecnt = 37;
 				}
 
-				foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == (3 + player) select e)
+				foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player) select e)
 				{
 					if (t.iD.value >= icnt && t.iD.value <= ecnt)
 					{
@@ -200,7 +200,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 			}
 		}
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == (3 + player) select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player) select e)
 		{
 			if (t.iD.value == t_out)
 			{
@@ -219,19 +219,19 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 
 		switch (sound_id)
         {
-			case PengGang.CSH_DIR:
+			case ConstData.MSG_CHI:
 				snd.play_chi();
 				break;
 
-			case PengGang.PENG_DIR:
+			case ConstData.MSG_PENG:
 				snd.play_peng();
 				break;
 
-			case PengGang.GANG_DIR:
+			case ConstData.MSG_GANG:
 				snd.play_gang();
 				break;
 
-			case PengGang.HU_DIR:
+			case ConstData.MSG_HU:
 				snd.play_hu();
 				break;
 

@@ -39,7 +39,7 @@ public class OutSortSystem : ReactiveSystem<GameEntity>
 		bool is_find = false;
 		int t_id = 3 + _context.curPlayer.player_id;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == t_id select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == t_id select e)
 		{
 			if (t.iD1.value == -1)
 			{
@@ -71,6 +71,6 @@ public class OutSortSystem : ReactiveSystem<GameEntity>
 			break;
 		}
 
-		_context.ReplaceState(StateData.Game_Wait_Server);
+		_context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
 	}
 }

@@ -33,7 +33,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 
 		// A selected card with owner 7 to 10 is discarded directly, with 15 stored in State1 for
 		// after the server wait.
-		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == cardType.player && e.cardOwner.value >= 7 && e.cardOwner.value <= 10 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 7 && e.cardOwner.value <= 10 select e)
 		{
 			t_entity = t;
 			t_entity.isSel = false;
@@ -45,7 +45,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 		{
 			int player = EntityService.singleton.Get_Cur_Player();
 
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == (3 + player) select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player) select e)
 			{
 				// Replacing ID1 with its own value still raises a replace event for ID1 listeners.
 				t.ReplaceID1(t.iD1.value);
@@ -60,14 +60,14 @@ public class OutSystem : ReactiveSystem<GameEntity>
 				break;
 			}
 
-			_context.ReplaceState(StateData.Game_Wait_Server);
+			_context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
 			return;
 		}
 
 		is_find = false;
 		// Otherwise a selected hand card (owner 3 to 6) is discarded. The owner 7 + player card
 		// then joins hand 3 + player, and state 14 re-sorts it.
-		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == cardType.player && e.cardOwner.value >= 3 && e.cardOwner.value <= 6 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 3 && e.cardOwner.value <= 6 select e)
 		{
 			t_entity = t;
 			t_entity.isSel = false;
@@ -84,7 +84,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 		int t_id = 7 + _context.curPlayer.player_id;
 		is_find = false;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == t_id select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == t_id select e)
 		{
 			t_entity = t;
 			is_find = true;

@@ -49,7 +49,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		if (_context.state.value == 76)
 		{
 			show_gang(t_player);
-			player_sound(PengGang.GANG_DIR);
+			player_sound(ConstData.MSG_GANG);
 			return;
 		}
 
@@ -57,7 +57,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		// directly.
 		bool is_find = false;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == cardType.msg select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_MSG select e)
 		{
 			t.isSel = false;
 			t.isDestroyed = true;
@@ -68,7 +68,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		if (!is_find)
 		{
 			int card = -1;
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.isSel == true select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.isSel == true select e)
 			{
 				card = t.iD.value;
 				t.isSel = false;
@@ -128,7 +128,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 
 		int t_player = _context.curPlayer.player_id;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == (3 + t_player) select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + t_player) select e)
 		{
 			if (ParamService.Instance.Check_Card_Cai(t.iD.value) == false)
 			{
@@ -137,7 +137,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		}
 
 		i_peng = 0;
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.player && e.cardOwner.value == (16 + t_player) select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (16 + t_player) select e)
 		{
 			t_peng[i_peng++] = t.iD.value;
 		}
@@ -188,7 +188,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 			break;
 		}
 
-		_context.ReplaceState(StateData.Game_Wait_Server);
+		_context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
 	}
 
 	/// <summary>
@@ -200,7 +200,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		int[] hand_grp = new int[4];
 		int i_grp = ParamService.Instance.Get_Hu_Dir(hand_grp);
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == cardType.msg select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_MSG select e)
 		{
 			if (is_all == true)
 			{
@@ -232,7 +232,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 			t_entity.AddID1(0);
 
 			t_entity.isInteractive = true;
-			t_entity.AddType(cardType.msg);
+			t_entity.AddType(ConstData.TYPE_MSG);
 			t_entity.AddAsset("msg");
 		}
 	}
@@ -244,7 +244,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 		t_entity.AddID1(curPlayer);
 		t_entity.AddPosition(CardPosService.Instance.Get_Msg_Pos(2, curPlayer));
 		t_entity.isInteractive = true;
-		t_entity.AddType(cardType.msg);
+		t_entity.AddType(ConstData.TYPE_MSG);
 		t_entity.AddAsset("msg");
 	}
 
@@ -254,19 +254,19 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 
 		switch (sound_id)
 		{
-			case PengGang.CSH_DIR:
+			case ConstData.MSG_CHI:
 				snd.play_chi();
 				break;
 
-			case PengGang.PENG_DIR:
+			case ConstData.MSG_PENG:
 				snd.play_peng();
 				break;
 
-			case PengGang.GANG_DIR:
+			case ConstData.MSG_GANG:
 				snd.play_gang();
 				break;
 
-			case PengGang.HU_DIR:
+			case ConstData.MSG_HU:
 				snd.play_hu();
 				break;
 

@@ -69,7 +69,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 			t_entity.AddID1(CardPosService.Instance.get_card_id1(i));
 			t_entity.AddCardOwner(1);
 			t_entity.AddID2(i);
-			t_entity.AddType(cardType.player);
+			t_entity.AddType(ConstData.TYPE_CARD);
 			t_entity.isInteractive = true;
 			t_entity.AddAsset("Card");
 		}
@@ -92,7 +92,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 		}
 
 		GameEntity tt_entity = _context.CreateEntity();
-		tt_entity.AddType(cardType.other);
+		tt_entity.AddType(ConstData.TYPE_SELECT_ZHU);
 		tt_entity.AddAsset("select_zhuang");
 
 		for (int i = 0; i < 4; i++)
@@ -106,7 +106,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 
 				m_entity.AddPosition(Get_dir_pos(i));
 				m_entity.isInteractive = true;
-				m_entity.AddType(cardType.other);
+				m_entity.AddType(ConstData.TYPE_SELECT_ZHU);
 				m_entity.AddAsset("zhu");
 			}
 		}

@@ -26,25 +26,25 @@ public class RotateSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.STA_ROTATE
-            || entity.state.value == GameState.STA_DELAY_ROTATE;
+        return entity.state.value == ConstData.GAME_STATE_ROTATE_WAIT
+            || entity.state.value == ConstData.GAME_STATE_ROTATE;
     }
 
     protected override void Execute(List<GameEntity> entities)
     {
         // Replacing State with the same value collects the entity again. This branch therefore
         // runs on each cycle until no desk card has CardSort, then it moves to STA_DISP_MSG.
-        if(_context.state.value == GameState.STA_DELAY_ROTATE)
+        if(_context.state.value == ConstData.GAME_STATE_ROTATE)
         {
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == CardOwnerType.DESK))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 if (card.isCardSort)
                 {
-                    _context.ReplaceState( GameState.STA_DELAY_ROTATE);
+                    _context.ReplaceState( ConstData.GAME_STATE_ROTATE);
                     return;
                 }
             }
-            _context.ReplaceState( GameState.STA_DISP_MSG);
+            _context.ReplaceState( ConstData.GAME_STATE_SELECT_ZHU);
 
             return;
         }
@@ -53,7 +53,7 @@ public class RotateSystem : ReactiveSystem<GameEntity>
         int n = ParamService.Instance.Get_Card_cnt();
         int[] screen = new int[n];
         int[] des_id = new int[n];
-        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == CardOwnerType.DESK))
+        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {
             // Directions step 0 to 1 to 2 to 3 and back to 0, so a card at 3 ends at 0.
             i = card.screenDir.value;
@@ -91,10 +91,10 @@ public class RotateSystem : ReactiveSystem<GameEntity>
         CardPosService.Instance.Update_Screen_Dir(screen_dir);
 
         // The CardSort flags set above are what the delay branch waits on.
-        _context.ReplaceState( GameState.STA_DELAY_ROTATE);
+        _context.ReplaceState( ConstData.GAME_STATE_ROTATE);
 
         // Markers from an earlier rotate are flagged for destruction before new ones are built.
-        foreach (var zhu in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_TING))
+        foreach (var zhu in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_SELECT_ZHU))
         {
             zhu.isDestroyed = true;
         }
@@ -118,7 +118,7 @@ public class RotateSystem : ReactiveSystem<GameEntity>
         }
 
         var state1_card = _context.CreateEntity();
-        state1_card.AddType(GameEntityType.TYP_TING);
+        state1_card.AddType(ConstData.TYPE_SELECT_ZHU);
         state1_card.AddAsset("select_zhuang");
 
         // One clickable "zhu" marker per seat whose screen direction is not excluded. ID holds the
@@ -132,7 +132,7 @@ public class RotateSystem : ReactiveSystem<GameEntity>
                 zhu_id.AddID( i);
                 zhu_id.AddPosition( Get_dir_pos(i));
                 zhu_id.isInteractive = true;
-                zhu_id.AddType(GameEntityType.TYP_TING);
+                zhu_id.AddType(ConstData.TYPE_SELECT_ZHU);
                 zhu_id.AddAsset("zhu");          
             }
         }

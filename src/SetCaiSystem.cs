@@ -19,7 +19,7 @@ public class SetCaiSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.STA_CAI_SORT;
+        return entity.state.value == ConstData.GAME_STATE_SET_CAI;
     }
 
     /// <summary>

@@ -25,8 +25,8 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.STA_SEL_CARD
-            || entity.state.value == GameState.STA_CAI_ZHI;
+        return entity.state.value == ConstData.GAME_STATE_TOUCH_WAIT
+            || entity.state.value == ConstData.GAME_STATE_START_TOUCH;
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
                 return;
             }
 
-            _context.ReplaceState(GameState.STA_WAIT_SEL);
+            _context.ReplaceState(ConstData.GAME_STATE_TOUCH);
 
             int start_pos = _context.touchPos.start_pos;
             int cur_pos = _context.touchPos.cur_pos;
@@ -133,7 +133,7 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
                 && ParamService.Instance.get_hua_type() == 1
                 && HuaService.Instance.check_hand_hua(_context))
             {
-                _context.ReplaceState(GameState.STA_DEL_CARD);
+                _context.ReplaceState(ConstData.GAME_STATE_TOUCH_HUA);
                 return false;
             }
 
@@ -185,8 +185,8 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
         {
             // Only a draw entered from STA_CAI_ZHI with Check_Cai_Every() set changes the next
             // state from STA_NO_SEL.
-            int arrow_state = GameState.STA_NO_SEL;
-            if (state == GameState.STA_CAI_ZHI
+            int arrow_state = ConstData.GAME_STATE_CHECK_TOUCH_MSG;
+            if (state == ConstData.GAME_STATE_START_TOUCH
                 && ParamService.Instance.Check_Cai_Every())
             {
                 //财神朝天 随时切换

@@ -26,7 +26,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.STA_MSG_SEL;
+        return entity.state.value == ConstData.GAME_STATE_TOUCH_MSG;
     }
 
     protected override void Execute(List<GameEntity> entities)
@@ -64,7 +64,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             GameEntity t_entity = null;
             // Only the first selected prompt is handled per run. Its Sel flag is cleared so it is
             // not handled twice.
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.isSel && e.type.value == GameEntityType.TYP_MSG))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.isSel && e.type.value == ConstData.TYPE_MSG))
             {
                 t_entity = card;
                 t_entity.isSel = false;
@@ -76,7 +76,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             if (t_entity == null)
             {
                 int t_sel_card = -1;  //选中牌
-                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.isSel))
+                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.isSel))
                 {
 
                     //选择id
@@ -104,7 +104,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 {
                     // Nothing selected: re-setting STA_MSG_SEL collects the entity again, so this
                     // runs again on the next cycle until something is picked.
-                    _context.ReplaceState( GameState.STA_MSG_SEL);
+                    _context.ReplaceState( ConstData.GAME_STATE_TOUCH_MSG);
                 }
 
                 return;
@@ -112,15 +112,15 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
 
             // Give-up returns to STA_WAIT_SEL and removes the prompts and lit cards without
             // changing any card's owner.
-            if (t_entity.iD.value == MsgType.GIVEUP)
+            if (t_entity.iD.value == ConstData.MSG_NO_GANG)
             {
-                _context.ReplaceState( GameState.STA_WAIT_SEL);
+                _context.ReplaceState( ConstData.GAME_STATE_TOUCH);
                 Clear_Msg(_context);
                 close_peng_gang_rect( _context);
                 return;
             }
 
-            if (t_entity.iD.value == MsgType.GANG)
+            if (t_entity.iD.value == ConstData.MSG_GANG)
             {
                 // Buffers filled by MsgService. Only the first cnt_group[0] entries of gang_card
                 // are lit below.
@@ -146,10 +146,10 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                     //亮起
                     for (i = 0; i < cnt_group[0]; i++)
                     {
-                        gang_card[i].ReplaceOpenCardDisp( OpenCardState.DISPLAY_SWAP);
+                        gang_card[i].ReplaceOpenCardDisp( ConstData.CLOSE_DISP_GANG_SEL);
                     }
 
-                    _context.ReplaceState( GameState.STA_TOUCH_GANG);
+                    _context.ReplaceState( ConstData.GAME_STATE_TOUCH_GANG_SEL);
                 }
 
                 return;
@@ -167,7 +167,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 return;
             }
 
-            if (t_entity.iD.value == MsgType.CAI)
+            if (t_entity.iD.value == ConstData.MSG_CAI_HUA)
             {
                 //采花
                 Do_Cai_Hua(_context);
@@ -194,10 +194,10 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             if (ParamService.Instance.Get_Gang_Sort() == 2)
             {
                 var msg = _context.CreateEntity();
-                msg.AddID( MsgType.SUI_TIME_GANG);
+                msg.AddID( ConstData.MSG_ANY_GANG);
                 msg.AddID1( 0);
                 msg.isInteractive = true;
-                msg.AddType( GameEntityType.TYP_MSG);
+                msg.AddType( ConstData.TYPE_MSG);
                 msg.AddAsset("msg");
             }       
         }
@@ -213,7 +213,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int t_hu_pos = t_entity.iD1.value;
             int cur_player = _context.curPlayer.player_id;
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 7 + cur_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + cur_player))
             {
                 t_card = card;
                 is_get_entity = true;
@@ -240,7 +240,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             // The turn passes to the seat after the winner, not after the current player.
             t_hu_pos = EntityService.singleton.Get_Next_Player( t_hu_pos);
             _context.ReplaceCurPlayer( t_hu_pos);
-            _context.ReplaceState( GameState.STA_GIRL_UPDATE);
+            _context.ReplaceState( ConstData.GAME_STATE_HU);
         }
 
         /// <summary>
@@ -259,18 +259,18 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
 
             int t_player = _context.curPlayer.player_id;
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 3 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player))
             {
                 t_hand_card[t_hnd_card_cnt++] = card;
             }
 
             t_peng_cnt = 0;
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 16 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 16 + t_player))
             {
                 t_peng_cards[t_peng_cnt++] = card.iD.value;
             }
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 7 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + t_player))
             {
                 send_card = card;
                 break;
@@ -320,12 +320,12 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int state = 20;  //跳转状态
             if (ParamService.Instance.Get_Gang_Sort() == 0)
             {
-                state = GameState.STA_SEL_CARD;
+                state = ConstData.GAME_STATE_TOUCH_WAIT;
             }
             else if (ParamService.Instance.Get_Gang_Sort() == 2)
             {
                 //随时杠
-                state = GameState.STA_SUI_TIME;
+                state = ConstData.GAME_STATE_ANY_TOUCH_WAIT;
             }
 
             foreach (var arrow in _context.GetEntities().Where(e => e.hasState1))
@@ -333,7 +333,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 arrow.state1.value = state;
                 break;
             }
-            _context.ReplaceState(GameState.STA_SEND_CARD);
+            _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
             return;
         }
 
@@ -350,14 +350,14 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
 
             EntityService.singleton.Clear_Arrow(); //抹掉箭头牌
 
-            int state = GameState.STA_SUI_TIME;  //跳转状态
+            int state = ConstData.GAME_STATE_ANY_TOUCH_WAIT;  //跳转状态
 
             foreach (var arrow in _context.GetEntities().Where(e => e.hasState1))
             {
                 arrow.state1.value = state;
                 break;
             }
-            _context.ReplaceState(GameState.STA_SEND_CARD);
+            _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
             return;
         }
 
@@ -370,7 +370,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int player = _context.curPlayer.player_id;
 
             GameEntity t_send_card = null; //准备出牌的牌
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 7 + player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + player))
             {
                 t_send_card = card;
                 break;
@@ -391,7 +391,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int t_hnd_card_cnt = 0;
             GameEntity cai_card = null;  //财花
             int[] cai_des_id = new int[hand_zhang];
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 3 + player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + player))
             {
                 // Once one cai card is found, every later card stays in hand, even another cai
                 // card, so only one is set aside per call.
@@ -456,7 +456,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
         /// </summary>
         public void do_touch_msg(GameContext _context, GameEntity t_entity)
         {
-            if (t_entity.iD.value == MsgType.LIANG)
+            if (t_entity.iD.value == ConstData.MSG_LIANG)
             {
                 close_peng_gang_rect( _context);
                 Do_Liang( _context);
@@ -479,7 +479,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 arrow.state1.value = state;
                 break;
             }
-            _context.ReplaceState(GameState.STA_SEND_CARD);
+            _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
             return;
         }
 
@@ -502,7 +502,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int peng_start, t_card_grp_id;
 
             GameEntity liang_card = null;
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 7 + t_player_id))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + t_player_id))
             {
                 liang_card = card;
                 break;
@@ -519,7 +519,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             {
                 t_grop[i] = -1;
             }
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 3 + t_player_id))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
             {
                 if(card.iD.value >= 31 && card.iD.value <= 33)
                 {
@@ -568,7 +568,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 t_des_id[0] = 0; //风牌
                 t_des_id[1] = 0; //用掉的那种风牌
 
-                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 3 + t_player_id))
+                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
                 {
                     if (card.iD.value >= 31 && card.iD.value <= 33)
                     {
@@ -619,7 +619,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                     t_des_id[i] = 0;
                 }
 
-                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD && e.cardOwner.value == 3 + t_player_id))
+                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
                 {
                     if (card.iD.value >= 31 && card.iD.value <= 33)
                     {
@@ -698,7 +698,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             // is destroyed. Prompts without ID1 are never removed here.
             int[] t_hu = new int[4];
             int hu_cnt = ParamService.Instance.Get_Hu_Dir(t_hu);
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_MSG && e.hasID1))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.hasID1))
             {
                 if(DataOperateService.Instance.check_grp_exist(t_hu, hu_cnt, card.iD1.value) == false)
                 {
@@ -713,7 +713,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
         public void close_peng_gang_rect(GameContext _context)
         {
             //先闭合
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
                 && ((e.cardOwner.value >= 3 && e.cardOwner.value <= 6)
                 || ((e.cardOwner.value >= 7) && e.cardOwner.value <= 10))))
             {
@@ -722,15 +722,15 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 // other state are left alone.
                 if (card.hasOpenCardDisp)
                 {
-                    if(card.openCardDisp.state == OpenCardState.DISPLAY)
+                    if(card.openCardDisp.state == ConstData.CLOSE_DISP_PENG_RECT)
                     {
-                        card.ReplaceCloseCardDisp( OpenCardState.DISPLAY);
-                        card.ReplaceOpenCardDisp( OpenCardState.OCLOSE_CARD);
+                        card.ReplaceCloseCardDisp( ConstData.CLOSE_DISP_PENG_RECT);
+                        card.ReplaceOpenCardDisp( ConstData.GAME_KEY_NULL);
                     }
-                    else if( card.openCardDisp.state == OpenCardState.DISPLAY_SWAP)
+                    else if( card.openCardDisp.state == ConstData.CLOSE_DISP_GANG_SEL)
                     {
-                        card.ReplaceCloseCardDisp( OpenCardState.DISPLAY_SWAP);
-                        card.ReplaceOpenCardDisp( OpenCardState.OCLOSE_CARD);
+                        card.ReplaceCloseCardDisp( ConstData.CLOSE_DISP_GANG_SEL);
+                        card.ReplaceOpenCardDisp( ConstData.GAME_KEY_NULL);
                     }
                 }
             }
@@ -742,13 +742,13 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
         public void  Close_ForeCast_TingHU(GameContext _context)
         {
             // Covers owners 11 to 14, and only cards whose open state is 1.
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
                 && e.cardOwner.value >= 11 && e.cardOwner.value <= 14))
             {
                 if (card.hasOpenCardDisp && card.openCardDisp.state == 1)
                 {
                     card.ReplaceCloseCardDisp( 1);
-                    card.ReplaceOpenCardDisp( OpenCardState.OCLOSE_CARD);
+                    card.ReplaceOpenCardDisp( ConstData.GAME_KEY_NULL);
                 }
             }
         }

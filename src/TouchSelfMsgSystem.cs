@@ -28,7 +28,7 @@ public class TouchSelfMsgSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == GameState.STA_SEL_MSG;
+        return entity.state.value == ConstData.GAME_STATE_TOUCH_SELF_MSG;
     }
 
     protected override void Execute(List<GameEntity> entities)
@@ -47,7 +47,7 @@ public class TouchSelfMsgSystem : ReactiveSystem<GameEntity>
         // Prompts whose ID1 is a seat returned by Get_Hu_Dir are kept. Prompts without ID1 are
         // never removed.
         int btn_cnt = ParamService.Instance.Get_Hu_Dir(t_btn);
-        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_MSG && e.hasID1))
+        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.hasID1))
         {
             if (DataOperateService.Instance.check_grp_exist(t_btn, btn_cnt, card.iD1.value) == false)
             {
@@ -62,16 +62,16 @@ public class TouchSelfMsgSystem : ReactiveSystem<GameEntity>
     private void close_peng_gang_rect()
     {
         //先闭合
-        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == GameEntityType.TYP_CARD
+        foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
             && ((e.cardOwner.value >= 3 && e.cardOwner.value <= 6)
             || ((e.cardOwner.value >= 7) && e.cardOwner.value <= 10))))
         {
             if (card.hasOpenCardDisp)
             {
-                if (card.openCardDisp.state == OpenCardState.DISPLAY)
+                if (card.openCardDisp.state == ConstData.CLOSE_DISP_PENG_RECT)
                 {
-                    card.ReplaceCloseCardDisp( OpenCardState.DISPLAY);
-                    card.ReplaceOpenCardDisp( OpenCardState.OCLOSE_CARD);
+                    card.ReplaceCloseCardDisp( ConstData.CLOSE_DISP_PENG_RECT);
+                    card.ReplaceOpenCardDisp( ConstData.GAME_KEY_NULL);
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace StartSystemSpace
             int t_dir_id = 0;
             // Only the first selected Me tile is used, and its selection is cleared so it is read
             // once. Without one, direction and id both stay 0.
-            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == (int)PlayerPosEnum.Me))
+            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_DESK))
             {
                 t_screen_dir = t_entity.screenDir.value;
                 t_dir_id = t_entity.iD1.value;
@@ -53,7 +53,7 @@ namespace StartSystemSpace
 
             // Current player and state change last, after the forecast is built.
             _context.ReplaceCurPlayer(t_zhu_pos);
-            _context.ReplaceState(StateEnum.StateStartQue);
+            _context.ReplaceState(ConstData.GAME_STATE_START_SORT);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace StartSystemSpace
             int[] ret = new int[2];
             int t_screen_dir = 0;
             int t_dir_id = 0;
-            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == (int)PlayerPosEnum.Me))
+            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_DESK))
             {
                 t_screen_dir = t_entity.screenDir.value;
                 t_dir_id = t_entity.iD1.value;
@@ -91,7 +91,7 @@ namespace StartSystemSpace
             ForeCastService.Instance.Create_Forecast(_context, t_entity_set, t_zhu_pos, t_player, best_que, que_dir);
 
             _context.ReplaceCurPlayer(t_zhu_pos);
-            _context.ReplaceState(StateEnum.StateStartQue);
+            _context.ReplaceState(ConstData.GAME_STATE_START_SORT);
         }
     }
 
@@ -208,7 +208,7 @@ namespace StartSystemSpace
             ForeCastService.Instance.Create_Forecast(_context, t_entity_set, t_zhu_pos, t_player, best_que, que_dir);
 
             _context.ReplaceCurPlayer(t_zhu_pos);
-            _context.ReplaceState(StateEnum.StateAnyWaitEnd);
+            _context.ReplaceState(ConstData.GAME_STATE_ANY_ZHUA_FINISH_FRESH);
         }
 
         public override void do_start_1(GameContext _context)
