@@ -15,6 +15,7 @@ static class Player
 {
     static GameObject hovered; // the world object under the pointer (OnMouseEnter/OnMouseExit)
     static GameObject pointed; // the UI object under the pointer (pointer enter/exit handlers)
+    const int Settle = 5;      // frames run after each input, so that its effects show
 
     static void Main()
     {
@@ -26,7 +27,7 @@ static class Player
         GameObject scene = new GameObject("GameObject");
         scene.AddComponent<GameController>();
         scene.AddComponent<InputController>();
-        Frames(3);
+        Frames(Settle);
         string line;
         while (!PlayerLoop.quitRequested && (line = Console.ReadLine()) != null)
         {
@@ -52,15 +53,15 @@ static class Player
                 Point(F(a[3]), F(a[4]));
                 Frames(1);
                 Input.SetMouseButton(0, false);
-                Frames(1);
+                Frames(Settle);
                 break;
-            case "key": Input.SetKey(Key(a[1]), true); Frames(1); Input.SetKey(Key(a[1]), false); break;
+            case "key": Input.SetKey(Key(a[1]), true); Frames(1); Input.SetKey(Key(a[1]), false); Frames(Settle); break;
             case "hold": Input.SetKey(Key(a[1]), true); break;
             case "release": Input.SetKey(Key(a[1]), false); break;
-            case "scroll": Input.SetAxis("Mouse ScrollWheel", a.Length > 1 ? F(a[1]) : 0.1f); Frames(1); break;
-            case "call": Call(a[1], rest); Frames(1); break;
-            case "set": Set(Find(a[1]), rest ?? ""); Frames(1); break;
-            case "press": Press(Find(a[1])); Frames(1); break;
+            case "scroll": Input.SetAxis("Mouse ScrollWheel", a.Length > 1 ? F(a[1]) : 0.1f); Frames(Settle); break;
+            case "call": Call(a[1], rest); Frames(Settle); break;
+            case "set": Set(Find(a[1]), rest ?? ""); Frames(Settle); break;
+            case "press": Press(Find(a[1])); Frames(Settle); break;
             case "hover": Hover(a.Length > 1 ? Find(a[1]) : null); break;
             case "show": Show(); break;
             case "quit": PlayerLoop.quitRequested = true; break;
@@ -81,7 +82,7 @@ static class Player
         Input.SetMouseButton(button, true);
         Frames(1);
         Input.SetMouseButton(button, false);
-        Frames(1);
+        Frames(Settle);
     }
 
     // Moves the pointer to a world point; the object it leaves and the one it enters get
@@ -155,7 +156,7 @@ static class Player
         if (go != null && go.GetComponents<IPointerEnterHandler>().Length == 0) go.GetComponent<TipView>();
         Frames(1);
         if (go != null) foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData());
-        Frames(1);
+        Frames(Settle);
     }
 
     static void Show()

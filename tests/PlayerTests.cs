@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+
+// Issue 5: the player executable, started as the README says, driven by typed commands.
+public class PlayerTests
+{
+    // Runs the player from a folder of its own (with a copy of the shipped StreamingAssets) and
+    // returns what it printed; the commands must end it.
+    static string Play(string dir, string commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo(Path.Combine(dir, "Player.x86_64"))
+        {
+            UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = dir
+        };
+        using (Process p = Process.Start(start))
+        {
+            Task<string> output = p.StandardOutput.ReadToEndAsync();
+            p.StandardInput.Write(commands);
+            p.StandardInput.Flush();
+            bool ended = p.WaitForExit(120000);
+            if (!ended) p.Kill();
+            Assert.True(ended, "the player did not quit:\n" + output.Result);
+            return output.Result;
+        }
+    }
+
+    [Fact]
+    public void StartScreenParameterScreenAndExit()
+    {
+        string bin = AppDomain.CurrentDomain.BaseDirectory;
+        string dir = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(dir, "StreamingAssets"));
+        File.Copy(Path.Combine(bin, "Player.x86_64"), Path.Combine(dir, "Player.x86_64"));
+        File.Copy(Path.Combine(bin, "StreamingAssets", "set.json"), Path.Combine(dir, "StreamingAssets", "set.json"));
+
+        string shown = Play(dir, "show\ncall Main.OnParamclick\nshow\nset Set(Clone)/BasicPanel/HuPanel/Dui7 on\n"
+            + "call SetView.OnOk_Click\nshow\ncall Main.OnExit\n");
+        string[] screens = shown.Split(new[] { "state " }, StringSplitOptions.RemoveEmptyEntries);
+
+        Assert.Equal(3, screens.Length);
+        Assert.StartsWith("28, netState 0", screens[0]);
+        Assert.Contains("Main(Clone)", screens[0]);
+        Assert.Contains("Title text=\"" + dir + "/Player\"", screens[0]);
+        Assert.StartsWith("29, netState 0", screens[1]);
+        Assert.Contains("EastInputField input=\"34\"", screens[1]);
+        Assert.Contains("Dui7 toggle=off", screens[1]);
+        Assert.StartsWith("28, netState 0", screens[2]);
+        Assert.Contains("\"SevenHu\": 1", File.ReadAllText(Path.Combine(dir, "StreamingAssets", "set.json")));
+    }
+}
