@@ -57,7 +57,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
     Camera cam = GameObject.Find("Main Camera").GetComponent<Camera>();
     cam.backgroundColor = Get_BG_Color();
     string file_name = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-    int pos = file_name.LastIndexOf('\\');
+    int pos = file_name.LastIndexOfAny(new[] { '\\', '/' });
     file_name = file_name.Substring(pos + 1);
     pos = file_name.LastIndexOf(".");
     file_name = file_name.Substring(0, pos);

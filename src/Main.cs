@@ -136,7 +136,7 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
         // The title shows the executable's name without folder or extension, e.g. "...\Game.exe"
         // gives "Game".
         string fileAll = Process.GetCurrentProcess().MainModule.FileName;
-        int i = fileAll.LastIndexOf('\\');
+        int i = fileAll.LastIndexOfAny(new[] { '\\', '/' });
         string name = fileAll.Substring(i + 1);
 
         i = name.LastIndexOf(".");

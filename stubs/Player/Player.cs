@@ -108,7 +108,7 @@ static class Player
     {
         int slash = path.IndexOf('/');
         GameObject go = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
-        Transform t = go == null || slash < 0 ? (go == null ? null : go.transform) : go.transform.Find(path.Substring(slash + 1));
+        Transform t = go == null ? null : slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
         if (t == null) throw new ArgumentException("no active object " + path);
         return t.gameObject;
     }
@@ -120,7 +120,8 @@ static class Player
         string type = target.Substring(0, dot), name = target.Substring(dot + 1);
         Component c = PlayerLoop.ActiveObjects().SelectMany(go => go.GetComponents<Component>()).FirstOrDefault(x => x.GetType().Name == type);
         if (c == null) throw new ArgumentException("no active " + type);
-        MethodInfo m = c.GetType().GetMethods().First(x => x.Name == name && x.GetParameters().Length == (arg == null ? 0 : 1));
+        MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (arg == null ? 0 : 1));
+        if (m == null) throw new ArgumentException("no public " + name + " with " + (arg == null ? "no argument" : "one argument"));
         object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
         try { m.Invoke(c, args); }
         catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException); }
@@ -134,10 +135,10 @@ static class Player
         Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault() ?? (on || off ? go.GetComponent<Toggle>() : null);
         Dropdown dropdown = go.GetComponents<Dropdown>().FirstOrDefault();
         InputField field = go.GetComponents<InputField>().FirstOrDefault();
-        if (toggle != null) toggle.isOn = on;
+        if (toggle != null && (on || off)) toggle.isOn = on;
         else if (dropdown != null) dropdown.value = int.Parse(value);
         else if (field != null) field.text = value;
-        else throw new ArgumentException("no toggle, dropdown or input field on " + go.name);
+        else throw new ArgumentException("no toggle (on/off), dropdown or input field on " + go.name);
     }
 
     // A click on a UI object: its button's listeners and pointer click handlers.
