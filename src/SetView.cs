@@ -82,9 +82,10 @@ public class SetView : MonoBehaviour, IView, IGearListener, INetStateListener
         g_eat = full_set.EatRule;
         g_pon = full_set.PonRule;
         g_gang = full_set.GangRule;
-        g_hu_rule = full_set.HuRule;
+        // The popups write these two in Update, before OK: copies, so that cancel leaves the rules in use.
+        g_hu_rule = JsonConvert.DeserializeObject<ParamService.THuRule>(JsonConvert.SerializeObject(full_set.HuRule));
         g_product = full_set.Product;
-        g_no_hua = full_set.NoHuaSet;
+        g_no_hua = JsonConvert.DeserializeObject<ParamService.TNoHuaSet>(JsonConvert.SerializeObject(full_set.NoHuaSet));
 		g_hua = full_set.HuaSet;
 
 		Dir_Cnt_Init ();

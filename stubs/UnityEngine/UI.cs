@@ -37,7 +37,15 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                // In a toggle group (the prefab's), the others are turned off before this one fires.
+                if (value && PlayerLoop.InToggleGroup(gameObject))
+                    foreach (Transform t in transform.parent) foreach (Toggle o in t.gameObject.GetComponents<Toggle>()) if (o != this) o.isOn = false;
+                onValueChanged.Invoke(value);
+            }
         }
         public override string Describe() { return "toggle=" + (m_IsOn ? "on" : "off"); }
     }

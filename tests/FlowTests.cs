@@ -1,0 +1,97 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 3: the start, the practice wall and one practice hand through GameSystems, the views and
+// the input the way InputController/InputSystem read it.
+public class FlowTests
+{
+    static GameContext game { get { return Scene.game; } }
+
+    static void Trial()
+    {
+        Scene.Start(p => File.WriteAllText(p, File.ReadAllText(p).Replace("\"ID\": \"\"", "\"ID\": \"eee00001\"").Replace("\"ACT\": \"\"", "\"ACT\": \"x\"")));
+        Scene.Frames(1);
+    }
+
+    static GameEntity[] Cards(int owner)
+    {
+        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.hasCardOwner && e.cardOwner.value == owner).ToArray();
+    }
+
+    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
+
+    // A prompt (claim on a discard, or self-draw gang/hu) is passed with Space, as a player would.
+    static void PassPrompt()
+    {
+        if (game.state.value != ConstData.GAME_STATE_OUT_MSG && game.state.value != ConstData.GAME_STATE_TOUCH_MSG) return;
+        Input.SetKey(KeyCode.Space, true);
+        Scene.Frames(1);
+        Input.SetKey(KeyCode.Space, false);
+        Scene.Frames(10);
+    }
+
+    [Fact]
+    public void VerifiedTrialLeavesStartScreen()
+    {
+        Trial();
+        Main main = Scene.View<Main>();
+        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
+        Scene.Frames(1);
+        Assert.Equal(ConstData.GAME_STATE_GAME_ENTER, game.state.value);
+        Assert.Equal(0, game.netState.value);
+        Assert.False(main.gameObject.activeSelf);
+        Scene.Frames(1);
+        Assert.NotNull(Scene.View<GameBtnSetView>());
+        Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
+    }
+
+    static void Exercise()
+    {
+        Trial();
+        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
+        Scene.Frames(2);
+        Scene.View<GameBtnSetView>().Exercise_Click();
+        Scene.Frames(2);
+    }
+
+    [Fact]
+    public void ExerciseDealsWallToDealerChoice()
+    {
+        Exercise();
+        Assert.Equal(ConstData.GAME_STATE_SELECT_ZHU, game.state.value);
+        Assert.Equal(ParamService.Instance.Get_Card_cnt(), Cards(ConstData.OWNER_GAME_DESK).Length);
+        Assert.Equal(4, game.GetEntities().Count(e => e.hasAsset && e.asset.value == "zhu"));
+    }
+
+    [Fact]
+    public void PracticeHand()
+    {
+        Exercise();
+        // Dealer choice: the east marker.
+        GameEntity zhu = game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0);
+        ClickOn(zhu);
+        Assert.Equal(ConstData.GAME_STATE_ZHU, game.state.value);
+        Assert.True(zhu.isSel);
+        // Break point: a wall tile; the start hands are dealt and the dealer draws.
+        ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
+        Scene.Frames(10);
+        PassPrompt();
+        Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
+        Assert.Equal(0, game.curPlayer.player_id);
+        for (int p = 0; p < 4; p++) Assert.Equal(13, Cards(ConstData.OWNER_GAME_PLAYER_1 + p).Length);
+        Assert.Single(Cards(ConstData.OWNER_TOUCH_PLAYER_1));
+        // Discard a hand tile; a claim prompt is passed with Space.
+        GameEntity tile = Cards(ConstData.OWNER_GAME_PLAYER_1)[0];
+        ClickOn(tile);
+        Scene.Frames(10);
+        PassPrompt();
+        PassPrompt();
+        Assert.Equal(ConstData.OWNER_GAME_OUT, tile.cardOwner.value);
+        Assert.Equal(13, Cards(ConstData.OWNER_GAME_PLAYER_1).Length);
+        Assert.Equal(1, game.curPlayer.player_id);
+        Assert.Single(Cards(ConstData.OWNER_TOUCH_PLAYER_2));
+        Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
+    }
+}

@@ -1,0 +1,67 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// Issue 4, jobs 29-33: hu checks through HuService under the rules set.json gives ParamService.
+// Tiles: 0-8, 9-17, 18-26 the suits, 27-33 honours, 34-41 flowers.
+public class HuTests
+{
+    // The scene on a temp set.json with `set` merged in, and the game's copy of the cai rule taken
+    // from it as a hand's start takes it (CaiService.set_cai).
+    static void Rules(string set)
+    {
+        Scene.Start(p =>
+        {
+            JObject j = JObject.Parse(File.ReadAllText(p));
+            j.Merge(JObject.Parse(set));
+            File.WriteAllText(p, j.ToString());
+        });
+        CaiService.Instance.set_cai(null);
+    }
+
+    static int[] Tiles(string s) { return s.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray(); }
+
+    const string Complete = "0 1 2 3 4 5 6 7 8 10 10 10 27 27";
+    const string Pairs7 = "0 0 2 2 5 5 9 9 12 12 27 27 31 31";
+    const string Lan13 = "0 3 6 10 13 16 20 23 27 28 29 30 31 32";
+    const string Cai33 = "CaiSet:{CaiOn:1,CaiType:0,CaiOne:34}";
+
+    [Theory]
+    [InlineData(Complete, "{}", true)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 11 13 27 27", "{}", false)]
+    [InlineData(Complete, "{HuRule:{PingHu:0}}", false)]
+    [InlineData(Complete, "{HuRule:{Jang258:1}}", false)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 4 4", "{HuRule:{Jang258:1}}", true)]
+    [InlineData("0 1 2 3 4 5 9 10 11 20 20 20 27 27", "{HuRule:{QueOne:1}}", false)]
+    [InlineData("0 1 2 3 4 5 6 7 8 34 35 36 27 27", "{PonRule:{HuaPeng:1}}", true)]
+    [InlineData(Pairs7, "{}", false)]
+    [InlineData(Pairs7, "{HuRule:{SevenHu:1}}", true)]
+    [InlineData(Lan13, "{}", false)]
+    [InlineData(Lan13, "{HuRule:{ThirteenHu:1}}", true)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{}", false)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{" + Cai33 + "}", true)]
+    [InlineData("0 0 2 2 5 5 9 9 12 12 27 27 31 33", "{HuRule:{SevenHu:1}," + Cai33 + "}", true)]
+    public void CheckHuFollowsTheRules(string hand, string set, bool hu)
+    {
+        Rules(set);
+        int[] cards = Tiles(hand);
+        Assert.Equal(hu, HuService.Instance.Check_Hu(cards, cards.Length));
+    }
+
+    // A full hand is typed by Check_Hu (gou[0]); one with melds out by get_hu_type with its melds,
+    // as MsgService.Check_Good_Hu does. 0: none of the allowed types.
+    [Theory]
+    [InlineData("0 0 0 1 2 3 4 5 6 7 7 7 8", 8, "", "35", 3)]
+    [InlineData("0 0 0 9 9 9 27 27 27 31 31 31 4", 4, "", "35", 5)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27", 27, "", "35", 0)]
+    [InlineData("0 1 2 3 4 10 11 12 27 27", 5, "5 5 5", "7B", 11)]
+    public void TypedWinsAreThoseEatHuTypeAllows(string hand, int out_card, string pengs, string types, int type)
+    {
+        Rules("{HuRule:{EatHu:2,EatHuType:'" + types + "'}}");
+        int[] h = Tiles(hand), p = Tiles(pengs), allowed = ParamService.Instance.Get_HU_Type();
+        int[] gou = new int[2];
+        Assert.True(HuService.Instance.Check_Hu(h, h.Length, out_card, gou, allowed));
+        Assert.Equal(type, p.Length == 0 ? gou[0] : HuService.Instance.get_hu_type(h, h.Length, p, p.Length, out_card, allowed, allowed.Length));
+    }
+}
