@@ -228,13 +228,13 @@ public class ParamTests
     {
         SetView set = Open();
         TipView tip = set.transform.Find(name).GetComponent<TipView>();
+        Input.mousePosition = new Vector3(20, 540, 0);
         Scene.Frames(1);
         tip.OnPointerEnter(new PointerEventData());
         Scene.Frames(1);
         string box = GUI.Drawn().Single();
+        Assert.StartsWith("box (20, 540, " + width + ", ", box);
         Assert.Contains(text, box);
-        Assert.StartsWith("box (0, ", box);
-        Assert.Contains(", " + width + ", ", box);
 
         tip.OnPointerExit(new PointerEventData());
         Scene.Frames(1);

@@ -41,6 +41,13 @@ public class RoundScratch
     static GameEntity[] Wall() { return G.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 1 && e.hasPosition).ToArray(); }
 
     [Fact]
+    public void Trace()
+    {
+        Start(null);
+        Click(Wall()[10]);
+        for (int k = 0; k < 8; k++) { Scene.Frames(1); o.WriteLine("frame " + k + " state " + G.state.value + " hand0 " + G.GetEntities().Count(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3) + " touch " + G.GetEntities().Count(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7) + " state1 " + G.GetEntities().First(e => e.hasState1).state1.value + " sort7 " + string.Join(",", G.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7).Select(e => e.isCardSort + "@" + (e.hasPosition ? e.position.value.x + "" : "-")))); }
+    }
+    [Fact]
     public void EveryJumpV()
     {
         Start(j => { j["ZhuaRule"]["Jump"] = 3; });
