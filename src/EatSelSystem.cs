@@ -96,12 +96,12 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         int[] t_zu_info = new int[4];
         int t_zu_cnt = 0;
 
-        // Get_Hu_Dir fills t_zu_info and returns how many entries are valid; arrows whose iD1 is
-        // not among them are destroyed.
+        // Get_Hu_Dir fills t_zu_info and returns how many entries are valid; claim prompts whose
+        // iD1 is not among them are destroyed.
         t_zu_cnt = ParamService.Instance.Get_Hu_Dir(t_zu_info);
 
         foreach (var card in _context.GetEntities().Where(e=> e.hasType
-            && e.type.value ==(int)ConstData.TYPE_ARROW
+            && e.type.value ==(int)ConstData.TYPE_MSG
         )) {
             if (!DataOperateService.Instance.check_grp_exist(t_zu_info,t_zu_cnt,card.iD1.value)) {
                  card.isDestroyed = true;

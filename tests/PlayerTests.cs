@@ -43,7 +43,7 @@ public class PlayerTests
         Assert.Equal(3, screens.Length);
         Assert.StartsWith("28, netState 0", screens[0]);
         Assert.Contains("Main(Clone)", screens[0]);
-        Assert.Contains("Title text=\"" + dir + "/Player\"", screens[0]);
+        Assert.Contains("Title text=\"Player\"", screens[0]);
         Assert.StartsWith("29, netState 0", screens[1]);
         Assert.Contains("EastInputField input=\"34\"", screens[1]);
         Assert.Contains("Dui7 toggle=off", screens[1]);

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 // Jobs 15-24: the game screen's toolbar (GameBtnSetView), on the game screen a trial ID reaches
 // after the licence verdict (netState 12, forced here as the licence stand-in always refuses).
@@ -38,12 +37,14 @@ public class ToolbarTests
         ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
     }
 
-    // Break point on a wall tile: start hands dealt, the dealer has drawn.
+    // Break point on a wall tile: start hands dealt, the dealer has drawn (a self-draw prompt is
+    // passed).
     static void Hand(Action<JObject> edit = null)
     {
         Dealer(edit);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(10);
+        Pass();
     }
 
     static GameEntity[] Cards(int owner)
@@ -52,6 +53,21 @@ public class ToolbarTests
     }
 
     static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
+
+    // The claim prompts after a discard are passed with Space.
+    static void Pass()
+    {
+        while (game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_TOUCH_MSG)
+        {
+            Input.SetKey(KeyCode.Space, true);
+            Scene.Frames(1);
+            Input.SetKey(KeyCode.Space, false);
+            Scene.Frames(10);
+        }
+    }
+
+    // No chi, peng, gang or hu on a discard: the discard stays the last step.
+    static readonly Action<JObject> NoClaims = j => { j["EatRule"]["Eat"] = 0; j["PonRule"]["Peng"] = 0; j["GangRule"]["MingGang"] = 0; };
 
     static JObject Saved() { return JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "set.json"))); }
 
@@ -88,6 +104,30 @@ public class ToolbarTests
         Assert.Null(bar);
         Assert.True(Scene.View<Main>().gameObject.activeSelf);
         Assert.DoesNotContain(game.GetEntities(), e => e.hasType);
+    }
+
+    // A non-trial ID (Main sets its flag) asks the relay for light off first; the exit completes on
+    // the relay's answer, given here as LightSystem would set it (no relay is called).
+    [Fact]
+    public void ExitWithANonTrialIdTurnsTheLightOffFirst()
+    {
+        Dealer();
+        CardPosService.Instance.set_eee_flag(1);
+        try
+        {
+            bar.Exit_Click();
+            Assert.Equal(ConstData.GAME_STATE_NET_LIGHT_OFF, game.netState.value);
+            game.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF_OK);
+            Scene.Frames(1);
+            Assert.Equal(ConstData.GAME_STATE_MAIN, game.state.value);
+            Assert.Equal(ConstData.GAME_STATE_NET_NULL, game.netState.value);
+            Assert.Null(bar);
+            Assert.True(Scene.View<Main>().gameObject.activeSelf);
+        }
+        finally
+        {
+            CardPosService.Instance.set_eee_flag(0);
+        }
     }
 
     [Fact]
@@ -153,6 +193,7 @@ public class ToolbarTests
         every.OnCaiClick("wan5", wan5);
         every.Exit_Click();
         Scene.Frames(10);
+        Pass();
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
         int[] cai = new int[2];
         Assert.Equal(1, ParamService.Instance.Get_Cai(cai));
@@ -192,6 +233,7 @@ public class ToolbarTests
         // All cut again and OK: the wall itself moves on by one stack.
         guo.g_dongdrop.value = 1;
         guo.AllDongGuo();
+        Scene.Frames(1);
         guo.Exit_Click();
         Scene.Frames(3);
         Assert.Null(Scene.View<GuoView>());
@@ -234,30 +276,16 @@ public class ToolbarTests
         }
     }
 
-    // The claim prompts after a discard are passed with Space.
-    static void Pass()
-    {
-        while (game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_TOUCH_MSG)
-        {
-            Input.SetKey(KeyCode.Space, true);
-            Scene.Frames(1);
-            Input.SetKey(KeyCode.Space, false);
-            Scene.Frames(10);
-        }
-    }
-
     [Theory]
     [InlineData("button")]
     [InlineData("X")]
     [InlineData("right click")]
     public void BackTakesTheDiscardBack(string how)
     {
-        Hand();
-        Pass();
+        Hand(NoClaims);
         GameEntity tile = Cards(ConstData.OWNER_GAME_PLAYER_1)[0];
         ClickOn(tile);
         Scene.Frames(10);
-        Pass();
         Assert.Equal(ConstData.OWNER_GAME_OUT, tile.cardOwner.value);
         Assert.Equal(1, game.curPlayer.player_id);
         if (how == "button") bar.OnBack_Click();
@@ -276,7 +304,7 @@ public class ToolbarTests
     [Fact]
     public void ResetDealsTheOriginalWallAgain()
     {
-        GameScreen();
+        GameScreen(NoClaims);
         bar.Exercise_Click();
         Scene.Frames(2);
         string wall = string.Join(",", Cards(ConstData.OWNER_GAME_DESK).OrderBy(e => e.iD2.value).Select(e => e.iD.value + "@" + e.screenDir.value + "/" + e.iD1.value));
@@ -297,300 +325,33 @@ public class ToolbarTests
     [Fact]
     public void AiOutOnlyShowsThePermissionMessage()
     {
-        Hand();
+        GameScreen();
         bar.AIOut_Click();
         Scene.Frames(1);
-        Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
+        Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
+        Assert.Equal(ConstData.GAME_STATE_NET_NULL, game.netState.value);
     }
 
-    // End and Exit wait while a settings popup or the wall arrangement is open.
+    // A settings popup or the wall arrangement holds off End and Exit; its button again closes it.
     [Theory]
     [InlineData("Set_Click", ConstData.GAME_STATE_GAME_SET)]
     [InlineData("Cai_Set_Click", ConstData.GAME_STATE_SET_CAI)]
     [InlineData("Guo_Click", ConstData.GAME_STATE_GUO_WAIT)]
-    public void EndAndExitWaitForAnOpenPopup(string open, int state)
+    public void APopupHoldsOffEndAndExitUntilClosed(string button, int state)
     {
         Dealer();
-        typeof(GameBtnSetView).GetMethod(open).Invoke(bar, null);
-        Scene.Frames(1);
+        System.Reflection.MethodInfo click = typeof(GameBtnSetView).GetMethod(button);
+        click.Invoke(bar, null);
+        Scene.Frames(2);
         bar.End_Click();
         bar.Exit_Click();
         Scene.Frames(1);
         Assert.Equal(state, game.state.value);
-        Assert.Equal(ParamService.Instance.Get_Card_cnt(), Cards(ConstData.OWNER_GAME_DESK).Length);
-    }
-}
-
-public class ToolbarExplore
-{
-    readonly ITestOutputHelper o;
-    public ToolbarExplore(ITestOutputHelper o) { this.o = o; }
-    static GameContext G { get { return Scene.game; } }
-    void D(string tag)
-    {
-        o.WriteLine("== " + tag + " state " + G.state.value + " net " + G.netState.value + " state1 " + G.GetEntities().First(e => e.hasState1).state1.value);
-        foreach (var g in G.GetEntities().Where(e => e.hasCardOwner && e.hasType && e.type.value == 0).GroupBy(e => e.cardOwner.value).OrderBy(g => g.Key)) o.WriteLine("  owner " + g.Key + ": " + g.Count());
-        o.WriteLine("  assets " + string.Join(",", G.GetEntities().Where(e => e.hasAsset && !(e.hasType && e.type.value == 0)).GroupBy(e => e.asset.value).Select(g => g.Key + "x" + g.Count())));
-        //o.WriteLine("  views: " + string.Join(",", PlayerLoop.ActiveObjects().Where(g => g.transform.parent != null && g.transform.parent.parent == null).Select(g => g.name).Distinct()));
-    }
-    static void Start(Action<JObject> edit = null)
-    {
-        Scene.Start(p =>
-        {
-            JObject j = JObject.Parse(File.ReadAllText(p));
-            j["Product"]["ID"] = "eee00001"; j["Product"]["ACT"] = "x";
-            if (edit != null) edit(j);
-            File.WriteAllText(p, j.ToString());
-        });
-        G.ReplaceNetState(12);
-        Scene.Frames(2);
-    }
-    static void Click(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
-    static GameEntity[] Wall() { return G.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 1 && e.hasPosition).ToArray(); }
-    static void Deal()
-    {
-        Scene.View<GameBtnSetView>().Exercise_Click();
+        click.Invoke(bar, null);
         Scene.Frames(3);
-        Click(G.GetEntities().First(e => e.hasType && e.type.value == 1 && e.hasPosition));
-        Scene.Frames(2);
-    }
-
-    [Fact]
-    public void EndExit()
-    {
-        Start();
-        D("game");
-        Deal();
-        D("dealt");
-        Scene.View<GameBtnSetView>().End_Click();
-        Scene.Frames(2);
-        D("end");
-        Deal();
-        Scene.View<GameBtnSetView>().Exit_Click();
-        Scene.Frames(2);
-        D("exit");
-        o.WriteLine("main " + (Scene.View<Main>() != null));
-    }
-
-    [Fact]
-    public void GameSet()
-    {
-        Start();
-        Deal();
-        var b = Scene.View<GameBtnSetView>();
-        b.Set_Click();
-        Scene.Frames(2);
-        D("set");
-        var v = Scene.View<GameSetView>();
-        o.WriteLine("setview " + (v != null));
-        v.OnNoHua_Click();
-        Scene.Frames(2);
-        D("hua");
-        var h = Scene.View<GameHuaView>();
-        o.WriteLine("huaview " + (h != null));
-        h.OnWan1_Click();
-        h.transform.Find("HuaEnable").GetComponent<Toggle>().isOn = true;
-        h.OnCancel_Click();
-        Scene.Frames(2);
-        D("hua closed");
-        v.transform.Find("DropdownCnt").GetComponent<Dropdown>().value = 1;
-        v.OnOk_Click();
-        Scene.Frames(2);
-        D("ok");
-        o.WriteLine(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "set.json")));
-    }
-
-    [Fact]
-    public void Cai()
-    {
-        Start();
-        Deal();
-        Scene.View<GameBtnSetView>().Cai_Set_Click();
-        Scene.Frames(2);
-        D("cai");
-        var v = Scene.View<CaiSetView>();
-        o.WriteLine("caiview " + (v != null));
-        v.transform.Find("CaiEnable").GetComponent<Toggle>().isOn = true;
-        var s = v.transform.Find("OneTwoCaiSelGrp/wan5").GetComponent<CaiSel>();
-        s.Click();
-        v.OnCaiClick("wan5", s);
-        v.Save_Click();
-        Scene.Frames(2);
-        D("saved");
-        o.WriteLine(JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "set.json")))["CaiSet"].ToString());
-    }
-
-    [Fact]
-    public void Guo()
-    {
-        Start();
-        Deal();
-        Scene.View<GameBtnSetView>().Guo_Click();
-        Scene.Frames(2);
-        D("guo");
-        var v = Scene.View<GuoView>();
-        o.WriteLine("guoview " + (v != null));
-        var cards = PlayerLoop.ActiveObjects().SelectMany(g => g.GetComponents<GuoCardView>()).ToArray();
-        o.WriteLine("guo cards " + cards.Length);
-        v.g_dongdrop.value = 1;
-        v.AllDongGuo();
-        Scene.Frames(2);
-        D("all dong");
-        v.OnBackClick();
-        Scene.Frames(2);
-        D("back");
-        v.Exit_Click();
-        Scene.Frames(4);
-        D("ok");
-    }
-
-    [Fact]
-    public void Rotate()
-    {
-        Start();
-        Deal();
-        var w = Wall().OrderBy(e => e.iD2.value).Select(e => e.screenDir.value).ToArray();
-        Scene.View<GameBtnSetView>().Rotate_Click();
-        Scene.Frames(4);
-        D("rotate");
-        var w2 = Wall().OrderBy(e => e.iD2.value).Select(e => e.screenDir.value).ToArray();
-        o.WriteLine("dirs " + string.Join("", w.Take(40)) + " -> " + string.Join("", w2.Take(40)));
-    }
-
-    [Fact]
-    public void Hand()
-    {
-        Start();
-        Deal();
-        Click(Wall()[10]);
-        Scene.Frames(10);
-        D("hand");
-        Scene.Frames(30);
-        D("hand+30");
-        foreach (var e in G.GetEntities().Where(e => e.hasCardOwner && e.cardOwner.value >= 7 && e.cardOwner.value <= 10)) o.WriteLine("touch " + e.iD.value + " sort " + e.isCardSort + " id1 " + e.iD1.value);
-        var b = Scene.View<GameBtnSetView>();
-        b.transform.Find("DropdownMa").GetComponent<Dropdown>().value = 1;
-        b.Ma_Color_Click();
-        Scene.Frames(5);
-        D("ma");
-        o.WriteLine("ma shown " + PlayerLoop.ActiveObjects().Count(g => g.name == "ma"));
-        b.OnBack_Click();
-        Scene.Frames(5);
-        D("back");
-        b.OnRest_Click();
-        Scene.Frames(5);
-        D("reset");
-        b.AIOut_Click();
-        Scene.Frames(1);
-    }
-
-    [Fact]
-    public void EveryCai()
-    {
-        Start(j => { j["CaiSet"]["CaiOn"] = 1; j["CaiSet"]["CaiType"] = 6; });
-        Deal();
-        Click(Wall()[10]);
-        Scene.Frames(10);
-        D("every");
-        var v = Scene.View<EveryCaiSetView>();
-        o.WriteLine("every view " + (v != null));
-        Scene.View<GameBtnSetView>().Set_Click();
-        Scene.View<GameBtnSetView>().Cai_Set_Click();
-        Scene.Frames(1);
-        D("after set clicks");
-        var s = v.transform.Find("OneTwoCaiSelGrp/wan5").GetComponent<CaiSel>();
-        s.Click();
-        v.OnCaiClick("wan5", s);
-        v.Exit_Click();
-        Scene.Frames(10);
-        D("picked");
-        int[] c = new int[2];
-        int n = ParamService.Instance.Get_Cai(c);
-        o.WriteLine("cai " + n + " " + c[0] + " enable " + ParamService.Instance.Cai_Enable());
-    }
-
-    static GameEntity[] Cards(int owner) { return G.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == owner).ToArray(); }
-    static void Pass()
-    {
-        for (int i = 0; i < 3 && (G.state.value == 16 || G.state.value == 31); i++)
-        {
-            Input.SetKey(KeyCode.Space, true); Scene.Frames(1); Input.SetKey(KeyCode.Space, false); Scene.Frames(10);
-        }
-    }
-    [Fact]
-    public void Back()
-    {
-        Start();
-        Deal();
-        Click(Wall()[10]);
-        Scene.Frames(10);
-        Pass();
-        D("hand");
-        var tile = Cards(3)[0];
-        Click(tile);
-        Scene.Frames(10);
-        Pass();
-        D("discarded owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Scene.View<GameBtnSetView>().OnBack_Click();
-        Scene.Frames(10);
-        D("back owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Click(tile);
-        Scene.Frames(10);
-        Pass();
-        D("discarded2 owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Input.SetKey(KeyCode.X, true); Scene.Frames(1); Input.SetKey(KeyCode.X, false); Scene.Frames(10);
-        D("X owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Click(tile);
-        Scene.Frames(10);
-        Pass();
-        Input.SetMouseButton(1, true); Scene.Frames(1); Input.SetMouseButton(1, false); Scene.Frames(10);
-        D("right owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-    }
-
-    [Fact]
-    public void CtrlDrag()
-    {
-        Start();
-        Deal();
-        Click(Wall()[10]);
-        Scene.Frames(10);
-        Pass();
-        D("hand");
-        var w = Wall().OrderBy(e => e.position.value.x).ToArray();
-        var a = w[w.Length - 1]; var b = w[w.Length - 3];
-        o.WriteLine("drag " + a.position.value.x + "," + a.position.value.y + " " + b.position.value.x + "," + b.position.value.y);
-        Input.SetKey(KeyCode.LeftControl, true);
-        Input.mousePosition = new Vector3(a.position.value.x + 0.01f, a.position.value.y + 0.01f, 0);
-        Input.SetMouseButton(0, true); Scene.Frames(1);
-        D("down");
-        Scene.Frames(5);
-        D("down+5");
-        Input.mousePosition = new Vector3(b.position.value.x - 0.01f, b.position.value.y - 0.01f, 0);
-        Scene.Frames(5);
-        Input.SetMouseButton(0, false); Scene.Frames(1);
-        Input.SetKey(KeyCode.LeftControl, false);
-        D("dragged");
-        Scene.Frames(5);
-        D("dragged+5");
-    }
-
-    [Fact]
-    public void BackX()
-    {
-        Start();
-        Deal();
-        Click(Wall()[10]);
-        Scene.Frames(10);
-        Pass();
-        var tile = Cards(3)[0];
-        Click(tile);
-        Scene.Frames(10);
-        D("discarded owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Pass();
-        D("passed owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Input.SetKey(KeyCode.X, true); Scene.Frames(1);
-        D("X1 owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
-        Input.SetKey(KeyCode.X, false); Scene.Frames(10);
-        D("X owner " + tile.cardOwner.value + " cur " + G.curPlayer.player_id);
+        Assert.Equal(ConstData.GAME_STATE_ZHU, game.state.value);
+        Assert.DoesNotContain(game.GetEntities(), e => e.hasAsset && new[] { "GameSet", "CaiSet", "GuoSet", "GuoCard" }.Contains(e.asset.value));
+        Assert.Equal(new[] { "GameBtnSet(Clone)" }, PlayerLoop.ActiveObjects().Where(g => g.transform.parent == GameObject.Find("Canvas").transform).Select(g => g.name));
+        Assert.Equal(ParamService.Instance.Get_Card_cnt(), Cards(ConstData.OWNER_GAME_DESK).Length);
     }
 }
