@@ -31,7 +31,7 @@ public sealed class CheckProduct : ReactiveSystem<GameEntity>
     {
         int port = 8125;
         Debug.Log(" CheckProduct wait server!");
-        string host = "203.0.113.10";
+        string host = ParamService.Instance.Get_Set().Product.Server;
         //创建Socket
         socketSend = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 

@@ -68,7 +68,7 @@ public class LightSystem : ReactiveSystem<GameEntity>
         try
         {
             int port = 8100; //端口
-            string host = "203.0.113.10"; //IP
+            string host = ParamService.Instance.Get_Set().Product.Server; //IP
 
             socketSend = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);  //创建Socket
             IPEndPoint ip_end_point = new IPEndPoint(IPAddress.Parse(host), port);  //服务器端口和IP

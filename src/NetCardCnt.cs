@@ -76,7 +76,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
         {
            
             int port = 8100;
-            string ip = "203.0.113.10";
+            string ip = ParamService.Instance.Get_Set().Product.Server;
 
             socketSend = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ip), port);

@@ -102,6 +102,7 @@ public class ParamService
     {
         public string ID;
         public string ACT;
+        public string Server; // address of the licence server and the relay
     };
     public class TNoHuaSet
     {

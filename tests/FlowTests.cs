@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +32,30 @@ public class FlowTests
         Scene.Frames(1);
         Input.SetKey(KeyCode.Space, false);
         Scene.Frames(10);
+    }
+
+    [Fact]
+    public void GameClickAsksLicenceServer()
+    {
+        // set.json's Product.Server points CheckProduct at this machine; the test is the server.
+        TcpListener server = new TcpListener(IPAddress.Loopback, 8125);
+        server.Start();
+        try
+        {
+            Trial();
+            Assert.Equal("127.0.0.1", ParamService.Instance.Get_Set().Product.Server);
+            Scene.View<Main>().OnGameclick();
+            Assert.Equal(ConstData.GAME_STATE_NET_CHECK_PRODUCT, game.netState.value);
+            Scene.Frames(1);
+            Assert.True(server.Pending());
+            using (TcpClient client = server.AcceptTcpClient())
+            {
+                byte[] head = new byte[4];
+                client.GetStream().Read(head, 0, 4);
+                Assert.Equal(new byte[] { 0xF1, 0x55, 0x00, 0x01 }, head);
+            }
+        }
+        finally { server.Stop(); }
     }
 
     [Fact]

@@ -163,6 +163,20 @@ public class RoundTests
     }
 
     [Fact]
+    public void Head2WithEveryJumpAsksForTheJumpAfterTheHeads()
+    {
+        Exercise(j => { j["ZhuaRule"]["ZhuaType"] = 1; j["ZhuaRule"]["Jump"] = 3; });
+        ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
+        Scene.Frames(3);
+        ClickOn(Cards(ConstData.OWNER_GAME_DESK)[30]);
+        Scene.Frames(3);
+        Assert.Equal(ConstData.GAME_STATE_HEAD2_EVERY_JUMP, game.state.value);
+        Scene.View<EverJumpView>().OnOk_Click();
+        Settle();
+        AllDealt();
+    }
+
+    [Fact]
     public void AnyStartDealsTheClickedPairs()
     {
         Exercise(j => j["ZhuaRule"]["ZhuaType"] = 2);
@@ -412,10 +426,19 @@ public class RoundTests
     }
 
     [Fact]
+    public void WildCardPickedFromTheWallAtTheDeal()
+    {
+        // CaiType 2: the wild card is the face of the tile after the dealer's first draw.
+        Deal(j => { Cai(j); j["CaiSet"]["CaiType"] = 2; }, new int[0]);
+        int face = EntityService.singleton.Get_Desk_Card(game.touchPos.start_pos, 53).iD.value;
+        Assert.True(ParamService.Instance.Check_Card_Cai(face));
+        Assert.Equal(1, Enumerable.Range(0, 34).Count(ParamService.Instance.Check_Card_Cai));
+    }
+
+    [Fact]
     public void CaiHuaSetsTheWildCardAside()
     {
         Deal(Cai, new[] { 31 }, new[] { 9, 9, 9, 10, 10, 10, 16, 16, 16, 17, 17, 31, 28 });
-        Assert.True(Msgs(ConstData.MSG_CAI_HUA).Length == 1, "DIAG state " + game.state.value + " hand " + string.Join(",", Faces(3)) + " touch " + string.Join(",", Faces(7)) + " msgs " + string.Join(",", game.GetEntities().Where(e => e.hasType && e.type.value == 2).Select(e => e.iD.value)) + " cai " + ParamService.Instance.Cai_Enable() + " " + ParamService.Instance.Check_Card_Cai(31));
         ClickOn(Msgs(ConstData.MSG_CAI_HUA).Single());
         Scene.Frames(3);
         Assert.Equal(new[] { 31 }, Faces(ConstData.OWNER_GAME_HUA_1));
