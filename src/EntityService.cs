@@ -216,7 +216,7 @@ public class EntityService {
 		t_break_cnt = Person23Service.Instance.get_que_dir (t_break_set);
 		int t_hu_cnt = ParamService.Instance.Get_Hu_Dir (t_outcard_id_set);
 		for (int k = 0; k < t_hu_cnt; k++) {
-			t_break_set [t_break_cnt++] = t_outcard_id_set [k];
+			t_break_set [t_break_cnt++] = CardPosService.Instance.Get_Screen_Dir (t_outcard_id_set [k]);
 		}
 		// 下家位置
 		res = t_player + 1;

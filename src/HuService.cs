@@ -172,8 +172,15 @@ public class HuService
             t_grp[i] = new int[20];
         }
         int grp_cnt = t_jang.remove_jang(t_cards, cnt, t_grp, t_grp_cnt, t_filter);
+        int[] t_jang_card = new int[100];
+        t_jang.get_jang(t_jang_card);
         for (int i = 0; i < grp_cnt; i++)
         {
+            // CaiRemoveJang adds a group for each single tile, whose pair a wild makes, past Jang258.
+            if (hu_type == ConstData.HU_TYPE_JANG258 && !GameService.Instance.is_jang258(t_jang_card[i]))
+            {
+                continue;
+            }
             int remain_cnt = t_link.Remove_Link(i, t_grp[i], t_grp_cnt[i], t_filter);
             if (t_judge.Judge_Hu(i, t_grp[i], remain_cnt, t_filter))
             {

@@ -1,26 +1,54 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using Entitas.Unity;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
-// Issue 4, jobs 29-33: hu checks through HuService under the rules set.json gives ParamService.
+// Issue 4: hu checks through HuService under the rules set.json gives ParamService (jobs 29-33),
+// the hu prompt in a practice hand, mainController's deal and send_num (job 41), message 0 (job 2).
 // Tiles: 0-8, 9-17, 18-26 the suits, 27-33 honours, 34-41 flowers.
 public class HuTests
 {
-    // The scene on a temp set.json with `set` merged in, and the game's copy of the cai rule taken
+    // The scene on a temp set.json with `sets` merged in, and the game's copy of the cai rule taken
     // from it as a hand's start takes it (CaiService.set_cai).
-    static void Rules(string set)
+    static void Rules(params string[] sets)
     {
         Scene.Start(p =>
         {
             JObject j = JObject.Parse(File.ReadAllText(p));
-            j.Merge(JObject.Parse(set));
+            foreach (string set in sets) j.Merge(JObject.Parse(set));
             File.WriteAllText(p, j.ToString());
         });
         CaiService.Instance.set_cai(null);
     }
 
-    static int[] Tiles(string s) { return s.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray(); }
+    static GameContext game { get { return Scene.game; } }
+
+    static GameEntity[] Cards(int owner)
+    {
+        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == owner).ToArray();
+    }
+
+    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
+
+    // A practice hand on the game screen of a trial ID: wall by the Exercise button, east chosen as
+    // dealer, a wall tile as break point; the start hands are dealt and east has drawn.
+    static void Hand(string set = "{}")
+    {
+        Rules("{Product:{ID:'eee00001',ACT:'x'}}", set);
+        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
+        Scene.Frames(2);
+        Scene.View<GameBtnSetView>().Exercise_Click();
+        Scene.Frames(2);
+        ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
+        ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
+        Scene.Frames(10);
+    }
+
+    static int[] Tiles(string s) { return s.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray(); }
 
     const string Complete = "0 1 2 3 4 5 6 7 8 10 10 10 27 27";
     const string Pairs7 = "0 0 2 2 5 5 9 9 12 12 27 27 31 31";
@@ -42,6 +70,7 @@ public class HuTests
     [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{}", false)]
     [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{" + Cai33 + "}", true)]
     [InlineData("0 0 2 2 5 5 9 9 12 12 27 27 31 33", "{HuRule:{SevenHu:1}," + Cai33 + "}", true)]
+    [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{HuRule:{Jang258:1}," + Cai33 + "}", false)]
     public void CheckHuFollowsTheRules(string hand, string set, bool hu)
     {
         Rules(set);
@@ -63,5 +92,85 @@ public class HuTests
         int[] gou = new int[2];
         Assert.True(HuService.Instance.Check_Hu(h, h.Length, out_card, gou, allowed));
         Assert.Equal(type, p.Length == 0 ? gou[0] : HuService.Instance.get_hu_type(h, h.Length, p, p.Length, out_card, allowed, allowed.Length));
+    }
+
+    // Win on a discard on (EatHu 1): south's hand waits on 27, east discards its draw made a 27.
+    [Fact]
+    public void DiscardThatCompletesAHandRaisesTheHuPrompt()
+    {
+        Hand("{HuRule:{EatHu:1}}");
+        int[] south = Tiles("0 1 2 3 4 5 9 10 11 18 19 20 27");
+        GameEntity[] hand = Cards(ConstData.OWNER_GAME_PLAYER_2);
+        for (int i = 0; i < south.Length; i++) hand[i].ReplaceID(south[i]);
+        GameEntity drawn = Cards(ConstData.OWNER_TOUCH_PLAYER_1).Single();
+        drawn.ReplaceID(27);
+        ClickOn(drawn);
+        Scene.Frames(5);
+        Assert.Equal(ConstData.GAME_STATE_OUT_MSG, game.state.value);
+        Assert.Contains(game.GetEntities(), e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.iD.value == ConstData.MSG_HU && e.iD1.value == 1);
+    }
+
+    [Fact]
+    public void MainControllerDealsThePracticeWall()
+    {
+        Scene.Start();
+        new GameObject("main").AddComponent<mainController>();
+        Scene.Frames(2);
+        Assert.Equal(ParamService.Instance.Get_Card_cnt(), Cards(ConstData.OWNER_GAME_DESK).Length);
+        Assert.Equal(ConstData.GAME_STATE_SELECT_ZHU, game.state.value);
+    }
+
+    // A number button's seat marks the ma colour as the ma dropdown does: east, four players,
+    // faces 1, 5 and 9 (winds and dragons count from 1).
+    [Fact]
+    public void SendNumMarksTheSeatsMaColour()
+    {
+        Hand();
+        int state = game.state.value;
+        Scene.View<GameController>().send_num(1);
+        Scene.Frames(3);
+        Assert.Equal(state, game.state.value);
+        foreach (CardView v in PlayerLoop.ActiveObjects().SelectMany(g => g.GetComponents<CardView>()))
+        {
+            GameEntity e = (GameEntity)v.gameObject.GetEntityLink().entity;
+            int id = e.iD.value, face = id <= 26 ? id % 9 + 1 : id <= 30 ? id - 26 : id - 30;
+            Assert.Equal(e.cardOwner.value == ConstData.OWNER_GAME_DESK && face % 4 == 1, v.transform.Find("ma").gameObject.activeSelf);
+        }
+    }
+
+    [DllImport("libc")] static extern int open(string path, int flags);
+    [DllImport("libc")] static extern int dup(int fd);
+    [DllImport("libc")] static extern int dup2(int fd, int fd2);
+    [DllImport("libc")] static extern int close(int fd);
+
+    // What native code (the user32 stand-in) prints on standard output while `action` runs.
+    static string Printed(Action action)
+    {
+        string file = Path.GetTempFileName();
+        int saved = dup(1), to = open(file, 1); // O_WRONLY
+        dup2(to, 1);
+        try { action(); }
+        finally { dup2(saved, 1); close(to); close(saved); }
+        return File.ReadAllText(file);
+    }
+
+    // Job 35: the pointer goes onto the tile just drawn (window coordinates count down).
+    [Fact]
+    public void TheDrawnTileGetsThePointer()
+    {
+        string printed = Printed(() => Hand());
+        GameEntity drawn = Cards(ConstData.OWNER_TOUCH_PLAYER_1).Single();
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(drawn.position.value.x, drawn.position.value.y, 10));
+        Assert.Contains("[user32] SetCursorPos(" + (int)at.x + ", " + (Screen.height - (int)at.y) + ")", printed);
+    }
+
+    // Job 2: the start screen's game button with no product ID in set.json shows message 0.
+    [Fact]
+    public void GameClickWithoutProductIdShowsMessage0()
+    {
+        Scene.Start();
+        string printed = Printed(() => Scene.View<Main>().OnGameclick());
+        Assert.Contains("[user32] MessageBoxW 提示: 产品ID或激活码无效", printed);
+        Assert.Equal(0, game.netState.value);
     }
 }

@@ -37,9 +37,10 @@ public class PlayerTests
         File.Copy(Path.Combine(bin, "StreamingAssets", "set.json"), Path.Combine(dir, "StreamingAssets", "set.json"));
 
         string shown = Play(dir, "show\ncall Main.OnParamclick\nshow\nset Set(Clone)/BasicPanel/HuPanel/Dui7 on\n"
-            + "call SetView.OnOk_Click\nshow\ncall Main.OnExit\n");
+            + "call SetView.OnOk_Click\nshow\ncall Main.OnGameclick\ncall Main.OnExit\nshow\n");
         string[] screens = shown.Split(new[] { "state " }, StringSplitOptions.RemoveEmptyEntries);
 
+        // Main.OnExit quits: the `show` after it never runs.
         Assert.Equal(3, screens.Length);
         Assert.StartsWith("28, netState 0", screens[0]);
         Assert.Contains("Main(Clone)", screens[0]);
@@ -48,6 +49,8 @@ public class PlayerTests
         Assert.Contains("EastInputField input=\"34\"", screens[1]);
         Assert.Contains("Dui7 toggle=off", screens[1]);
         Assert.StartsWith("28, netState 0", screens[2]);
+        // The start button with the shipped empty product ID shows its message (native stand-in).
+        Assert.Contains("[user32] MessageBoxW 提示: 产品ID或激活码无效", screens[2]);
         Assert.Contains("\"SevenHu\": 1", File.ReadAllText(Path.Combine(dir, "StreamingAssets", "set.json")));
     }
 }

@@ -85,8 +85,14 @@ public class RoundTests
     static void Deal(Action<JObject> rules, int[] draws, params int[][] hands)
     {
         Exercise(rules);
+        Arrange(draws, hands);
+    }
+
+    static void Arrange(int[] draws, params int[][] hands)
+    {
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Until(() => game.state.value == ConstData.GAME_STATE_START_SORT);
+        Assert.True(game.state.value == ConstData.GAME_STATE_START_SORT, "DIAG3 state " + game.state.value + " shift " + Input.GetKey(KeyCode.LeftShift) + " ctrl " + Input.GetKey(KeyCode.LeftControl) + " touch " + Cards(7).Length + " ma " + Cards(28).Length);
         GameEntity[] all = new GameEntity[0];
         int[] ids = new int[0];
         for (int p = 0; p < hands.Length; p++)
@@ -246,14 +252,25 @@ public class RoundTests
         Assert.Equal(new[] { 7 }, Faces(ConstData.OWNER_TOUCH_PLAYER_1));
     }
 
-    [Fact]
-    public void SelfDrawnHuByItsPrompt()
+    // Turned: the desk is rotated (toolbar) until south sits at the bottom of the screen.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void SelfDrawnHuByItsPrompt(bool turned)
     {
-        Deal(null, new[] { 27 }, new[] { 0, 1, 2, 3, 4, 5, 9, 10, 11, 18, 19, 20, 27 });
+        Exercise(null);
+        while (turned && CardPosService.Instance.Get_Screen_Dir(1) != ConstData.SCREEN_BOTTOM)
+        {
+            Scene.View<GameBtnSetView>().Rotate_Click();
+            Scene.Frames(3);
+            ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
+        }
+        Arrange(new[] { 27 }, new[] { 0, 1, 2, 3, 4, 5, 9, 10, 11, 18, 19, 20, 27 });
         Assert.True(Scene.View<audio_ctr>().isPlayHu());
         ClickOn(Msgs(ConstData.MSG_HU).Single());
         Assert.Equal(ConstData.GAME_STATE_HU, game.state.value);
         Assert.Equal(new[] { 27 }, Faces(ConstData.OWNER_P1_HU));
+        // The turn passes to the seat after the winner (EntityService.Get_Next_Player).
         Assert.Equal(1, game.curPlayer.player_id);
     }
 

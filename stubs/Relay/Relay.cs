@@ -74,8 +74,9 @@ static class Relay
                                 Send(s, new byte[] { 0xBB, 0xCC, 0x00, 0x0A }, user, null);
                                 break;
                             case 0x0B:
+                                // An ID with no counts set yet has the full wall, 34 a seat (gear 3).
                                 byte[] cnt;
-                                if (!counts.TryGetValue(id, out cnt)) cnt = new byte[4];
+                                if (!counts.TryGetValue(id, out cnt)) cnt = new byte[] { 34, 34, 34, 34 };
                                 Console.WriteLine(id + ": counts queried, " + string.Join(" ", cnt));
                                 Send(s, new byte[] { 0xBB, 0xCC, 0x00, 0x0C }, user, cnt);
                                 break;
