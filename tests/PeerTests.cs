@@ -127,7 +127,7 @@ public class PeerTests
     static void Link(GameBtnSetView view)
     {
         view.OnLink_Click();
-        Assert.True(Until(() => game.netState.value == ConstData.GAME_STATE_NET_OPEN));
+        Assert.True(Until(() => game.netState.value == ConstData.GAME_STATE_NET_OPEN), "no listener on 8899, netState " + game.netState.value + Process.Start(new ProcessStartInfo("sh", "-c 'ss -tanpe | grep 8899'") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd());
     }
 
     // Closes the listener, as leaving the game screen does, so the next Link can bind again.

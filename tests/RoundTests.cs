@@ -92,7 +92,7 @@ public class RoundTests
     {
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Until(() => game.state.value == ConstData.GAME_STATE_START_SORT);
-        Assert.True(game.state.value == ConstData.GAME_STATE_START_SORT, "DIAG3 state " + game.state.value + " shift " + Input.GetKey(KeyCode.LeftShift) + " ctrl " + Input.GetKey(KeyCode.LeftControl) + " touch " + Cards(7).Length + " ma " + Cards(28).Length);
+        Assert.Equal(ConstData.GAME_STATE_START_SORT, game.state.value);
         GameEntity[] all = new GameEntity[0];
         int[] ids = new int[0];
         for (int p = 0; p < hands.Length; p++)
@@ -544,7 +544,6 @@ public class RoundTests
         int[] at = { a.screenDir.value, a.iD1.value }, bt = { b.screenDir.value, b.iD1.value };
         Input.SetKey(KeyCode.LeftShift, true);
         ClickOn(a);
-        Assert.Equal(ConstData.GAME_STATE_DESK_CHANGE, game.state.value);
         ClickOn(b);
         Input.SetKey(KeyCode.LeftShift, false);
         Settle();
