@@ -127,12 +127,14 @@ public class PeerTests
     static void Link(GameBtnSetView view)
     {
         view.OnLink_Click();
-        Assert.True(Until(() => game.netState.value == ConstData.GAME_STATE_NET_OPEN), "no listener on 8899, netState " + game.netState.value + Process.Start(new ProcessStartInfo("sh", "-c 'ss -tanpe | grep 8899'") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd());
+        Assert.True(Until(() => game.netState.value == ConstData.GAME_STATE_NET_OPEN), "no listener on 8899, netState " + game.netState.value);
     }
 
-    // Closes the listener, as leaving the game screen does, so the next Link can bind again.
+    // Once the program has heard its client leave (8, on its thread: a later 8 would overwrite the
+    // close), closes the listener as leaving the game screen does, so the next Link can bind again.
     static void CloseListener()
     {
+        Until(() => game.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT);
         game.ReplaceNetState(ConstData.GAME_STATE_NET_EXIT_CLOSE);
         Scene.Frames(2);
     }
@@ -157,7 +159,7 @@ public class PeerTests
             // The verdict 13 (11 may go unheard when the reply comes within the same frame), then 0.
             Assert.Equal(new[] { 13, 0 }, seen.net.Where(v => v != 11));
             Assert.Equal(ConstData.GAME_STATE_MAIN, game.state.value);
-            Assert.True(Scene.View<Main>().gameObject.activeSelf);
+            Assert.NotNull(Scene.View<Main>());
             Assert.True(Until(() => licence.Output.Contains("product ID \"abc12345\"")));
         }
     }

@@ -57,7 +57,7 @@ public class ToolbarTests
     // The claim prompts after a discard are passed with Space.
     static void Pass()
     {
-        while (game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_TOUCH_MSG)
+        for (int i = 0; i < 4 && (game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_TOUCH_MSG); i++)
         {
             Input.SetKey(KeyCode.Space, true);
             Scene.Frames(1);
