@@ -78,7 +78,7 @@ public class ParamTests
             'PonRule':{'Peng':0,'HuaPeng':1},'GangRule':{'GangSort':1,'MingGang':0,'AnGang':0,'CaiEatPengGang':1,'EastNorth':1,'CaiHua':1},
             'HuRule':{'RobGang':1,'Blood':1,'QueOne':1,'PingHu':0,'Jang258':1,'SevenHu':1,'ThirteenHu':1,'EatHu':0,'EatHuType':''},
             'CaiSet':{'CaiOn':0,'CaiType':0,'StartCaiCnt':0,'CaiOne':0,'CaiTwo':0,'CaiReplace':0,'HuaCaiReplace':0},
-            'Product':{'ID':'eee00002','ACT':'abc'},'NoHuaSet':{'Enable':0,'HuaCnt':0,'Hua':''},'HuaSet':{'HuaType':2,'BuHua':1}}"),
+            'Product':{'ID':'eee00002','ACT':'abc','Server':'127.0.0.1'},'NoHuaSet':{'Enable':0,'HuaCnt':0,'Hua':''},'HuaSet':{'HuaType':2,'BuHua':1}}"),
             JObject.Parse(File.ReadAllText(SetJson))), File.ReadAllText(SetJson));
 
         set = Reopen();
