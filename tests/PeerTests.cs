@@ -18,7 +18,7 @@ public class PeerTests
     static GameContext game { get { return Scene.game; } }
 
     // A stand-in started with mono; its output is kept, and it is stopped on Dispose.
-    sealed class Peer : IDisposable
+    internal sealed class Peer : IDisposable
     {
         readonly Process process;
         readonly StringBuilder output = new StringBuilder();
@@ -81,7 +81,7 @@ public class PeerTests
 
     // Replies come on the program's background threads in real time: poll until done, at most
     // 10 s, with a frame between polls (or none, where a frame's clock would run a timer out).
-    static bool Until(Func<bool> done, bool frames = true)
+    internal static bool Until(Func<bool> done, bool frames = true)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!done())

@@ -37,14 +37,12 @@ public class ToolbarTests
         ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
     }
 
-    // Break point on a wall tile: start hands dealt, the dealer has drawn (a self-draw prompt is
-    // passed).
+    // Break point on a wall tile: start hands dealt, the dealer has drawn.
     static void Hand(Action<JObject> edit = null)
     {
-        Dealer(edit);
+        Dealer(j => { Quiet(j); if (edit != null) edit(j); });
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(10);
-        Pass();
     }
 
     static GameEntity[] Cards(int owner)
@@ -54,20 +52,14 @@ public class ToolbarTests
 
     static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
 
-    // The claim prompts after a discard are passed with Space.
-    static void Pass()
+    // No chi, peng, gang or hu: no prompt stops the hand (the wall is shuffled).
+    static readonly Action<JObject> Quiet = j =>
     {
-        for (int i = 0; i < 4 && (game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_TOUCH_MSG); i++)
-        {
-            Input.SetKey(KeyCode.Space, true);
-            Scene.Frames(1);
-            Input.SetKey(KeyCode.Space, false);
-            Scene.Frames(10);
-        }
-    }
-
-    // No chi, peng, gang or hu on a discard: the discard stays the last step.
-    static readonly Action<JObject> NoClaims = j => { j["EatRule"]["Eat"] = 0; j["PonRule"]["Peng"] = 0; j["GangRule"]["MingGang"] = 0; };
+        j["EatRule"]["Eat"] = 0;
+        j["PonRule"]["Peng"] = 0;
+        j["GangRule"]["MingGang"] = 0;
+        j["HuRule"]["PingHu"] = 0;
+    };
 
     static JObject Saved() { return JObject.Parse(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "set.json"))); }
 
@@ -106,27 +98,25 @@ public class ToolbarTests
         Assert.DoesNotContain(game.GetEntities(), e => e.hasType);
     }
 
-    // A non-trial ID (Main sets its flag) asks the relay for light off first; the exit completes on
-    // the relay's answer, given here as LightSystem would set it (no relay is called).
+    // A non-trial ID (its light turned on through the relay stand-in) has the relay turn the light
+    // off before the start screen.
     [Fact]
     public void ExitWithANonTrialIdTurnsTheLightOffFirst()
     {
-        Dealer();
-        CardPosService.Instance.set_eee_flag(1);
-        try
+        using (PeerTests.Peer relay = new PeerTests.Peer("Relay", ""))
         {
+            GameScreen(j => j["Product"]["ID"] = "abc12345");
+            Assert.True(PeerTests.Until(() => game.netState.value != ConstData.GAME_STATE_NET_LIGHT_ON, false));
+            Assert.True(PeerTests.Until(() => game.state.value == ConstData.GAME_STATE_GAME_WAIT && game.netState.value == 0));
             bar.Exit_Click();
-            Assert.Equal(ConstData.GAME_STATE_NET_LIGHT_OFF, game.netState.value);
-            game.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_OFF_OK);
+            Scene.Frames(1);
+            Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
+            // No frames while the relay answers: the 1 s fallback would leave without it.
+            Assert.True(PeerTests.Until(() => game.netState.value != ConstData.GAME_STATE_NET_LIGHT_OFF, false));
             Scene.Frames(1);
             Assert.Equal(ConstData.GAME_STATE_MAIN, game.state.value);
-            Assert.Equal(ConstData.GAME_STATE_NET_NULL, game.netState.value);
             Assert.Null(bar);
-            Assert.True(Scene.View<Main>().gameObject.activeSelf);
-        }
-        finally
-        {
-            CardPosService.Instance.set_eee_flag(0);
+            Assert.True(PeerTests.Until(() => relay.Output.Contains("abc12345: light off"), false));
         }
     }
 
@@ -193,7 +183,6 @@ public class ToolbarTests
         every.OnCaiClick("wan5", wan5);
         every.Exit_Click();
         Scene.Frames(10);
-        Pass();
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
         int[] cai = new int[2];
         Assert.Equal(1, ParamService.Instance.Get_Cai(cai));
@@ -282,7 +271,7 @@ public class ToolbarTests
     [InlineData("right click")]
     public void BackTakesTheDiscardBack(string how)
     {
-        Hand(NoClaims);
+        Hand();
         GameEntity tile = Cards(ConstData.OWNER_GAME_PLAYER_1)[0];
         ClickOn(tile);
         Scene.Frames(10);
@@ -304,14 +293,13 @@ public class ToolbarTests
     [Fact]
     public void ResetDealsTheOriginalWallAgain()
     {
-        GameScreen(NoClaims);
+        GameScreen(Quiet);
         bar.Exercise_Click();
         Scene.Frames(2);
         string wall = string.Join(",", Cards(ConstData.OWNER_GAME_DESK).OrderBy(e => e.iD2.value).Select(e => e.iD.value + "@" + e.screenDir.value + "/" + e.iD1.value));
         ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(10);
-        Pass();
         ClickOn(Cards(ConstData.OWNER_GAME_PLAYER_1)[0]);
         Scene.Frames(10);
         bar.OnRest_Click();
