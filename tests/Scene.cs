@@ -31,12 +31,7 @@ static class Scene
         // ParamService keeps the set.json it first read: a fresh process reads this copy.
         typeof(ParamService).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         if (edit != null) edit(Path.Combine(dir, "set.json"));
-        new GameObject("Main Camera").AddComponent<Camera>();
-        new GameObject("Canvas");
-        PlayerLoop.Wire(new GameObject("Sound").AddComponent<audio_ctr>());
-        GameObject scene = new GameObject("GameObject");
-        scene.AddComponent<GameController>();
-        scene.AddComponent<InputController>();
+        Player.BuildScene();
         Frames(1);
     }
 

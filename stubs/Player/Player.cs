@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-static class Player
+public static class Player
 {
     static GameObject hovered; // the world object under the pointer (OnMouseEnter/OnMouseExit)
     static GameObject pointed; // the UI object under the pointer (pointer enter/exit handlers)
@@ -21,12 +21,7 @@ static class Player
     {
         string exe = Process.GetCurrentProcess().MainModule.FileName;
         Application.streamingAssetsPath = Path.Combine(Path.GetDirectoryName(exe), "StreamingAssets");
-        new GameObject("Main Camera").AddComponent<Camera>();
-        new GameObject("Canvas");
-        PlayerLoop.Wire(new GameObject("Sound").AddComponent<audio_ctr>());
-        GameObject scene = new GameObject("GameObject");
-        scene.AddComponent<GameController>();
-        scene.AddComponent<InputController>();
+        BuildScene();
         Frames(Settle);
         string line;
         while (!PlayerLoop.quitRequested && (line = Console.ReadLine()) != null)
@@ -34,6 +29,17 @@ static class Player
             try { Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
             catch (Exception e) { Console.WriteLine("? " + line + ": " + e.Message); }
         }
+    }
+
+    // The scene objects that Unity's scene holds; the tests build the same.
+    public static void BuildScene()
+    {
+        new GameObject("Main Camera").AddComponent<Camera>();
+        new GameObject("Canvas");
+        PlayerLoop.Wire(new GameObject("Sound").AddComponent<audio_ctr>());
+        GameObject scene = new GameObject("GameObject");
+        scene.AddComponent<GameController>();
+        scene.AddComponent<InputController>();
     }
 
     static void Run(string[] a)
