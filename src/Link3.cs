@@ -16,12 +16,12 @@ public class Link3 : ILink
 		DataOperateService.Instance.sort_up (temp_data, remain_a_group_cnt);
 		int i = 0;
 		
-		while (remain_a_group_cnt >= 3)
+		while (i + 3 <= remain_a_group_cnt)
 		{
 			// At the same position a triplet is taken before a run.
 			if (temp_data[i] == temp_data[i+1] && temp_data[i]==temp_data[i+2]) {
 				remain_a_group_cnt=DataOperateService.Instance.Remove_grp_pos(temp_data,remain_a_group_cnt,i,(i+2));
-				if (remain_a_group_cnt == 0 || (i+3) > remain_a_group_cnt) {
+				if (remain_a_group_cnt == 0) {
 					break;
 				}
 				continue;

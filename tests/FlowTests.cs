@@ -4,25 +4,17 @@ using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // Issue 3: the start, the practice wall and one practice hand through GameSystems, the views and
 // the input the way InputController/InputSystem read it.
 public class FlowTests
 {
-    static GameContext game { get { return Scene.game; } }
-
     static void Trial()
     {
         Scene.Start(p => File.WriteAllText(p, File.ReadAllText(p).Replace("\"ID\": \"\"", "\"ID\": \"eee00001\"").Replace("\"ACT\": \"\"", "\"ACT\": \"x\"")));
         Scene.Frames(1);
     }
-
-    static GameEntity[] Cards(int owner)
-    {
-        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.hasCardOwner && e.cardOwner.value == owner).ToArray();
-    }
-
-    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
 
     // A prompt (claim on a discard, or self-draw gang/hu) is passed with Space, as a player would.
     static void PassPrompt()
@@ -71,15 +63,6 @@ public class FlowTests
         Scene.Frames(1);
         Assert.NotNull(Scene.View<GameBtnSetView>());
         Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
-    }
-
-    static void Exercise()
-    {
-        Trial();
-        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
-        Scene.Frames(2);
-        Scene.View<GameBtnSetView>().Exercise_Click();
-        Scene.Frames(2);
     }
 
     [Fact]

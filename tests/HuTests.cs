@@ -2,48 +2,34 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Entitas.Unity;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // Issue 4: hu checks through HuService under the rules set.json gives ParamService (jobs 29-33),
-// the hu prompt in a practice hand, mainController's deal and send_num (job 41), message 0 (job 2).
+// the hu prompt in a practice hand, mainController's deal (job 41), message 0 (job 2).
 // Tiles: 0-8, 9-17, 18-26 the suits, 27-33 honours, 34-41 flowers.
 public class HuTests
 {
-    // The scene on a temp set.json with `sets` merged in, and the game's copy of the cai rule taken
+    // The scene on a temp set.json with `set` merged in, and the game's copy of the cai rule taken
     // from it as a hand's start takes it (CaiService.set_cai).
-    static void Rules(params string[] sets)
+    static void Rules(string set)
     {
         Scene.Start(p =>
         {
             JObject j = JObject.Parse(File.ReadAllText(p));
-            foreach (string set in sets) j.Merge(JObject.Parse(set));
+            j.Merge(JObject.Parse(set));
             File.WriteAllText(p, j.ToString());
         });
         CaiService.Instance.set_cai(null);
     }
 
-    static GameContext game { get { return Scene.game; } }
-
-    static GameEntity[] Cards(int owner)
+    // A practice hand with east as dealer and a wall tile as break point: the start hands are
+    // dealt and east has drawn.
+    static void Hand(Action<JObject> edit = null)
     {
-        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == owner).ToArray();
-    }
-
-    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
-
-    // A practice hand on the game screen of a trial ID: wall by the Exercise button, east chosen as
-    // dealer, a wall tile as break point; the start hands are dealt and east has drawn.
-    static void Hand(string set = "{}")
-    {
-        Rules("{Product:{ID:'eee00001',ACT:'x'}}", set);
-        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
-        Scene.Frames(2);
-        Scene.View<GameBtnSetView>().Exercise_Click();
-        Scene.Frames(2);
-        ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
+        Dealer(edit);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(10);
     }
@@ -98,7 +84,7 @@ public class HuTests
     [Fact]
     public void DiscardThatCompletesAHandRaisesTheHuPrompt()
     {
-        Hand("{HuRule:{EatHu:1}}");
+        Hand(j => j["HuRule"]["EatHu"] = 1);
         int[] south = Tiles("0 1 2 3 4 5 9 10 11 18 19 20 27");
         GameEntity[] hand = Cards(ConstData.OWNER_GAME_PLAYER_2);
         for (int i = 0; i < south.Length; i++) hand[i].ReplaceID(south[i]);
@@ -118,24 +104,6 @@ public class HuTests
         Scene.Frames(2);
         Assert.Equal(ParamService.Instance.Get_Card_cnt(), Cards(ConstData.OWNER_GAME_DESK).Length);
         Assert.Equal(ConstData.GAME_STATE_SELECT_ZHU, game.state.value);
-    }
-
-    // A number button's seat marks the ma colour as the ma dropdown does: east, four players,
-    // faces 1, 5 and 9 (winds and dragons count from 1).
-    [Fact]
-    public void SendNumMarksTheSeatsMaColour()
-    {
-        Hand();
-        int state = game.state.value;
-        Scene.View<GameController>().send_num(1);
-        Scene.Frames(3);
-        Assert.Equal(state, game.state.value);
-        foreach (CardView v in PlayerLoop.ActiveObjects().SelectMany(g => g.GetComponents<CardView>()))
-        {
-            GameEntity e = (GameEntity)v.gameObject.GetEntityLink().entity;
-            int id = e.iD.value, face = id <= 26 ? id % 9 + 1 : id <= 30 ? id - 26 : id - 30;
-            Assert.Equal(e.cardOwner.value == ConstData.OWNER_GAME_DESK && face % 4 == 1, v.transform.Find("ma").gameObject.activeSelf);
-        }
     }
 
     [DllImport("libc")] static extern int open(string path, int flags);

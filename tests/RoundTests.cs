@@ -1,10 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Entitas.Unity;
+using static Scene;
 
 // Jobs 27 (start-hand variants), 29 (self-draw prompts), 31 (claims on a discard), 33 (wild cards),
 // 34 (ma cards), 35 (forecast, arrows, ting), 36 (desk change), 37 (face correction), 39 (sounds):
@@ -12,19 +12,10 @@ using Entitas.Unity;
 // the tiles' faces arranged after the deal.
 public class RoundTests
 {
-    static GameContext game { get { return Scene.game; } }
-
-    static GameEntity[] Cards(int owner)
-    {
-        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.hasCardOwner && e.cardOwner.value == owner).ToArray();
-    }
-
     static GameEntity[] Msgs(int id)
     {
         return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.iD.value == id).ToArray();
     }
-
-    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
 
     static void Key(KeyCode k)
     {
@@ -39,25 +30,6 @@ public class RoundTests
     }
 
     static void Settle() { Until(() => game.state.value == ConstData.GAME_STATE_TOUCH || game.state.value == ConstData.GAME_STATE_TOUCH_MSG || game.state.value == ConstData.GAME_STATE_OUT_MSG || game.state.value == ConstData.GAME_STATE_HU); }
-
-    // The game screen of a trial ID with set.json's rules edited, the practice wall dealt and the
-    // east marker chosen as dealer (state 6).
-    static void Exercise(Action<JObject> rules)
-    {
-        Scene.Start(p =>
-        {
-            JObject j = JObject.Parse(File.ReadAllText(p));
-            j["Product"]["ID"] = "eee00001";
-            j["Product"]["ACT"] = "x";
-            if (rules != null) rules(j);
-            File.WriteAllText(p, j.ToString());
-        });
-        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
-        Scene.Frames(2);
-        Scene.View<GameBtnSetView>().Exercise_Click();
-        Scene.Frames(2);
-        ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
-    }
 
     // Gives the tiles these faces, each by swapping with a wall or hand tile of that face, so the
     // set keeps its make-up.
@@ -84,7 +56,7 @@ public class RoundTests
     // the players' hands (east dealer first) and the next draws get the given faces.
     static void Deal(Action<JObject> rules, int[] draws, params int[][] hands)
     {
-        Exercise(rules);
+        Dealer(rules);
         Arrange(draws, hands);
     }
 
@@ -132,7 +104,7 @@ public class RoundTests
     [Fact]
     public void Zhu14Xian13DealsFromTheBreakPoint()
     {
-        Exercise(j => j["ZhuaRule"]["ZhuaType"] = 3);
+        Dealer(j => j["ZhuaRule"]["ZhuaType"] = 3);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Settle();
         AllDealt();
@@ -141,7 +113,7 @@ public class RoundTests
     [Fact]
     public void EveryJumpAsksForTheJump()
     {
-        Exercise(j => j["ZhuaRule"]["Jump"] = 3);
+        Dealer(j => j["ZhuaRule"]["Jump"] = 3);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(3);
         Assert.Equal(ConstData.GAME_STATE_EVERY_JUMP, game.state.value);
@@ -156,7 +128,7 @@ public class RoundTests
     [Fact]
     public void Head2SetsTheHeadsAsideThenDeals()
     {
-        Exercise(j => j["ZhuaRule"]["ZhuaType"] = 1);
+        Dealer(j => j["ZhuaRule"]["ZhuaType"] = 1);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(3);
         Assert.Equal(ConstData.GAME_STATE_HEAD2_POS, game.state.value);
@@ -171,7 +143,7 @@ public class RoundTests
     [Fact]
     public void Head2WithEveryJumpAsksForTheJumpAfterTheHeads()
     {
-        Exercise(j => { j["ZhuaRule"]["ZhuaType"] = 1; j["ZhuaRule"]["Jump"] = 3; });
+        Dealer(j => { j["ZhuaRule"]["ZhuaType"] = 1; j["ZhuaRule"]["Jump"] = 3; });
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(3);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[30]);
@@ -185,7 +157,7 @@ public class RoundTests
     [Fact]
     public void AnyStartDealsTheClickedPairs()
     {
-        Exercise(j => j["ZhuaRule"]["ZhuaType"] = 2);
+        Dealer(j => j["ZhuaRule"]["ZhuaType"] = 2);
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(3);
         // The break point tile and its pair are the dealer's first two.
@@ -258,7 +230,7 @@ public class RoundTests
     [InlineData(true)]
     public void SelfDrawnHuByItsPrompt(bool turned)
     {
-        Exercise(null);
+        Dealer();
         while (turned && CardPosService.Instance.Get_Screen_Dir(1) != ConstData.SCREEN_BOTTOM)
         {
             Scene.View<GameBtnSetView>().Rotate_Click();

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -51,5 +52,44 @@ static class Scene
         Frames(1);
         Input.SetMouseButton(0, false);
         Frames(1);
+    }
+
+    public static void ClickOn(GameEntity e) { Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
+
+    // The card entities of one owner (ConstData.OWNER_*).
+    public static GameEntity[] Cards(int owner)
+    {
+        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.hasCardOwner && e.cardOwner.value == owner).ToArray();
+    }
+
+    // The game screen of a trial ID, with set.json's rules edited, after the licence verdict
+    // (netState 12, forced here as the licence stand-in always refuses).
+    public static void GameScreen(Action<JObject> edit = null)
+    {
+        Start(p =>
+        {
+            JObject j = JObject.Parse(File.ReadAllText(p));
+            j["Product"]["ID"] = "eee00001";
+            j["Product"]["ACT"] = "x";
+            if (edit != null) edit(j);
+            File.WriteAllText(p, j.ToString());
+        });
+        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
+        Frames(2);
+    }
+
+    // The practice wall by the Exercise button: the dealer choice is next (state 5).
+    public static void Exercise(Action<JObject> edit = null)
+    {
+        GameScreen(edit);
+        View<GameBtnSetView>().Exercise_Click();
+        Frames(2);
+    }
+
+    // The practice wall with the east marker chosen as dealer: the break point is next (state 6).
+    public static void Dealer(Action<JObject> edit = null)
+    {
+        Exercise(edit);
+        ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
     }
 }

@@ -6,36 +6,13 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 // Jobs 15-24: the game screen's toolbar (GameBtnSetView), on the game screen a trial ID reaches
 // after the licence verdict (netState 12, forced here as the licence stand-in always refuses).
 public class ToolbarTests
 {
-    static GameContext game { get { return Scene.game; } }
     static GameBtnSetView bar { get { return Scene.View<GameBtnSetView>(); } }
-
-    static void GameScreen(Action<JObject> edit = null)
-    {
-        Scene.Start(p =>
-        {
-            JObject j = JObject.Parse(File.ReadAllText(p));
-            j["Product"]["ID"] = "eee00001";
-            j["Product"]["ACT"] = "x";
-            if (edit != null) edit(j);
-            File.WriteAllText(p, j.ToString());
-        });
-        game.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK);
-        Scene.Frames(2);
-    }
-
-    // Practice wall with east chosen as dealer: the break point is next (state 6).
-    static void Dealer(Action<JObject> edit = null)
-    {
-        GameScreen(edit);
-        bar.Exercise_Click();
-        Scene.Frames(2);
-        ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
-    }
 
     // Break point on a wall tile: start hands dealt, the dealer has drawn.
     static void Hand(Action<JObject> edit = null)
@@ -44,13 +21,6 @@ public class ToolbarTests
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
         Scene.Frames(10);
     }
-
-    static GameEntity[] Cards(int owner)
-    {
-        return game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == owner).ToArray();
-    }
-
-    static void ClickOn(GameEntity e) { Scene.Click(new Vector3(e.position.value.x, e.position.value.y, 0)); }
 
     // No chi, peng, gang or hu: no prompt stops the hand (the wall is shuffled).
     static readonly Action<JObject> Quiet = j =>
@@ -244,13 +214,16 @@ public class ToolbarTests
         Assert.Equal(4, game.GetEntities().Count(e => e.hasAsset && e.asset.value == "zhu"));
     }
 
-    [Fact]
-    public void MaColourMarksTheWallTilesOfTheChosenSeat()
+    // The seat from the ma dropdown, or from a number button (GameController.send_num, job 41).
+    [Theory]
+    [InlineData("dropdown")]
+    [InlineData("number")]
+    public void MaColourMarksTheWallTilesOfTheChosenSeat(string how)
     {
         Hand();
         Dropdown ma = bar.transform.Find("DropdownMa").GetComponent<Dropdown>();
-        ma.value = 1;
-        bar.Ma_Color_Click();
+        if (how == "dropdown") { ma.value = 1; bar.Ma_Color_Click(); }
+        else Scene.View<GameController>().send_num(1);
         Scene.Frames(3);
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
         Assert.Equal(0, ma.value);
@@ -293,9 +266,7 @@ public class ToolbarTests
     [Fact]
     public void ResetDealsTheOriginalWallAgain()
     {
-        GameScreen(Quiet);
-        bar.Exercise_Click();
-        Scene.Frames(2);
+        Exercise(Quiet);
         string wall = string.Join(",", Cards(ConstData.OWNER_GAME_DESK).OrderBy(e => e.iD2.value).Select(e => e.iD.value + "@" + e.screenDir.value + "/" + e.iD1.value));
         ClickOn(game.GetEntities().First(e => e.hasAsset && e.asset.value == "zhu" && e.iD.value == 0));
         ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);

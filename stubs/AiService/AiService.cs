@@ -63,9 +63,8 @@ static class AiService
                 }
                 string answer = "{" + string.Join(",", fields) + "}";
                 Console.WriteLine(lines[0] + " " + answer);
-                string status = lines[0].StartsWith("POST ") ? "200 OK" : "405 Method Not Allowed";
                 byte[] reply = Encoding.UTF8.GetBytes(answer);
-                byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: "
+                byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: "
                     + reply.Length + "\r\nConnection: close\r\n\r\n");
                 s.Write(header, 0, header.Length);
                 s.Write(reply, 0, reply.Length);

@@ -52,10 +52,9 @@ static class LicenceServer
                     }
                     // F1 55 00 01 | L1 | DES(ID) | FF FF | L2 | DES(ACT)
                     string id = Decrypt(Read(s, Read(s, 1)[0]), "SEND_KEY");
-                    byte[] sep = Read(s, 2);
+                    Read(s, 2);
                     string act = Decrypt(Read(s, Read(s, 1)[0]), "SEND_KEY");
-                    Console.WriteLine("request: product ID \"" + id + "\", activation of " + act.Length + " characters"
-                        + (sep[0] == 0xFF && sep[1] == 0xFF ? "" : " (no FF FF separator)") + ": refused");
+                    Console.WriteLine("request: product ID \"" + id + "\", activation of " + act.Length + " characters: refused");
                     // F1 55 00 02 | L1 | DES(token) | FF FF | L2 | DES(date)
                     MemoryStream reply = new MemoryStream();
                     reply.Write(new byte[] { 0xF1, 0x55, 0x00, 0x02 }, 0, 4);
@@ -64,9 +63,6 @@ static class LicenceServer
                     Field(reply, Encrypt(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "RECV_KEY"));
                     s.Write(reply.ToArray(), 0, (int)reply.Length);
                 }
-            }
-            catch (EndOfStreamException)
-            {
             }
             catch (IOException)
             {

@@ -87,9 +87,6 @@ static class Relay
                     }
                 }
             }
-            catch (EndOfStreamException)
-            {
-            }
             catch (IOException)
             {
             }

@@ -7,7 +7,6 @@ typedef struct { int x, y; } POINT;
 
 static intptr_t window = 1;  /* the player's window, at 0,0 on the screen */
 static int show_state = 1;   /* SW_SHOWRESTORE */
-static int32_t style;
 
 intptr_t GetForegroundWindow(void)
 {
@@ -21,15 +20,6 @@ int ShowWindow(intptr_t hwnd, int cmd)
     printf("[user32] ShowWindow(%ld, %d)\n", (long)hwnd, cmd);
     fflush(stdout);
     return was_visible;
-}
-
-intptr_t SetWindowLong(intptr_t hwnd, int index, int32_t value)
-{
-    int32_t old = style;
-    if (hwnd == window) style = value;
-    printf("[user32] SetWindowLong(%ld, %d, %d)\n", (long)hwnd, index, value);
-    fflush(stdout);
-    return old;
 }
 
 /* UTF-16 to UTF-8 on standard output. */
