@@ -483,31 +483,31 @@ public static class ConstData
 /// Card-count gears: the numbers GearView sets, SetView.get_dir_cnt turns into seat counts
 /// (east, south, west, north in the comments) and NetCardCnt.change_gear finds from the relay's.
 /// </summary>
-public static class EnumGear
+public enum EnumGear
 {
-    public const int Gear_144 = 1;      // 36 36 36 36
-    public const int Gear_ZHOU10 = 2;   // 34 36 34 36
-    public const int Gear_100 = 3;      // 34 34 34 34
-    public const int Gear_128 = 4;      // 32 32 32 32
-    public const int Gear_120 = 5;      // 30 30 30 30
-    public const int Gear_112 = 6;      // 28 28 28 28
-    public const int Gear_136 = 7;      // 26 28 26 28
-    public const int Gear_DONG = 8;     // 24 26 24 26
-    public const int Gear_ZHANG = 9;    // 24 24 24 0
-    public const int Gear_WAN = 12;     // 28 30 28 30
-    public const int Gear_ER = 13;      // 28 28 28 26
-    public const int Gear_ZHA = 14;     // 28 28 28 0
-    public const int Gear_15 = 15;      // 24 20 20 20
-    public const int Gear_ER_84 = 16;   // 20 22 20 22
-    public const int Gear_XIAN88 = 18;  // 22 20 22 20
-    public const int Gear_72 = 19;      // 18 18 18 18
-    public const int Gear_23 = 23;      // 32 34 32 34
-    public const int Gear_24 = 24;      // 32 32 32 0
-    public const int Gear_25 = 25;      // 30 32 30 32
-    public const int Gear_26 = 26;      // 32 32 32 30
-    public const int Gear_104 = 27;     // 26 26 26 26
-    public const int Gear_28 = 28;      // 26 26 26 24
-    public const int Gear_29 = 29;      // 24 24 24 24
-    public const int Gear_38 = 38;      // 34 34 34 6
-    public const int Gear_KouKou = 39;  // 28 26 28 26
+    Gear_144 = 1,      // 36 36 36 36
+    Gear_ZHOU10 = 2,   // 34 36 34 36
+    Gear_100 = 3,      // 34 34 34 34
+    Gear_128 = 4,      // 32 32 32 32
+    Gear_120 = 5,      // 30 30 30 30
+    Gear_112 = 6,      // 28 28 28 28
+    Gear_136 = 7,      // 26 28 26 28
+    Gear_DONG = 8,     // 24 26 24 26
+    Gear_ZHANG = 9,    // 24 24 24 0
+    Gear_WAN = 12,     // 28 30 28 30
+    Gear_ER = 13,      // 28 28 28 26
+    Gear_ZHA = 14,     // 28 28 28 0
+    Gear_15 = 15,      // 24 20 20 20
+    Gear_ER_84 = 16,   // 20 22 20 22
+    Gear_XIAN88 = 18,  // 22 20 22 20
+    Gear_72 = 19,      // 18 18 18 18
+    Gear_23 = 23,      // 32 34 32 34
+    Gear_24 = 24,      // 32 32 32 0
+    Gear_25 = 25,      // 30 32 30 32
+    Gear_26 = 26,      // 32 32 32 30
+    Gear_104 = 27,     // 26 26 26 26
+    Gear_28 = 28,      // 26 26 26 24
+    Gear_29 = 29,      // 24 24 24 24
+    Gear_38 = 38,      // 34 34 34 6
+    Gear_KouKou = 39,  // 28 26 28 26
 }

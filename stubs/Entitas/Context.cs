@@ -24,12 +24,10 @@ namespace Entitas {
     public class ContextInfo {
         public readonly string name;
         public readonly string[] componentNames;
-        public readonly Type[] componentTypes;
 
         public ContextInfo(string name, string[] componentNames, Type[] componentTypes) {
             this.name = name;
             this.componentNames = componentNames;
-            this.componentTypes = componentTypes;
         }
     }
 
@@ -87,12 +85,8 @@ namespace Entitas {
             e.Release(this);
         }
 
-        public void DestroyAllEntities() {
-            foreach (var e in GetEntities()) e.Destroy();
-        }
-
         public void Reset() {
-            DestroyAllEntities();
+            foreach (var e in GetEntities()) e.Destroy();
             _creationIndex = _startCreationIndex;
         }
 
@@ -123,12 +117,8 @@ namespace Entitas {
 
         public ICollector<TEntity> CreateCollector(params TriggerOnEvent<TEntity>[] triggers) {
             var groups = new IGroup<TEntity>[triggers.Length];
-            var events = new GroupEvent[triggers.Length];
-            for (int i = 0; i < triggers.Length; i++) {
-                groups[i] = GetGroup(triggers[i].matcher);
-                events[i] = triggers[i].groupEvent;
-            }
-            return new Collector<TEntity>(groups, events);
+            for (int i = 0; i < triggers.Length; i++) groups[i] = GetGroup(triggers[i].matcher);
+            return new Collector<TEntity>(groups);
         }
 
         public void AddEntityIndex(IEntityIndex entityIndex) {

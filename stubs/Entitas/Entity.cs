@@ -8,8 +8,6 @@ namespace Entitas {
     public interface IComponent { }
 
     public interface IEntity {
-        int creationIndex { get; }
-        bool isEnabled { get; }
         void Retain(object owner);
         void Release(object owner);
         void Destroy();

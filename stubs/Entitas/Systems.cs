@@ -9,27 +9,25 @@ namespace Entitas {
     public interface IInitializeSystem : ISystem { void Initialize(); }
     public interface IExecuteSystem : ISystem { void Execute(); }
     public interface ICleanupSystem : ISystem { void Cleanup(); }
-    public interface ITearDownSystem : ISystem { void TearDown(); }
 
-    public class Systems : IInitializeSystem, IExecuteSystem, ICleanupSystem, ITearDownSystem {
+    public class Systems : IInitializeSystem, IExecuteSystem, ICleanupSystem {
 
         readonly List<IInitializeSystem> _initializeSystems = new List<IInitializeSystem>();
         readonly List<IExecuteSystem> _executeSystems = new List<IExecuteSystem>();
         readonly List<ICleanupSystem> _cleanupSystems = new List<ICleanupSystem>();
-        readonly List<ITearDownSystem> _tearDownSystems = new List<ITearDownSystem>();
 
-        public virtual Systems Add(ISystem system) {
+        public Systems Add(ISystem system) {
             if (system is IInitializeSystem) _initializeSystems.Add((IInitializeSystem)system);
             if (system is IExecuteSystem) _executeSystems.Add((IExecuteSystem)system);
             if (system is ICleanupSystem) _cleanupSystems.Add((ICleanupSystem)system);
-            if (system is ITearDownSystem) _tearDownSystems.Add((ITearDownSystem)system);
             return this;
         }
 
-        public virtual void Initialize() { foreach (var s in _initializeSystems) s.Initialize(); }
-        public virtual void Execute() { foreach (var s in _executeSystems) s.Execute(); }
-        public virtual void Cleanup() { foreach (var s in _cleanupSystems) s.Cleanup(); }
-        public virtual void TearDown() { foreach (var s in _tearDownSystems) s.TearDown(); }
+        public void Initialize() { foreach (var s in _initializeSystems) s.Initialize(); }
+        public void Execute() { foreach (var s in _executeSystems) s.Execute(); }
+        public void Cleanup() { foreach (var s in _cleanupSystems) s.Cleanup(); }
+        // No system in src/ has a tear-down step.
+        public void TearDown() { }
     }
 
     public abstract class ReactiveSystem<TEntity> : IExecuteSystem where TEntity : Entity {
@@ -37,10 +35,7 @@ namespace Entitas {
         readonly ICollector<TEntity> _collector;
         readonly List<TEntity> _buffer = new List<TEntity>();
 
-        protected ReactiveSystem(IContext<TEntity> context) {
-            _collector = GetTrigger(context);
-            _collector.Activate();
-        }
+        protected ReactiveSystem(IContext<TEntity> context) { _collector = GetTrigger(context); }
 
         protected abstract ICollector<TEntity> GetTrigger(IContext<TEntity> context);
         protected abstract bool Filter(TEntity entity);
@@ -49,7 +44,6 @@ namespace Entitas {
         // Takes what was collected (so changes made while executing are collected for the next
         // Execute), keeps what passes Filter, and executes those once.
         public void Execute() {
-            if (_collector.count == 0) return;
             foreach (var e in _collector.collectedEntities) {
                 if (Filter(e)) {
                     e.Retain(this);
@@ -65,7 +59,5 @@ namespace Entitas {
                 _buffer.Clear();
             }
         }
-
-        public override string ToString() { return GetType().Name; }
     }
 }

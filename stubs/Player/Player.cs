@@ -13,7 +13,6 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    static GameObject hovered; // the world object under the pointer (OnMouseEnter/OnMouseExit)
     static GameObject pointed; // the UI object under the pointer (pointer enter/exit handlers)
     const int Settle = 5;      // frames run after each input, so that its effects show
 
@@ -91,23 +90,8 @@ public static class Player
         Frames(Settle);
     }
 
-    // Moves the pointer to a world point; the object it leaves and the one it enters get
-    // OnMouseExit / OnMouseEnter, as Unity sends them to what lies under the mouse.
-    static void Point(float x, float y)
-    {
-        Input.mousePosition = new Vector3(x, y, 0);
-        RaycastHit2D hit = Physics2D.Raycast(new Vector2(x, y), Vector2.zero, 100f);
-        GameObject now = hit.collider != null ? hit.collider.gameObject : null;
-        if (now == hovered) return;
-        if (hovered != null) Message(hovered, "OnMouseExit");
-        hovered = now;
-        if (now != null) Message(now, "OnMouseEnter");
-    }
-
-    static void Message(GameObject go, string message)
-    {
-        foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>()) PlayerLoop.Send(b, message);
-    }
+    // Moves the pointer to a world point; the next frame sends OnMouseExit / OnMouseEnter.
+    static void Point(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
 
     // An object path: the first name is an active scene object, the rest its children.
     static GameObject Find(string path)

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 
@@ -39,10 +38,10 @@ namespace UnityEngine
         public static int width = 1920, height = 1080;
     }
 
-    // The player's clock: each PlayerLoop.Frame moves it on by deltaTime.
-    public static class Time
+    // The player's clock (the scripts read none of it): each PlayerLoop.Frame moves it on by deltaTime.
+    internal static class Time
     {
-        public static float deltaTime = 0.05f;
+        const float deltaTime = 0.05f;
         public static int frameCount { get; private set; }
         static double now;
         public static float time { get { return (float)now; } }
@@ -75,7 +74,7 @@ namespace UnityEngine
     }
 
     // Screen and world points are the same here.
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public Color backgroundColor;
         public static Camera main
@@ -83,7 +82,7 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject go in PlayerLoop.ActiveObjects())
-                    if (go.tag == "MainCamera" || go.name == "Main Camera") return go.GetComponent<Camera>();
+                    if (go.name == "Main Camera") return go.GetComponent<Camera>();
                 return null;
             }
         }
@@ -91,29 +90,28 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
-    public abstract class Collider2D : Behaviour { }
-    public class BoxCollider2D : Collider2D { }
+    // A prefab instance's collider, made when a raycast first hits it.
+    public class Collider2D : Component { }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics2D
     {
         // How near (world units) a point must be to an object's position to hit it.
-        public static float hitRadius = 0.35f;
+        const float hitRadius = 0.35f;
 
-        // Hits the nearest active object with a collider, or prefab instance outside the Canvas
-        // (the world's tiles and markers), whose position lies within hitRadius of the point.
+        // Hits the nearest active prefab instance outside the Canvas (the world's tiles and
+        // markers) whose position lies within hitRadius of the point.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             GameObject best = null;
             float bestD = hitRadius * hitRadius;
             foreach (GameObject go in PlayerLoop.ActiveObjects())
             {
-                if (!go.prefabRoot && go.GetComponents<Collider2D>().Length == 0) continue;
+                if (!go.prefabRoot) continue;
                 bool ui = false;
                 for (Transform t = go.transform; t != null; t = t.parent) ui |= t.gameObject.name == "Canvas";
                 if (ui) continue;
@@ -122,7 +120,7 @@ namespace UnityEngine
                 if (d <= bestD) { best = go; bestD = d; }
             }
             RaycastHit2D hit = new RaycastHit2D();
-            if (best != null) hit.collider = best.GetComponents<Collider2D>().FirstOrDefault() ?? best.AddComponent<BoxCollider2D>();
+            if (best != null) hit.collider = best.GetComponent<Collider2D>();
             return hit;
         }
     }
@@ -141,7 +139,7 @@ namespace UnityEngine
             string key = type.Name + ":" + path;
             if (!loaded.TryGetValue(key, out o))
             {
-                o = type == typeof(Sprite) ? new Sprite() : (Object)Activator.CreateInstance(type, true);
+                o = (Object)Activator.CreateInstance(type, true);
                 o.name = path;
                 loaded[key] = o;
             }
@@ -154,33 +152,28 @@ namespace UnityEngine
     {
         public int width = 60, height = 80;
     }
-    public class Texture2D : Texture { }
 
     public class Sprite : Object
     {
-        public Texture2D texture = new Texture2D();
-        public override string name { get { return base.name; } set { base.name = value; texture.name = value; } }
+        public Texture texture = new Texture();
     }
 
-    public class AudioClip : Object { }
-
-    public struct AudioConfiguration { public int sampleRate; }
+    public struct AudioConfiguration { }
     public static class AudioSettings
     {
-        public static AudioConfiguration GetConfiguration() { return new AudioConfiguration { sampleRate = 48000 }; }
+        public static AudioConfiguration GetConfiguration() { return new AudioConfiguration(); }
         public static bool Reset(AudioConfiguration config) { return true; }
     }
 
     // Prints what plays; a clip sounds for one second of the player's clock.
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
-        public AudioClip clip;
         float until = -1f;
         public bool isPlaying { get { return Time.time < until; } }
         public void Play()
         {
             until = Time.time + 1f;
-            Console.WriteLine("[sound] " + (clip != null ? clip.name : name));
+            Console.WriteLine("[sound] " + name);
         }
         public void Pause() { until = -1f; }
     }
@@ -212,10 +205,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public override string Describe()
-        {
-            string c = ((Color32)color).ToString();
-            return "sprite=" + (sprite != null ? sprite.name : "none") + (c == "#FFFFFFFF" ? "" : " color=" + c);
-        }
+        public override string Describe() { return "sprite=" + (sprite != null ? sprite.name : "none") + color.Tint; }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public int fontSize;
         public TextAnchor alignment;
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; fontSize = other.fontSize; alignment = other.alignment; }
+        public GUIStyle(GUIStyle other) { } // Box draws no style, so nothing is copied
     }
 
     public class GUISkin

@@ -19,7 +19,6 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public Vector3(float x, float y) : this(x, y, 0) { }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -78,13 +77,14 @@ namespace UnityEngine
         public static Color cyan { get { return new Color(0, 1, 1); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public override string ToString() { return ((Color32)this).ToString(); }
+        // What the player's `show` adds for a tint ("" for white).
+        internal string Tint { get { string c = ToString(); return c == "#FFFFFFFF" ? "" : " color=" + c; } }
     }
 
     public struct Color32
     {
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
         public static implicit operator Color32(Color c)
         {
             Func<float, byte> f = v => (byte)Math.Round(Math.Max(0, Math.Min(1, v)) * 255);
@@ -103,6 +103,6 @@ namespace UnityEngine
     // Key codes with the values Unity gives them.
     public enum KeyCode
     {
-        None = 0, Space = 32, A = 97, D = 100, S = 115, X = 120, LeftShift = 304, LeftControl = 306
+        Space = 32, A = 97, D = 100, S = 115, X = 120, LeftShift = 304, LeftControl = 306
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Object, GameObject, Component, Behaviour and MonoBehaviour (the Unity
+// Stand-in for UnityEngine's Object, GameObject, Component and MonoBehaviour (the Unity
 // engine is not rebuilt): a plain scene graph that PlayerLoop drives.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,6 @@ namespace UnityEngine
         // Destroy takes effect at the end of the current frame.
         public static void Destroy(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyLater(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)PlayerLoop.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)PlayerLoop.Clone(original, parent); }
     }
 
@@ -37,16 +36,15 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
-        internal bool template; // a loaded prefab asset: never in the scene, its scripts never run
+        internal bool template; // on a root: a loaded prefab asset (or a copy being made), its scripts never run
         internal bool prefab;   // part of a prefab asset or instance: children and components made on first use
         internal bool prefabRoot;
-        public string tag = "Untagged";
 
         public GameObject(string name) : this(name, false) { PlayerLoop.AddRoot(this); }
-        internal GameObject(string name, bool inTemplate)
+        internal GameObject(string name, bool prefab)
         {
             this.name = name;
-            template = prefab = inTemplate;
+            this.prefab = prefab;
             transform = new Transform();
             transform.gameObject = this;
             components.Add(transform);
@@ -91,60 +89,47 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             if (all.Length > 0) return all[0];
             return PlayerLoop.MadeOnUse(this, typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        // The active ones only.
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.components) if (c is T && !c.destroyed) list.Add((T)(object)c);
-            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
+            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, list);
         }
     }
 
     public class Component : Object
     {
-        [ThreadStatic] internal static GameObject creating;
-        protected Component() { gameObject = creating; }
-
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         // What the player's `show` prints for this component (null: nothing to say).
         public virtual string Describe() { return null; }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, started;
 
         // Invoke runs on the player's clock (Time.time), after the frame's Updates.
         public void Invoke(string methodName, float time) { PlayerLoop.Schedule(this, methodName, time); }
-        public void CancelInvoke() { PlayerLoop.Cancel(this, null); }
         public void CancelInvoke(string methodName) { PlayerLoop.Cancel(this, methodName); }
     }
 }

@@ -16,41 +16,31 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get { return m_parent; } set { SetParent(value); } }
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
+        public Transform parent { get { return m_parent; } }
+        internal Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        // Hangs a new object (made by the stand-in, never a scene root) under p, keeping its local values.
+        internal void SetParent(Transform p)
         {
-            Vector3 world = position;
-            if (m_parent != null) m_parent.children.Remove(this);
-            else PlayerLoop.RemoveRoot(gameObject);
             m_parent = p;
-            if (p != null) p.children.Add(this);
-            else if (!gameObject.template) PlayerLoop.AddRoot(gameObject);
-            if (worldPositionStays) position = world;
+            p.children.Add(this);
             PlayerLoop.Wake(gameObject);
         }
 
-        public Quaternion rotation
+        // A new child made on first use: part of the parent's prefab, if any.
+        internal Transform AddChild(string name)
         {
-            get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
-            set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+            Transform child = new GameObject(name, gameObject.prefab).transform;
+            child.SetParent(this);
+            return child;
         }
-        public Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
+
+        internal Quaternion rotation { get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; } }
+        Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
         public Vector3 position
         {
-            get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
-            set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
-        }
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 s = lossyScale, q = Quaternion.Inverse(rotation) * (p - position);
-            return new Vector3(s.x == 0 ? 0 : q.x / s.x, s.y == 0 ? 0 : q.y / s.y, s.z == 0 ? 0 : q.z / s.z);
+            get { return m_parent == null ? localPosition : m_parent.position + m_parent.rotation * Vector3.Scale(m_parent.lossyScale, localPosition); }
         }
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
@@ -64,13 +54,7 @@ namespace UnityEngine
             {
                 Transform next = null;
                 foreach (Transform c in t.children) if (c.gameObject.name == part && !c.gameObject.destroyed) { next = c; break; }
-                if (next == null && t.gameObject.prefab && !t.gameObject.destroyed)
-                {
-                    GameObject go = new GameObject(part, true);
-                    go.template = false;
-                    go.transform.SetParent(t, false);
-                    next = go.transform;
-                }
+                if (next == null && t.gameObject.prefab && !t.gameObject.destroyed) next = t.AddChild(part);
                 if (next == null) return null;
                 t = next;
             }

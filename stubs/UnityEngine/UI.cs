@@ -9,19 +9,18 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        protected string Tinted(string what) { string c = ((Color32)color).ToString(); return c == "#FFFFFFFF" ? what : what + " color=" + c; }
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public override string Describe() { return Tinted("text=\"" + text + "\""); }
+        public override string Describe() { return "text=\"" + text + "\"" + color.Tint; }
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public override string Describe() { return Tinted("image=" + (sprite != null ? sprite.name : "none")); }
+        public override string Describe() { return "image=" + (sprite != null ? sprite.name : "none") + color.Tint; }
     }
 
     public class Button : MonoBehaviour

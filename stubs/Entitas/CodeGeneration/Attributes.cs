@@ -5,26 +5,22 @@ using System;
 namespace Entitas.CodeGeneration.Attributes {
 
     public class ContextAttribute : Attribute {
-        public readonly string contextName;
-        public ContextAttribute(string contextName) { this.contextName = contextName; }
+        public ContextAttribute(string contextName) { }
     }
 
     public class UniqueAttribute : Attribute { }
 
     public class DontGenerateAttribute : Attribute {
-        public readonly bool generateIndex;
-        public DontGenerateAttribute(bool generateIndex = true) { this.generateIndex = generateIndex; }
+        public DontGenerateAttribute(bool generateIndex) { }
     }
 
     public enum EventTarget { Any, Self }
 
     public class EventAttribute : Attribute {
-        public readonly EventTarget eventTarget;
-        public EventAttribute(EventTarget eventTarget) { this.eventTarget = eventTarget; }
+        public EventAttribute(EventTarget eventTarget) { }
     }
 
     public class EntityIndexAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Method)]
     public class PostConstructorAttribute : Attribute { }
 }
