@@ -122,13 +122,13 @@ namespace Entitas {
         }
 
         public void AddEntityIndex(IEntityIndex entityIndex) {
-            if (_entityIndices.ContainsKey(entityIndex.name)) throw new EntitasException("Cannot add EntityIndex '" + entityIndex.name + "' to context '" + _contextInfo.name + "'!", "An EntityIndex with this name has already been added.");
+            if (_entityIndices.ContainsKey(entityIndex.name)) throw new EntitasException(this + " has the index " + entityIndex.name + " already", "Add each index once.");
             _entityIndices.Add(entityIndex.name, entityIndex);
         }
 
         public IEntityIndex GetEntityIndex(string name) {
             IEntityIndex entityIndex;
-            if (!_entityIndices.TryGetValue(name, out entityIndex)) throw new EntitasException("Cannot get EntityIndex '" + name + "' from context '" + _contextInfo.name + "'!", "No EntityIndex with this name has been added.");
+            if (!_entityIndices.TryGetValue(name, out entityIndex)) throw new EntitasException(this + " has no index " + name, "Add it first.");
             return entityIndex;
         }
 

@@ -13,14 +13,14 @@ namespace Entitas {
         void Destroy();
     }
 
-    public delegate void EntityComponentChanged(Entity entity, int index, IComponent component);
-    public delegate void EntityComponentReplaced(Entity entity, int index, IComponent previousComponent, IComponent newComponent);
+    internal delegate void EntityComponentChanged(Entity entity, int index, IComponent component);
+    internal delegate void EntityComponentReplaced(Entity entity, int index, IComponent previousComponent, IComponent newComponent);
 
     public class Entity : IEntity {
 
-        public event EntityComponentChanged OnComponentAdded;
-        public event EntityComponentChanged OnComponentRemoved;
-        public event EntityComponentReplaced OnComponentReplaced;
+        internal event EntityComponentChanged OnComponentAdded;
+        internal event EntityComponentChanged OnComponentRemoved;
+        internal event EntityComponentReplaced OnComponentReplaced;
         internal event Action<Entity> OnDestroyEntity;
         internal event Action<Entity> OnEntityReleased;
 
@@ -46,20 +46,20 @@ namespace Entitas {
         }
 
         public void AddComponent(int index, IComponent component) {
-            if (!isEnabled) throw new EntitasException("Cannot add component '" + name(index) + "' to " + this + "!", "The entity is destroyed.");
-            if (HasComponent(index)) throw new EntitasException("Cannot add component '" + name(index) + "' to " + this + "!", "It already has this component; use ReplaceComponent().");
+            if (!isEnabled) throw new EntitasException(this + " is destroyed", "Add " + name(index) + " to a live entity.");
+            if (HasComponent(index)) throw new EntitasException(this + " has " + name(index) + " already", "Replace it instead.");
             _components[index] = component;
             if (OnComponentAdded != null) OnComponentAdded(this, index, component);
         }
 
         public void RemoveComponent(int index) {
-            if (!isEnabled) throw new EntitasException("Cannot remove component '" + name(index) + "' from " + this + "!", "The entity is destroyed.");
-            if (!HasComponent(index)) throw new EntitasException("Cannot remove component '" + name(index) + "' from " + this + "!", "It does not have this component.");
+            if (!isEnabled) throw new EntitasException(this + " is destroyed", "Remove " + name(index) + " from a live entity.");
+            if (!HasComponent(index)) throw new EntitasException(this + " has no " + name(index), "Remove only what it has.");
             replace(index, null);
         }
 
         public void ReplaceComponent(int index, IComponent component) {
-            if (!isEnabled) throw new EntitasException("Cannot replace component '" + name(index) + "' on " + this + "!", "The entity is destroyed.");
+            if (!isEnabled) throw new EntitasException(this + " is destroyed", "Replace " + name(index) + " on a live entity.");
             if (HasComponent(index)) replace(index, component);
             else if (component != null) AddComponent(index, component);
         }
@@ -96,7 +96,7 @@ namespace Entitas {
         }
 
         public void Destroy() {
-            if (!isEnabled) throw new EntitasException("Cannot destroy " + this + "!", "The entity is already destroyed.");
+            if (!isEnabled) throw new EntitasException(this + " is destroyed already", "Destroy it once.");
             OnDestroyEntity(this);
         }
 
@@ -139,12 +139,12 @@ namespace Entitas {
     }
 
     public class EntitasException : Exception {
-        public EntitasException(string message, string hint) : base(hint != null ? message + "\n" + hint : message) { }
+        public EntitasException(string message, string hint) : base(message + "\n" + hint) { }
     }
 
     public static class CollectionExtension {
         public static TEntity SingleEntity<TEntity>(this ICollection<TEntity> collection) where TEntity : IEntity {
-            if (collection.Count != 1) throw new EntitasException("Expected exactly one entity in collection but found " + collection.Count + "!", "Use collection.SingleEntity() only when you are sure that there is exactly one entity.");
+            if (collection.Count != 1) throw new EntitasException("SingleEntity: " + collection.Count + " entities", "The collection must hold exactly one.");
             foreach (var e in collection) return e;
             return default(TEntity);
         }

@@ -29,7 +29,7 @@ namespace Entitas {
         public IMatcher<TEntity> matcher { get { return _matcher; } }
 
         // Adds or removes the entity after one of its components was added or removed.
-        public void HandleEntity(TEntity entity, int index, IComponent component, bool silently) {
+        internal void HandleEntity(TEntity entity, int index, IComponent component, bool silently) {
             if (_matcher.Matches(entity)) {
                 if (!_entities.Add(entity)) return;
                 _entitiesCache = null;
@@ -41,7 +41,7 @@ namespace Entitas {
         }
 
         // A replaced component of a member counts as removed (old value) and added again (new value).
-        public void UpdateEntity(TEntity entity, int index, IComponent previousComponent, IComponent newComponent) {
+        internal void UpdateEntity(TEntity entity, int index, IComponent previousComponent, IComponent newComponent) {
             if (!_entities.Contains(entity)) return;
             if (OnEntityRemoved != null) OnEntityRemoved(this, entity, index, previousComponent);
             if (OnEntityAdded != null) OnEntityAdded(this, entity, index, newComponent);
@@ -62,7 +62,7 @@ namespace Entitas {
         }
 
         public TEntity GetSingleEntity() {
-            if (_entities.Count > 1) throw new EntitasException("Cannot get the single entity from " + this + "!\nGroup contains " + _entities.Count + " entities.", "Make sure a group has at most one entity before calling GetSingleEntity().");
+            if (_entities.Count > 1) throw new EntitasException(this + " holds " + _entities.Count + " entities", "GetSingleEntity needs at most one.");
             foreach (var e in _entities) return e;
             return null;
         }

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        internal static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e)
         {
             string at = e.TargetSite == null ? "" : " (at " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + ")";

@@ -9,13 +9,13 @@ namespace Entitas.Unity {
         public IEntity entity { get; private set; }
 
         public void Link(IEntity entity, IContext context) {
-            if (this.entity != null) throw new EntitasException("EntityLink is already linked to " + this.entity + "!", "Please call gameObject.Unlink() first.");
+            if (this.entity != null) throw new EntitasException(name + " is linked to " + this.entity + " already", "Unlink it first.");
             this.entity = entity;
             entity.Retain(this);
         }
 
         public void Unlink() {
-            if (entity == null) throw new EntitasException("EntityLink is already unlinked!", "This EntityLink was unlinked before or never linked.");
+            if (entity == null) throw new EntitasException(name + " is linked to no entity", "Link it first.");
             entity.Release(this);
             entity = null;
         }
