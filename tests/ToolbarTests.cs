@@ -49,7 +49,7 @@ public class ToolbarTests
         Scene.Frames(1);
         Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
         Assert.DoesNotContain(game.GetEntities(), e => e.hasType);
-        Assert.Empty(GameObject.Find("GameObject").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf));
+        Assert.DoesNotContain(GameObject.Find("GameObject").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
         bar.Exercise_Click();
         Scene.Frames(2);
         Assert.Equal(ConstData.GAME_STATE_SELECT_ZHU, game.state.value);
