@@ -37,7 +37,7 @@ public class PlayerTests
         File.Copy(Path.Combine(bin, "StreamingAssets", "set.json"), Path.Combine(dir, "StreamingAssets", "set.json"));
 
         string shown = Play(dir, "show\ncall Main.OnParamclick\nshow\nset Set(Clone)/BasicPanel/HuPanel/Dui7 on\n"
-            + "call SetView.OnOk_Click\nshow\ncall Main.OnGameclick\ncall Main.OnExit\nshow\n");
+            + "call SetView.OnOk_Click\nshow\ncall Main.win_min\ncall Main.win_max\ncall Main.OnGameclick\ncall Main.OnExit\nshow\n");
         string[] screens = shown.Split(new[] { "state " }, StringSplitOptions.RemoveEmptyEntries);
 
         // Main.OnExit quits: the `show` after it never runs.
@@ -49,6 +49,7 @@ public class PlayerTests
         Assert.Contains("EastInputField input=\"34\"", screens[1]);
         Assert.Contains("Dui7 toggle=off", screens[1]);
         Assert.StartsWith("28, netState 0", screens[2]);
+        Assert.Contains("[user32] ShowWindow(1, 2)\n[user32] ShowWindow(1, 3)", screens[2]);
         // The start button with the shipped empty product ID shows its message (native stand-in).
         Assert.Contains("[user32] MessageBoxW 提示: 产品ID或激活码无效", screens[2]);
         Assert.Contains("\"SevenHu\": 1", File.ReadAllText(Path.Combine(dir, "StreamingAssets", "set.json")));

@@ -68,6 +68,18 @@ public class ToolbarTests
         Assert.DoesNotContain(game.GetEntities(), e => e.hasType);
     }
 
+    // Job 3: closing from the game screen goes through state 59, on which the start screen quits.
+    [Fact]
+    public void CloseQuitsThroughState59()
+    {
+        Dealer();
+        bar.win_close();
+        Scene.Frames(1);
+        Assert.Equal(ConstData.GAME_STATE_APP_EXIT, game.state.value);
+        Assert.True(PlayerLoop.quitRequested);
+        PlayerLoop.quitRequested = false;
+    }
+
     // A non-trial ID (its light turned on through the relay stand-in) has the relay turn the light
     // off before the start screen.
     [Fact]
