@@ -79,6 +79,17 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             msg_entity.AddAsset("msg");
         }
 
+        private void Show_No_Gang_Msg(GameContext _context, int player)
+        {
+            GameEntity msg_entity = _context.CreateEntity();
+            msg_entity.AddID(ConstData.MSG_NO_GANG);
+            msg_entity.AddID1(player);
+            msg_entity.AddPosition(new IntVector2(ConstData.MO_X[player], ConstData.MO_Y[player]));
+            msg_entity.isInteractive = true;
+            msg_entity.AddType(ConstData.TYPE_MSG);
+            msg_entity.AddAsset("msg");
+        }
+
         private void player_sound(int sound_id)
         {
             GameObject s_sound = GameObject.Find("Sound");
@@ -183,6 +194,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             }
             else
             {
+                Show_No_Gang_Msg(_context, t_player);
                 _context.ReplaceState(ConstData.GAME_STATE_TOUCH_MSG);
             }
         }

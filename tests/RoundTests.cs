@@ -270,6 +270,26 @@ public class RoundTests
         Assert.Equal(new[] { 0, 1, 2, 5, 5, 5, 5, 9, 10, 11, 18, 19, 27 }, Faces(ConstData.OWNER_GAME_PLAYER_1));
     }
 
+    [Theory]
+    [InlineData("space")]
+    [InlineData("wheel")]
+    [InlineData("nogang")]
+    public void SelfDrawPromptPassedByGivingUp(string how)
+    {
+        Deal(null, new[] { 5, 33 }, new[] { 5, 5, 5, 0, 1, 2, 9, 10, 11, 18, 19, 27, 31 }, South, West, North);
+        Assert.Single(Msgs(ConstData.MSG_NO_GANG));
+        if (how == "space") Press(KeyCode.Space);
+        if (how == "wheel") { Input.SetAxis("Mouse ScrollWheel", 0.1f); Scene.Frames(2); Settle(); }
+        if (how == "nogang") { ClickOn(Msgs(ConstData.MSG_NO_GANG).Single()); Settle(); }
+        Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
+        Assert.Empty(game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG));
+        GameEntity drawn = Cards(ConstData.OWNER_TOUCH_PLAYER_1).Single();
+        Assert.Equal(5, drawn.iD.value);
+        Discard(drawn);
+        Assert.Equal(ConstData.OWNER_GAME_OUT, drawn.cardOwner.value);
+        Assert.Equal(1, game.curPlayer.player_id);
+    }
+
     // ---- Job 31: claims on the dealer's discard (the drawn tile, clicked).
 
     // East draws `tile` and discards it; the claim prompts are up (state 16). The draw after it
