@@ -480,10 +480,10 @@ public class RoundTests
         float x0 = row.Min(e => e.position.value.x) - 0.3f, x1 = row.Max(e => e.position.value.x) + 0.3f;
         float y0 = row.Min(e => e.position.value.y) - 0.3f, y1 = row.Max(e => e.position.value.y) + 0.3f;
         Input.SetKey(KeyCode.LeftControl, true);
-        Input.mousePosition = new Vector3(x0, y0, 0);
+        Scene.Point(x0, y0);
         Input.SetMouseButton(0, true);
         Scene.Frames(1);
-        Input.mousePosition = new Vector3(x1, y1, 0);
+        Scene.Point(x1, y1);
         Scene.Frames(3);
         Input.SetMouseButton(0, false);
         Scene.Frames(1);
@@ -514,6 +514,12 @@ public class RoundTests
         Assert.Contains(arrows, a => a.position.value.Equals(zero.position.value) && a.iD1.value == (ConstData.ARROW_TYPE_EAT + 1) * 100);
         Assert.Contains(arrows, a => a.position.value.Equals(three.position.value) && a.iD1.value == (ConstData.ARROW_TYPE_PENG + 1) * 100);
         Assert.Contains(arrows, a => a.position.value.Equals(three.position.value) && a.iD1.value == (ConstData.ARROW_TYPE_EAT + 1) * 100 + 10);
+        // ArrowView stacks them on the screen: the first beside the tile, the next one arrow height on.
+        Vector3[] at = arrows.Where(a => a.position.value.Equals(three.position.value)).OrderBy(a => a.iD1.value % 100 / 10)
+            .Select(a => PlayerLoop.ActiveObjects().First(g => g.GetComponent<ArrowView>() != null && g.GetEntityLink().entity == a).transform.position).ToArray();
+        Assert.Equal(three.position.value.x, at[1].x, 2);
+        Assert.InRange(at[0].y - three.position.value.y, 0f, 1f);
+        Assert.Equal(CardPosService.Instance.Get_player_arrow_height() / 100, at[1].y - at[0].y, 2);
     }
 
     [Fact]
@@ -553,7 +559,7 @@ public class RoundTests
     {
         Deal(null, new[] { 28 }, new[] { face, 9, 9, 9, 10, 10, 10, 16, 16, 16, 17, 17, 27 });
         GameEntity tile = Dealt(0).First(e => e.iD.value == face);
-        Input.mousePosition = new Vector3(tile.position.value.x, tile.position.value.y, 0);
+        Scene.Point(tile.position.value.x, tile.position.value.y);
         Input.SetMouseButton(2, true);
         Scene.Frames(1);
         Input.SetMouseButton(2, false);

@@ -90,8 +90,9 @@ public static class Player
         Frames(Settle);
     }
 
-    // Moves the pointer to a world point; the next frame sends OnMouseExit / OnMouseEnter.
-    static void Point(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
+    // Moves the pointer to the screen point of a world point; the next frame sends OnMouseExit /
+    // OnMouseEnter.
+    static void Point(float x, float y) { Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
 
     // An object path: the first name is an active scene object, the rest its children.
     static GameObject Find(string path)

@@ -73,9 +73,11 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
     }
 
-    // Screen and world points are the same here.
+    // A world point is 100 pixels a unit from the camera's position, which shows at the centre of
+    // the Screen; z is kept.
     public class Camera : Component
     {
+        const float pixelsPerUnit = 100f;
         public Color backgroundColor;
         public static Camera main
         {
@@ -86,8 +88,16 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (position.x - Screen.width / 2f) / pixelsPerUnit, c.y + (position.y - Screen.height / 2f) / pixelsPerUnit, position.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(Screen.width / 2f + (position.x - c.x) * pixelsPerUnit, Screen.height / 2f + (position.y - c.y) * pixelsPerUnit, position.z);
+        }
     }
 
     // A prefab instance's collider, made when a raycast first hits it.
