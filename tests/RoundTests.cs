@@ -110,6 +110,19 @@ public class RoundTests
         AllDealt();
     }
 
+    // Job 27 by a ruler number: Text n of the bottom ruler is the n-th stack, whose two tiles the
+    // dealer takes first.
+    [Fact]
+    public void RulerNumberChoosesTheBreakPoint()
+    {
+        Dealer();
+        GameEntity[] stack = Cards(ConstData.OWNER_GAME_DESK).Where(e => e.screenDir.value == ConstData.SCREEN_BOTTOM && e.iD1.value / 2 == 4).ToArray();
+        Player.Press(Scene.View<GameBtnSetView>().transform.Find("Bottom_Ruler/Text5").gameObject);
+        Settle();
+        AllDealt();
+        Assert.All(stack, e => Assert.Equal(ConstData.OWNER_GAME_PLAYER_1, e.cardOwner.value));
+    }
+
     [Fact]
     public void EveryJumpAsksForTheJump()
     {

@@ -130,6 +130,8 @@ public class ToolbarTests
         Assert.Equal(4, bar.transform.Find("DropdownMa").GetComponent<Dropdown>().options.Count);
     }
 
+    // A tile pressed in CaiSet's grid: the wild card is saved and framed on the next visit; a
+    // second tile is refused in one-wild-card mode; the CaiTwo toggle changes the mode.
     [Fact]
     public void WildCardSettingsAreSaved()
     {
@@ -138,15 +140,27 @@ public class ToolbarTests
         Scene.Frames(2);
         CaiSetView cai = Scene.View<CaiSetView>();
         cai.transform.Find("CaiEnable").GetComponent<Toggle>().isOn = true;
-        CaiSel wan5 = cai.transform.Find("OneTwoCaiSelGrp/wan5").GetComponent<CaiSel>();
-        wan5.Click();
-        cai.OnCaiClick("wan5", wan5);
+        Player.Press(cai.transform.Find("OneTwoCaiSelGrp/wan5").gameObject);
+        Transform sou2 = cai.transform.Find("OneTwoCaiSelGrp/sou2");
+        Player.Press(sou2.gameObject);
+        Assert.False(sou2.GetComponent<CaiSel>().Enable);
+        Assert.False(sou2.Find("Frame").gameObject.activeSelf);
         cai.Save_Click();
         Scene.Frames(1);
         Assert.Null(Scene.View<CaiSetView>());
         Assert.Equal(ConstData.GAME_STATE_ZHU, game.state.value);
         Assert.Equal(1, (int)Saved()["CaiSet"]["CaiOn"]);
         Assert.Equal(5, (int)Saved()["CaiSet"]["CaiOne"]);
+
+        bar.Cai_Set_Click();
+        Scene.Frames(2);
+        cai = Scene.View<CaiSetView>();
+        Assert.True(cai.transform.Find("OneTwoCaiSelGrp/wan5/Frame").gameObject.activeSelf);
+        cai.transform.Find("CaiSelGroup/CaiTwo").GetComponent<Toggle>().isOn = true;
+        Assert.False(cai.transform.Find("CaiSelGroup/CaiOne").GetComponent<Toggle>().isOn);
+        cai.Save_Click();
+        Scene.Frames(1);
+        Assert.Equal(1, (int)Saved()["CaiSet"]["CaiType"]);
     }
 
     [Fact]
@@ -160,15 +174,16 @@ public class ToolbarTests
         bar.Cai_Set_Click();
         Scene.Frames(1);
         Assert.Equal(ConstData.GAME_STATE_EVERY_CAI_SET, game.state.value);
-        CaiSel wan5 = every.transform.Find("OneTwoCaiSelGrp/wan5").GetComponent<CaiSel>();
-        wan5.Click();
-        every.OnCaiClick("wan5", wan5);
+        Player.Press(every.transform.Find("OneTwoCaiSelGrp/wan5").gameObject);
         every.Exit_Click();
         Scene.Frames(10);
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
         int[] cai = new int[2];
         Assert.Equal(1, ParamService.Instance.Get_Cai(cai));
         Assert.Equal(4, cai[0]);
+        // The wild card's marker on its tiles.
+        Assert.Contains(PlayerLoop.ActiveObjects(), g => g.GetComponent<CardView>() != null && g.GetEntityLink().entity is GameEntity e
+            && e.iD.value == 4 && g.transform.Find("Cai").gameObject.activeSelf);
     }
 
     [Fact]

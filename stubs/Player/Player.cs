@@ -133,7 +133,7 @@ public static class Player
     }
 
     // A click on a UI object: its button's listeners and pointer click handlers.
-    static void Press(GameObject go)
+    public static void Press(GameObject go)
     {
         foreach (Button b in go.GetComponents<Button>()) b.onClick.Invoke();
         foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData());

@@ -7,12 +7,26 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    // A listener set on the prefab: a method of a component of the prefab.
+    class PersistentCall
+    {
+        public Component target;
+        public string method;
+    }
+
+    // The prefab's listeners run first; RemoveAllListeners removes only those added in code.
     public class UnityEvent
     {
+        List<PersistentCall> persistent = new List<PersistentCall>();
         List<UnityAction> calls = new List<UnityAction>();
+        internal void AddPersistentListener(Component target, string method) { persistent.Add(new PersistentCall { target = target, method = method }); }
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
+        public void Invoke()
+        {
+            foreach (PersistentCall p in persistent) if (p.target) PlayerLoop.Send(p.target, p.method, true);
+            foreach (UnityAction call in calls.ToArray()) call();
+        }
     }
 
     public class UnityEvent<T0>
