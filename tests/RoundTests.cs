@@ -295,7 +295,7 @@ public class RoundTests
         if (how == "wheel") { Input.SetAxis("Mouse ScrollWheel", 0.1f); Scene.Frames(2); Settle(); }
         if (how == "nogang") { ClickOn(Msgs(ConstData.MSG_NO_GANG).Single()); Settle(); }
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
-        Assert.Empty(game.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG));
+        Assert.DoesNotContain(game.GetEntities(), e => e.hasType && e.type.value == ConstData.TYPE_MSG);
         GameEntity drawn = Cards(ConstData.OWNER_TOUCH_PLAYER_1).Single();
         Assert.Equal(5, drawn.iD.value);
         Discard(drawn);
