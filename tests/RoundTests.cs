@@ -493,10 +493,10 @@ public class RoundTests
         float x0 = row.Min(e => e.position.value.x) - 0.3f, x1 = row.Max(e => e.position.value.x) + 0.3f;
         float y0 = row.Min(e => e.position.value.y) - 0.3f, y1 = row.Max(e => e.position.value.y) + 0.3f;
         Input.SetKey(KeyCode.LeftControl, true);
-        Scene.Point(x0, y0);
+        Player.Point(x0, y0);
         Input.SetMouseButton(0, true);
         Scene.Frames(1);
-        Scene.Point(x1, y1);
+        Player.Point(x1, y1);
         Scene.Frames(3);
         Input.SetMouseButton(0, false);
         Scene.Frames(1);
@@ -572,7 +572,7 @@ public class RoundTests
     {
         Deal(null, new[] { 28 }, new[] { face, 9, 9, 9, 10, 10, 10, 16, 16, 16, 17, 17, 27 });
         GameEntity tile = Dealt(0).First(e => e.iD.value == face);
-        Scene.Point(tile.position.value.x, tile.position.value.y);
+        Player.Point(tile.position.value.x, tile.position.value.y);
         Input.SetMouseButton(2, true);
         Scene.Frames(1);
         Input.SetMouseButton(2, false);

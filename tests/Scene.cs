@@ -44,13 +44,10 @@ static class Scene
         return PlayerLoop.ActiveObjects().SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
     }
 
-    // The pointer onto a world point (Input.mousePosition is its screen point).
-    public static void Point(float x, float y) { Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
-
     // A left click at a world point, read by InputController/InputSystem.
     public static void Click(Vector3 p)
     {
-        Point(p.x, p.y);
+        Player.Point(p.x, p.y);
         Input.SetMouseButton(0, true);
         Frames(1);
         Input.SetMouseButton(0, false);

@@ -92,7 +92,7 @@ public static class Player
 
     // Moves the pointer to the screen point of a world point; the next frame sends OnMouseExit /
     // OnMouseEnter.
-    static void Point(float x, float y) { Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
+    public static void Point(float x, float y) { Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
 
     // An object path: the first name is an active scene object, the rest its children.
     static GameObject Find(string path)
