@@ -489,21 +489,19 @@ public class RoundTests
     {
         Deal(null, new[] { 28 }, East);
         GameEntity[] row = Cards(ConstData.OWNER_GAME_DESK).OrderBy(e => e.iD2.value).Skip(70).Take(4).ToArray();
-        // The drag starts off the tiles (a press on a tile would mark that one tile).
-        float x0 = row.Min(e => e.position.value.x) - 0.3f, x1 = row.Max(e => e.position.value.x) + 0.3f;
-        float y0 = row.Min(e => e.position.value.y) - 0.3f, y1 = row.Max(e => e.position.value.y) + 0.3f;
+        // The drag starts on the first tile: the press marks it, the release the tiles inside.
+        var a = row.First().position.value;
+        var b = row.Last().position.value;
+        float dx = b.x < a.x ? -0.3f : 0.3f, dy = b.y < a.y ? -0.3f : 0.3f;
         Input.SetKey(KeyCode.LeftControl, true);
-        Player.Point(x0, y0);
-        Input.SetMouseButton(0, true);
-        Scene.Frames(1);
-        Player.Point(x1, y1);
-        Scene.Frames(3);
-        Input.SetMouseButton(0, false);
-        Scene.Frames(1);
+        Player.Drag(a.x - dx / 3, a.y - dy / 3, b.x + dx, b.y + dy);
         Input.SetKey(KeyCode.LeftControl, false);
         Settle();
         Assert.All(row, e => Assert.Equal(ConstData.OWNER_GAME_MA, e.cardOwner.value));
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
+        GameEntity drawn = Cards(ConstData.OWNER_TOUCH_PLAYER_1).Single();
+        Discard(drawn);
+        Assert.Equal(ConstData.OWNER_GAME_OUT, drawn.cardOwner.value);
     }
 
     // ---- Job 35: forecast, claim arrows, ting.

@@ -51,15 +51,7 @@ public static class Player
             case "click": Point(F(a[1]), F(a[2])); Click(0); break;
             case "middle": Point(F(a[1]), F(a[2])); Click(2); break;
             case "right": Click(1); break;
-            case "drag":
-                Point(F(a[1]), F(a[2]));
-                Input.SetMouseButton(0, true);
-                Frames(1);
-                Point(F(a[3]), F(a[4]));
-                Frames(1);
-                Input.SetMouseButton(0, false);
-                Frames(Settle);
-                break;
+            case "drag": Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4])); break;
             case "key": Input.SetKey(Key(a[1]), true); Frames(1); Input.SetKey(Key(a[1]), false); Frames(Settle); break;
             case "hold": Input.SetKey(Key(a[1]), true); break;
             case "release": Input.SetKey(Key(a[1]), false); break;
@@ -87,6 +79,22 @@ public static class Player
         Input.SetMouseButton(button, true);
         Frames(1);
         Input.SetMouseButton(button, false);
+        Frames(Settle);
+    }
+
+    // Presses at the first world point and moves to the second over Settle frames before the
+    // release, as a hand's drag does, so that what the press starts has settled first.
+    public static void Drag(float x0, float y0, float x1, float y1)
+    {
+        Point(x0, y0);
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        for (int i = 1; i <= Settle; i++)
+        {
+            Point(x0 + (x1 - x0) * i / Settle, y0 + (y1 - y0) * i / Settle);
+            Frames(1);
+        }
+        Input.SetMouseButton(0, false);
         Frames(Settle);
     }
 
