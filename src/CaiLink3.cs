@@ -33,7 +33,7 @@ public class CaiLink3 : ILink
 		int i = 0;
 		int RemoveStatus = 0;
 		bool match_flag = false;
-		while (remain_a_group_cnt >= 2)
+		while (i + 2 <= remain_a_group_cnt)
 		{
 			match_flag = false;
 			// This guard stops the triplet test from reading past the live tiles.

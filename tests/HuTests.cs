@@ -57,6 +57,7 @@ public class HuTests
     [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{" + Cai33 + "}", true)]
     [InlineData("0 0 2 2 5 5 9 9 12 12 27 27 31 33", "{HuRule:{SevenHu:1}," + Cai33 + "}", true)]
     [InlineData("0 1 2 3 4 5 6 7 8 10 10 10 27 33", "{HuRule:{Jang258:1}," + Cai33 + "}", false)]
+    [InlineData("0 5 21 21 33", "{" + Cai33 + "}", false)]
     public void CheckHuFollowsTheRules(string hand, string set, bool hu)
     {
         Rules(set);

@@ -487,7 +487,7 @@ public class RoundTests
     [Fact]
     public void CtrlDragMarksTheTilesInside()
     {
-        Deal(null, new[] { 28 }, East);
+        Deal(null, new[] { 28 }, East, South, West, North);
         GameEntity[] row = Cards(ConstData.OWNER_GAME_DESK).OrderBy(e => e.iD2.value).Skip(70).Take(4).ToArray();
         // The drag starts on the first tile: the press marks it, the release the tiles inside.
         var a = row.First().position.value;
