@@ -226,6 +226,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
             }
 
 
+            del_sta = i;
             // In Suc_Action the rows after the messages are rebuilt as Eat buttons: data[4] ID,
             // data[3] ID1, data[2] owner, data[0] type.
             if(t_back.state == (int)ConstData.GAME_STATE_EAT_SEL_WAIT) //回退添加出牌按钮
