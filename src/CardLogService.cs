@@ -66,15 +66,15 @@ public class CardLogService
     public TRec[] Get_Card_Data()
     {
         ReadData<TSet> t = new ReadData<TSet>();
-        // Read_data returns null when the file is missing or does not parse, so this line needs a
-        // readable Card.json.
-        return t.Read_data("Card.json").Rec;
+        // Read_data returns null when the file is missing or does not parse; an empty array is
+        // returned in that case.
+        return t.Read_data("Card.json")?.Rec ?? new TRec[0];
     }
 
     public TRec[] Get_Card_Data1()
     {
         ReadData<TSet> t = new ReadData<TSet>();
-        return t.Read_data("Card1.json").Rec;
+        return t.Read_data("Card1.json")?.Rec ?? new TRec[0];
     }
 
     public class ReadData<T>
