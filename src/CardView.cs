@@ -50,6 +50,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         gameEntity.AddCloseCardDispListener(this);
         gameEntity.AddOpenCardDispListener(this);
         gameEntity.AddUIDListener(this);
+        gameEntity.AddDestroyedListener(this);
 
         disp_card();
         disp_pos();
