@@ -238,13 +238,13 @@ public class EntityService {
 			}
 			if (ParamService.Instance.Get_Reverse_Out () == 1) {
 				res--;
-				t_screen_id = CardPosService.Instance.Get_Screen_Dir (res);
+				t_screen_id = CardPosService.Instance.Get_Screen_Dir ((res + player_num) % player_num);
 				if (res < 0) {
 					res = player_num - 1;
 				}			
 			} else {
 				res++;
-				t_screen_id = CardPosService.Instance.Get_Screen_Dir (res);
+				t_screen_id = CardPosService.Instance.Get_Screen_Dir ((res + player_num) % player_num);
 				if (res >= player_num) {
 					res = 0;
 				}
