@@ -51,7 +51,7 @@ public class EveryCaiSetView : MonoBehaviour, IView
             // Two-slot mode: CaiOne fills first, then CaiTwo. Clicking a held tile frees its slot.
             // A third distinct pick replaces only CaiTwo.
             int t_cai_code = Get_Cai_Code(name) + 1;
-            if (g_cai_set.CaiOne == 0)
+            if (g_cai_set.CaiOne == 0 && g_cai_set.CaiTwo != t_cai_code)
             {
                 g_cai_set.CaiOne = t_cai_code;
                 return;

@@ -186,6 +186,21 @@ public class ToolbarTests
             && e.iD.value == 4 && g.transform.Find("Cai").gameObject.activeSelf);
     }
 
+    // Two wild cards a hand: a tile pressed again is unpicked from whichever slot holds it.
+    [Fact]
+    public void TwoWildCardsChosenEachHandAreUnpicked()
+    {
+        Hand(j => { j["CaiSet"]["CaiOn"] = 1; j["CaiSet"]["CaiType"] = 6; j["CaiSet"]["StartCaiCnt"] = 1; });
+        EveryCaiSetView every = Scene.View<EveryCaiSetView>();
+        foreach (string tile in new[] { "wan5", "sou2", "wan5", "sou2", "wan7" })
+            Player.Press(every.transform.Find("OneTwoCaiSelGrp/" + tile).gameObject);
+        every.Exit_Click();
+        Scene.Frames(10);
+        int[] cai = new int[2];
+        Assert.Equal(1, ParamService.Instance.Get_Cai(cai));
+        Assert.Equal(6, cai[0]);
+    }
+
     [Fact]
     public void WallArrangementCutsBackResetAndOk()
     {
