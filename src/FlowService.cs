@@ -214,10 +214,10 @@ public class FlowService {
 
         // Any other type swaps bonus tiles in turns. Each pass gives each seat one replacement per
         // pending bonus tile. A seat that draws another bonus tile waits for the next pass.
-        int[] is_hua = new int[player_cnt];
+        int[] is_hua = new int[4];
         int[] cur_hua_pos = new int[2];
         cur_hua_pos[0] = -1;
-        int[][] next_hua_pos = new int[player_cnt][];
+        int[][] next_hua_pos = new int[4][];
 
         int next_flag = 0;
         int i;

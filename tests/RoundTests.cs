@@ -185,6 +185,22 @@ public class RoundTests
         AllDealt();
     }
 
+    // Flowers (144 tiles) swapped at the deal in turns, with three players: west sits out.
+    [Fact]
+    public void FlowersSwappedInTurnsWithThreePlayers()
+    {
+        Dealer(j =>
+        {
+            foreach (string d in new[] { "EastCnt", "SouthCnt", "WestCnt", "NorthCnt" }) j["DirCardCnt"][d] = 36;
+            j["ZhuaRule"]["GamePersoncnt"] = 1;
+            j["HuaSet"]["HuaType"] = 2;
+        });
+        ClickOn(Cards(ConstData.OWNER_GAME_DESK)[10]);
+        Settle();
+        Assert.Equal(new[] { 13, 13, 0, 13 }, Enumerable.Range(0, 4).Select(p => Dealt(p).Length));
+        Assert.All(Enumerable.Range(0, 4).SelectMany(Dealt), e => Assert.True(e.iD.value < 34));
+    }
+
     // ---- Job 29: prompts on a self-drawn tile.
 
     [Fact]

@@ -29,8 +29,10 @@ static class Scene
         foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets")))
             File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
         Application.streamingAssetsPath = dir;
-        // ParamService keeps the set.json it first read: a fresh process reads this copy.
-        typeof(ParamService).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // ParamService keeps the set.json it first read, CardPosService the desk's last turn: a
+        // fresh process reads this copy with the desk unturned.
+        foreach (Type service in new[] { typeof(ParamService), typeof(CardPosService) })
+            service.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         if (edit != null) edit(Path.Combine(dir, "set.json"));
         Player.BuildScene();
         Frames(1);
