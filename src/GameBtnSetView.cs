@@ -883,13 +883,14 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
   //客户端接收服务端返回信息----------------------
   private void Received()
   {
+    Socket sock = socketSend;
     while (true)
     {
       try
       {
         byte[] buffer = new byte[1024 * 1024 * 3];
         //实际接受到的有效字节数
-        int len = socketSend.Receive(buffer);
+        int len = sock.Receive(buffer);
         Debug.Log("!!!start receive len=" + len);
         if (len == 0)
         {
@@ -902,10 +903,11 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
         {
           str += buffer[i].ToString("X2");
         }
-        Debug.Log("客户端打印：" + socketSend.RemoteEndPoint + ":" + str);
+        Debug.Log("客户端打印：" + sock.RemoteEndPoint + ":" + str);
       }
       catch
       {
+        break;
       }
     }
     Debug.Log("Received---stop---");
