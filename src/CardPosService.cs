@@ -196,7 +196,7 @@ public class CardPosService
             // Id 3 lies before start - 1 and wraps to 129.
             if (id >= start - 1)
             {
-                return (id % 2 == 1) ? id - start : id - start + 2;
+                return (id % 2 == 1) ? (id >= start ? id - start : card_cnt - start + id) : id - start + 2;
             }
             else
             {

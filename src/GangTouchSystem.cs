@@ -246,7 +246,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
         if (id >= start -1 ) {
             if(id%2==1)
             {
-                return id - start ;
+                return id >= start ? id - start : card_cnt - start + id;
             }else
             {
                 return id - start + 2;

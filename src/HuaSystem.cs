@@ -296,7 +296,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         {
             if ((id % 2) == 1)
             {
-                return id - start;
+                return id >= start ? id - start : card_cnt - start + id;
             }
             else
             {
