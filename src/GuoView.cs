@@ -276,8 +276,8 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 			card_pos_cnt++;
 
 		} else  {
-			// Clicking a card already in the pair cancels without sending. Any other card is sent
-			// as the target in data[0], with the pair in data[1] and data[2].
+			// Clicking a card already in the pair cancels without sending. With a full pair, any
+			// other card is sent as the target in data[0], with the pair in data[1] and data[2].
 			bool is_find = false;
 			for (int i = 0; i < card_pos_cnt; ++i) {
 				
@@ -287,7 +287,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 					break;
 				}
 			}
-			if (is_find == false) {
+			if (is_find == false && card_pos_cnt >= 2) {
 				// 下标位
 				int idx3 = name.IndexOf ('_');
 				int id2 = int.Parse(name.Substring (idx3+1));
