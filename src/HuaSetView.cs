@@ -36,8 +36,11 @@ public class HuaSetView : MonoBehaviour, IView , ICloseCardDispListener
         _gameContext = (GameContext)context;
 
         // 清空画花标记
+        string[] zi = { "dong", "nan", "xi", "bei", "zhong", "fa", "bai" };
         for(int i = 0; i < 34; i ++)
         {
+            string name = i < 9 ? "wan" + (i + 1) : i < 18 ? "pon" + (i - 8) : i < 27 ? "sou" + (i - 17) : zi[i - 27];
+            transform.Find(name).Find("Frame").gameObject.SetActive(false);
             // Cleared before hua_init so that only the entity's stored list ends up marked, even
             // when the view is linked again.
             g_hua_flag[i] = false;
