@@ -280,17 +280,18 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
     }
 
     /// <summary>
-    /// Runs on a background thread until Receive returns 0. Any exception is swallowed and the loop
-    /// reads again.
+    /// Runs on a background thread until Receive returns 0 or throws. Any exception is swallowed and
+    /// the loop ends.
     /// </summary>
     void Received()
     {
+        Socket sock = socketSend;
         while (true)
         {
             try
             {
                 byte[] bt_data = new byte[1024 * 3072];
-                int data_len = socketSend.Receive(bt_data);
+                int data_len = sock.Receive(bt_data);
                 UnityEngine.Debug.Log("!!!start receive len=" + data_len);
                 if (data_len == 0)   //数据为0时,说明客服端关闭了连接
                 {
@@ -308,7 +309,7 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
             }
             catch
             {
-                continue;
+                break;
             }
         }
 
