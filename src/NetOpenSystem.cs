@@ -74,6 +74,7 @@ public class NetOpenSystem : ReactiveSystem<GameEntity>
 					c_socketSend.Shutdown(SocketShutdown.Both);
 					c_socketSend.Close();
 				}
+				c_socketSend = null;
 			}
 			if (socketWatch!=null)
 			{

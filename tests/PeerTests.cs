@@ -131,10 +131,11 @@ public class PeerTests
     }
 
     // Once the program has heard its client leave (8, on its thread: a later 8 would overwrite the
-    // close), closes the listener as leaving the game screen does, so the next Link can bind again.
+    // close) or Link has closed it (0), closes the listener as leaving the game screen does, so the
+    // next Link can bind again.
     static void CloseListener()
     {
-        Until(() => game.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT);
+        Until(() => game.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT || game.netState.value == ConstData.GAME_STATE_NET_NULL);
         game.ReplaceNetState(ConstData.GAME_STATE_NET_EXIT_CLOSE);
         Scene.Frames(2);
     }
@@ -239,16 +240,29 @@ public class PeerTests
         Peer table = new Peer("Table", "eee00001 34 34 34 34", false);
         try
         {
-            Link(view);
-            Assert.True(Until(() => table.Output.Contains("sent a wall") && Wall().Length == 136));
-            int[] codes = { 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3, 4, 5, 6, 7, 8, 9, 21, 22, 23, 24, 25, 26, 27, 28, 29, 30, 32, 31, 33, 10, 20, 0, 50, 51, 52, 53, 54, 55, 56, 57 };
-            string sent = table.Output.Split('\n').First(l => l.StartsWith("sent a wall"));
-            int[] wall = sent.Substring(sent.IndexOf(": ") + 2).Trim().Split(' ').Select(c => Array.IndexOf(codes, int.Parse(c))).ToArray();
-            Assert.Equal(wall, Wall().Select(e => e.iD.value));
+            using (table)
+            {
+                Link(view);
+                Assert.True(Until(() => table.Output.Contains("sent a wall") && Wall().Length == 136));
+                int[] codes = { 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3, 4, 5, 6, 7, 8, 9, 21, 22, 23, 24, 25, 26, 27, 28, 29, 30, 32, 31, 33, 10, 20, 0, 50, 51, 52, 53, 54, 55, 56, 57 };
+                string sent = table.Output.Split('\n').First(l => l.StartsWith("sent a wall"));
+                int[] wall = sent.Substring(sent.IndexOf(": ") + 2).Trim().Split(' ').Select(c => Array.IndexOf(codes, int.Parse(c))).ToArray();
+                Assert.Equal(wall, Wall().Select(e => e.iD.value));
+            }
+            // Once the table has left, Link closes the listener; opened and closed again before
+            // any table comes, it still opens a third time.
+            Assert.True(Until(() => game.netState.value == ConstData.GAME_STATE_NET_WAIT_CLIENT));
+            for (int i = 0; i < 2; i++)
+            {
+                view.OnLink_Click();
+                Scene.Frames(1);
+                Link(view);
+            }
+            view.OnLink_Click();
+            Scene.Frames(1);
         }
         finally
         {
-            table.Dispose();
             CloseListener();
         }
     }
