@@ -713,7 +713,7 @@ public class ParamService
 	}
     public bool Check_Hua_Is_Cai()
     {
-        if (g_cai_set.CaiOne > 33)
+        if (g_cai_set.CaiOne > 34)
             return true;
         return false;
     }
@@ -927,7 +927,7 @@ public class ParamService
             return false;
         int cnt = Get_No_Hua_cnt();
         int[] hua = Get_No_Hua ();
-        for (int i = 0; i < cnt; i++)
+        for (int i = 0; hua != null && i < cnt; i++)
         {
             if (hua[i] == card)
                 return true;
