@@ -23,16 +23,25 @@ namespace StartHandSpace
             if ((jump == 1) && (player_cnt > 2))
             {
                 // Jump 1 takes slot 2 out of the order and shifts slots 3 to player_cnt down by
-                // one. The removed tile takes the position of the tile now at player_cnt and is
-                // not put back into the array.
+                // one. The removed tile is put back at player_cnt, and each tile takes the
+                // position of the slot it lands in.
                 tmp_entity = t_entity_set[2];
+                int tmp_screen = tmp_entity.screenDir.value;
+                int tmp_id = tmp_entity.iD1.value;
                 for (i = 2; i < player_cnt; i++)
                 {
+                    int next_screen = t_entity_set[i + 1].screenDir.value;
+                    int next_id = t_entity_set[i + 1].iD1.value;
+                    t_entity_set[i + 1].ReplaceScreenDir(tmp_screen);
+                    t_entity_set[i + 1].ReplaceID1(tmp_id);
+                    tmp_screen = next_screen;
+                    tmp_id = next_id;
                     t_entity_set[i] = t_entity_set[i + 1];
                 }
 
-                tmp_entity.screenDir.value = t_entity_set[player_cnt].screenDir.value;
-                tmp_entity.iD1.value = t_entity_set[player_cnt].iD1.value;
+                tmp_entity.ReplaceScreenDir(tmp_screen);
+                tmp_entity.ReplaceID1(tmp_id);
+                t_entity_set[player_cnt] = tmp_entity;
                 return;
             }
 
@@ -40,13 +49,22 @@ namespace StartHandSpace
             {
                 // Jump 2 does the same, starting from slot 1.
                 tmp_entity = t_entity_set[1];
+                int tmp_screen = tmp_entity.screenDir.value;
+                int tmp_id = tmp_entity.iD1.value;
                 for (i = 1; i < player_cnt; i++)
                 {
+                    int next_screen = t_entity_set[i + 1].screenDir.value;
+                    int next_id = t_entity_set[i + 1].iD1.value;
+                    t_entity_set[i + 1].ReplaceScreenDir(tmp_screen);
+                    t_entity_set[i + 1].ReplaceID1(tmp_id);
+                    tmp_screen = next_screen;
+                    tmp_id = next_id;
                     t_entity_set[i] = t_entity_set[i + 1];
                 }
 
-                tmp_entity.screenDir.value = t_entity_set[player_cnt].screenDir.value;
-                tmp_entity.iD1.value = t_entity_set[player_cnt].iD1.value;
+                tmp_entity.ReplaceScreenDir(tmp_screen);
+                tmp_entity.ReplaceID1(tmp_id);
+                t_entity_set[player_cnt] = tmp_entity;
                 return;
             }
 
