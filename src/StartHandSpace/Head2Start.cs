@@ -37,6 +37,12 @@ namespace StartHandSpace
                             return;
                         }
                     }
+                    GameEntity[] t_head = new GameEntity[ParamService.Instance.Get_Card_cnt()];
+                    int t_head_len = get_head2(_context, t_zhu_screen_dir, t_head);
+                    if (t_head.Take(t_head_len).Any(h => h == null))
+                    {
+                        return;
+                    }
                     // Removes the marker created by the default branch.
                     foreach (GameEntity e in _context.GetEntities().Where(e => e.hasAsset && e.asset.value == "select_head2"))
                     {
@@ -235,11 +241,15 @@ namespace StartHandSpace
             }
             int jump_after_pos = Person23Service.Instance.Get_Jump_After_Pos();
             jump_after_pos -= 3;
-            // t_after_card counts the pair slots that move, plus the slot at jump_after_pos
-            // appended after them. With length 8 and an adjusted jump_after_pos of 3, that is
-            // slots 6,7,4,5 then 3, five in all.
+            // t_after_card counts the pair slots that move, plus the slot at jump_after_pos,
+            // appended after them when it is odd. With length 8 and an adjusted jump_after_pos of
+            // 3, that is slots 6,7,4,5 then 3, five in all.
             int t_after_card = len - (jump_after_pos + 1);
-            id[t_after_card++] = jump_after_pos;
+            if ((jump_after_pos % 2) == 1)
+            {
+                id[t_after_card] = jump_after_pos;
+            }
+            t_after_card++;
             // The cards are copied out first because the write-back below lands on the same slots
             // they are read from.
             GameEntity[] entity = new GameEntity[t_after_card];

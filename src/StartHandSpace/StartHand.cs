@@ -192,10 +192,14 @@ namespace StartHandSpace
                 
                  int after_len = Person23Service.Instance.Get_Jump_After_Pos();
                  int after_len_index =  ll - after_len - 1;
-                 // Cuts the list to ll - after_len entries, the last one being after_len itself.
-                 // E.g. with 8 slots and after_len 3, slots 3..7 receive the entities from
-                 // 6,7,4,5,3.
-                 t_pos_set[after_len_index++] = after_len;
+                 // Cuts the list to ll - after_len entries, the last one being after_len itself
+                 // when it is odd. E.g. with 8 slots and after_len 3, slots 3..7 receive the
+                 // entities from 6,7,4,5,3.
+                 if (after_len % 2 == 1)
+                 {
+                     t_pos_set[after_len_index] = after_len;
+                 }
+                 after_len_index++;
                 
                  // Copied out first because the source and destination slots overlap.
                  GameEntity[] temp_Entity_set = new GameEntity[after_len_index];
