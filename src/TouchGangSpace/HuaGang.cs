@@ -394,11 +394,10 @@ namespace TouchGangSpace
                     if (c3.iD.value >= start && c3.iD.value <= end)
                     {
                         peng_hua_cnt++;
-                        if (peng_pos < 0)
+                        if (peng_pos < 0 || c3.iD1.value < peng_pos)
                         {
-                            // Only the first matching tile's ID1 is kept, and the added tile goes
-                            // one slot before it. With meld tiles at 6 and 7, the tile lands at 5
-                            // if 6 is enumerated first and at 6 otherwise.
+                            // The lowest matching tile's ID1 is kept, and the added tile goes
+                            // one slot before it. With meld tiles at 6 and 7, the tile lands at 5.
                             peng_pos = c3.iD1.value;
                         }
                     }
@@ -723,14 +722,14 @@ namespace TouchGangSpace
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
                         peng_hua_cnt++;
-                        if (peng_pos < 0)
+                        if (peng_pos < 0 || c2.iD1.value < peng_pos)
                         {
                             peng_pos = c2.iD1.value;
                         }
                     }
                 }
 
-                // The single hand tile goes one slot before the first meld tile found; the hand is
+                // The single hand tile goes one slot before the lowest meld tile found; the hand is
                 // re-sorted without it.
                 if (peng_hua_cnt == 2 && peng_pos >= 0 && e_hua_cnt == 1)
                 {
