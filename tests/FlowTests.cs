@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 using static Scene;
 
-// Issue 3: the start, the practice wall and one practice hand through GameSystems, the views and
-// the input the way InputController/InputSystem read it.
+// The start, the practice wall and one practice hand through GameSystems, the views and the input
+// the way InputController/InputSystem read it.
 public class FlowTests
 {
     static void Trial()

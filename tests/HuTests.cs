@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static Scene;
 
-// Issue 4: hu checks through HuService under the rules set.json gives ParamService (jobs 29-33),
+// Hu checks through HuService under the rules set.json gives ParamService (jobs 29-33),
 // the hu prompt in a practice hand, mainController's deal (job 41), message 0 (job 2).
 // Tiles: 0-8, 9-17, 18-26 the suits, 27-33 honours, 34-41 flowers.
 public class HuTests

@@ -11,8 +11,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the jobs that reach the outside peers, each with its stand-in started as the README
-// says (mono, the built exe from the test's output), through the running GameSystems and views.
+// The jobs that reach the outside peers, each with its stand-in started as the README says (mono,
+// the built exe from the test's output), through the running GameSystems and views.
 public class PeerTests
 {
     static GameContext game { get { return Scene.game; } }

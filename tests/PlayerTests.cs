@@ -4,7 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xunit;
 
-// Issue 5: the player executable, started as the README says, driven by typed commands.
+// The player executable, started as the README says, driven by typed commands.
 public class PlayerTests
 {
     // Runs the player from a folder of its own (with a copy of the shipped StreamingAssets) and

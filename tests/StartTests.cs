@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 2: the program's own GameSystems on the shared Contexts bring up the start screen.
+// The program's own GameSystems on the shared Contexts bring up the start screen.
 public class StartTests
 {
     [Fact]
