@@ -24,7 +24,7 @@ public class AnyGangTouchSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == (int)ConstData.GAME_STATE_ANY_TOUCH;
+        return entity.state.value == ConstData.GAME_STATE_ANY_TOUCH;
     }
 
     protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -32,7 +32,7 @@ public class AnyGangTouchSystem : ReactiveSystem<GameEntity>
         GameEntity t_entity = null;
         // Only the first selected Drop card is taken. With none, the method returns and the state
         // stays Any_Gang_Touch.
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.isSel && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value == (int)ConstData.OWNER_GAME_DESK))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {
             entity.isSel = false;  
             t_entity = entity;      
@@ -42,15 +42,15 @@ public class AnyGangTouchSystem : ReactiveSystem<GameEntity>
         if(t_entity == null)
             return;
         
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_MSG && e.iD.value == (int)ConstData.MSG_ANY_GANG))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.iD.value == ConstData.MSG_ANY_GANG))
         {
             entity.isDestroyed = true;
         }
         
-        t_entity.ReplaceCardOwner((int)ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
+        t_entity.ReplaceCardOwner(ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
 
         // Forecast cards get ID1 -1 before Update_all_Forecast rebuilds them.
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_FORECAST_PLAYER_4))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4))
         {
             entity.ReplaceID1(-1);  
         }
@@ -61,9 +61,9 @@ public class AnyGangTouchSystem : ReactiveSystem<GameEntity>
         // finishes by switching to the state1 value.
         foreach (var entity in _context.GetEntities().Where(e => e.hasState1))
         {
-            entity.state1.value = (int)ConstData.GAME_STATE_CHECK_TOUCH_MSG;
+            entity.state1.value = ConstData.GAME_STATE_CHECK_TOUCH_MSG;
             break;    
         }
-        _context.ReplaceState((int)ConstData.GAME_STATE_BACK_FORECAST_ARROW);
+        _context.ReplaceState(ConstData.GAME_STATE_BACK_FORECAST_ARROW);
     }
 }

@@ -32,13 +32,13 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == (int)ConstData.GAME_STATE_PLAYER_ARROW || entity.state.value == (int)ConstData.GAME_STATE_TOUCH_ARROW || entity.state.value == (int)ConstData.GAME_STATE_FORECAST_ARROW || entity.state.value == (int)ConstData.GAME_STATE_BACK_FORECAST_ARROW;
+        return entity.state.value == ConstData.GAME_STATE_PLAYER_ARROW || entity.state.value == ConstData.GAME_STATE_TOUCH_ARROW || entity.state.value == ConstData.GAME_STATE_FORECAST_ARROW || entity.state.value == ConstData.GAME_STATE_BACK_FORECAST_ARROW;
     }
 
     protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
     {
         // Used as the return state only when no entity has state1.
-        int per_state = (int)ConstData.GAME_STATE_GAME_ENTER; 
+        int per_state = ConstData.GAME_STATE_GAME_ENTER; 
 
         if(ParamService.Instance.Get_Eat_Enable() == 1)
             ArrowEat = true;
@@ -55,15 +55,15 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
 
         // Random_Card draws hand, forecast and discard arrows; the other branches redraw only part
         // of them.
-        if(_context.state.value == (int)ConstData.GAME_STATE_BACK_FORECAST_ARROW)
+        if(_context.state.value == ConstData.GAME_STATE_BACK_FORECAST_ARROW)
         {
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_GAME_PLAYER_4))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4))
             {
                 // While a hand card is still sorting, re-raising a state keeps this system
                 // triggered, so arrows are built only after every hand card has settled.
                 if(entity.isCardSort) 
                 {
-                    _context.ReplaceState((int)ConstData.GAME_STATE_PLAYER_ARROW);
+                    _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
                     return;
                 }
             }
@@ -81,7 +81,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
 
             _context.ReplaceState(per_state);
         }          
-        else if(_context.state.value == (int)ConstData.GAME_STATE_FORECAST_ARROW)
+        else if(_context.state.value == ConstData.GAME_STATE_FORECAST_ARROW)
         {
             // Old forecast arrows are cleared first, because Create_ForeCast_Arrow only adds
             // arrows.
@@ -94,15 +94,15 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             }
             _context.ReplaceState(per_state);
         }
-        else if(_context.state.value == (int)ConstData.GAME_STATE_TOUCH_ARROW)
+        else if(_context.state.value == ConstData.GAME_STATE_TOUCH_ARROW)
         {
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_TOUCH_PLAYER_4 ))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4 ))
             {
                 // Waits for discarded cards to finish sorting, so arrows are placed on their final
                 // positions.
                 if(entity.isCardSort) 
                 {
-                    _context.ReplaceState((int)ConstData.GAME_STATE_TOUCH_ARROW);
+                    _context.ReplaceState(ConstData.GAME_STATE_TOUCH_ARROW);
                     return;
                 }
             }
@@ -123,11 +123,11 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         else
         {
             // Arrow state: hand and forecast arrows only, added without clearing.
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_GAME_PLAYER_4))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4))
             {
                 if(entity.isCardSort) 
                 {
-                    _context.ReplaceState((int)ConstData.GAME_STATE_PLAYER_ARROW);
+                    _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
                     return;
                 }
             }
@@ -164,7 +164,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             is_cai = true;
         }
 
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_TOUCH_PLAYER_4))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))
         {
             p_entity = entity;
             is_touch = true;
@@ -179,7 +179,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             return ;
 
         // The owner's offset from Cast is the discarding player's index.
-        t_player  = p_entity.cardOwner.value - (int)ConstData.OWNER_TOUCH_PLAYER_1;
+        t_player  = p_entity.cardOwner.value - ConstData.OWNER_TOUCH_PLAYER_1;
 
         if(ArrowHu)
         {
@@ -244,7 +244,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             is_cai = true;
         }
 
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_GAME_PLAYER_4))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4))
         {
             // The outputs are reset for each card. player_hu_id is not cleared, but only the first
             // player_hu_cnt entries are read.
@@ -256,7 +256,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             if(is_cai && ParamService.Instance.Check_Card_Cai(entity.iD.value)) //Cai的牌不受影响
                 continue;
 
-            t_player  = entity.cardOwner.value - (int)ConstData.OWNER_GAME_PLAYER_1;
+            t_player  = entity.cardOwner.value - ConstData.OWNER_GAME_PLAYER_1;
 
             if(ParamService.Instance.Check_Dir_Hu(t_player))
                 continue ;
@@ -321,7 +321,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             is_cai = true;
         }
 
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= (int)ConstData.OWNER_FORECAST_PLAYER_4))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4))
         {
             player_hu_cnt = 0;
             player_gang_id = -1;
@@ -331,7 +331,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             if(is_cai && ParamService.Instance.Check_Card_Cai(entity.iD.value)) //Cai的牌不受影响
                 continue;
 
-            t_player  = entity.cardOwner.value - (int)ConstData.OWNER_FORECAST_PLAYER_1;
+            t_player  = entity.cardOwner.value - ConstData.OWNER_FORECAST_PLAYER_1;
 
             if(ArrowHu)
             {
@@ -388,7 +388,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
     private int Get_Player_Repeat(int t_player_id, int card, int repeat_cnt)
     {
         int i,j;
-        int iMaxPlayerID = (int)ConstData.DIR_NORTH + 1;
+        int iMaxPlayerID = ConstData.DIR_NORTH + 1;
         int cnt = 0;
         // The buffers fit at most 30 cards per hand.
         int[] hand_other_cmp_id = new int[30]; //彩牌
@@ -412,7 +412,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             other_card_cnt = 0; 
             other_pig_card_cnt = 0;
 
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + i))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + i))
             {
                 // With Cai and CaiEatPengGang enabled, Cai cards are counted apart and fill in for
                 // missing copies.
@@ -460,7 +460,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
     private int Get_Player_Hua_Repeat(int t_player_id, int card, int repeat_cnt)
     {
         int i,j;
-        int iMaxPlayerID = (int)ConstData.DIR_NORTH + 1;
+        int iMaxPlayerID = ConstData.DIR_NORTH + 1;
         int cnt = 0;
         int[] hand_other_cmp_id = new int[30]; //彩牌
         int other_pig_card_cnt = 0;
@@ -487,7 +487,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
             cnt = 0; 
             other_pig_card_cnt = 0;
 
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + i))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + i))
             {
                 hand_other_cmp_id[other_pig_card_cnt++] = entity.iD.value;
             }
@@ -530,7 +530,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
     private void Create_Arrow(GameEntity t_entity, int t_player, int[] player_hu_id, int player_hu_cnt, int player_gang_id, int player_peng_id, int player_eat_id,bool isForecast = false)
     {
         int i;
-        int iMaxPlayerID = (int)ConstData.DIR_NORTH + 1;
+        int iMaxPlayerID = ConstData.DIR_NORTH + 1;
 
         if(player_hu_cnt <= 0 && player_gang_id < 0 && player_peng_id < 0 && player_eat_id < 0)
                     return ;
@@ -539,15 +539,15 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         // ll 2 and cast_id 1.
         int rr = t_player + 1;
         if(rr >= iMaxPlayerID)
-            rr = (int)ConstData.DIR_EAST;
+            rr = ConstData.DIR_EAST;
 
         int ll = t_player - 1;
-        if(ll < (int)ConstData.DIR_EAST)
-            ll = (int)ConstData.DIR_NORTH;
+        if(ll < ConstData.DIR_EAST)
+            ll = ConstData.DIR_NORTH;
 
         int cast_id = rr + 1;
         if(cast_id >= iMaxPlayerID)
-            cast_id = (int)ConstData.DIR_EAST;
+            cast_id = ConstData.DIR_EAST;
 
         // Shared by both sides, so every side arrow on this card gets its own slot number.
         int right_cnt = 0;
@@ -557,11 +557,11 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         {
             if(player_hu_id[i] == rr)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_RIGHT,(int)ConstData.ARROW_TYPE_HU,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_RIGHT,ConstData.ARROW_TYPE_HU,t_player,right_cnt++,isForecast); 
             }
             else if(player_hu_id[i] == ll)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_LEFT,(int)ConstData.ARROW_TYPE_HU,t_player,right_cnt++,isForecast);
+                Create_Arrow(t_entity,ConstData.ARROW_LEFT,ConstData.ARROW_TYPE_HU,t_player,right_cnt++,isForecast);
 
             }
         }
@@ -570,11 +570,11 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         {
             if(player_gang_id == rr)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_RIGHT,(int)ConstData.ARROW_TYPE_GANG,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_RIGHT,ConstData.ARROW_TYPE_GANG,t_player,right_cnt++,isForecast); 
             }
             else if(player_gang_id == ll)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_LEFT,(int)ConstData.ARROW_TYPE_GANG,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_LEFT,ConstData.ARROW_TYPE_GANG,t_player,right_cnt++,isForecast); 
             }
         }
 
@@ -582,11 +582,11 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         {
              if(player_peng_id == rr)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_RIGHT,(int)ConstData.ARROW_TYPE_PENG,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_RIGHT,ConstData.ARROW_TYPE_PENG,t_player,right_cnt++,isForecast); 
             }
             else if(player_peng_id == ll)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_LEFT,(int)ConstData.ARROW_TYPE_PENG,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_LEFT,ConstData.ARROW_TYPE_PENG,t_player,right_cnt++,isForecast); 
             }
         }
 
@@ -594,11 +594,11 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         {
             if(player_eat_id == rr)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_RIGHT,(int)ConstData.ARROW_TYPE_EAT,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_RIGHT,ConstData.ARROW_TYPE_EAT,t_player,right_cnt++,isForecast); 
             }
             else if(player_eat_id == ll)
             {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_LEFT,(int)ConstData.ARROW_TYPE_EAT,t_player,right_cnt++,isForecast); 
+                Create_Arrow(t_entity,ConstData.ARROW_LEFT,ConstData.ARROW_TYPE_EAT,t_player,right_cnt++,isForecast); 
             }
         }
 
@@ -610,22 +610,22 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         {
             if(player_hu_id[i] == cast_id)
             {
-                t_msg_type[t_msg_cnt++] = (int)ConstData.ARROW_TYPE_HU;
+                t_msg_type[t_msg_cnt++] = ConstData.ARROW_TYPE_HU;
                 break;
             }
         }
 
         if(player_gang_id >= 0 && player_gang_id == cast_id)
         {
-            t_msg_type[t_msg_cnt++] = (int)ConstData.ARROW_TYPE_GANG; 
+            t_msg_type[t_msg_cnt++] = ConstData.ARROW_TYPE_GANG; 
         }
         if(player_peng_id >= 0 && player_peng_id == cast_id)
         {
-            t_msg_type[t_msg_cnt++] = (int)ConstData.ARROW_TYPE_PENG; 
+            t_msg_type[t_msg_cnt++] = ConstData.ARROW_TYPE_PENG; 
         }
         if(player_eat_id >= 0 && player_eat_id == cast_id)
         {
-            t_msg_type[t_msg_cnt++] = (int)ConstData.ARROW_TYPE_EAT; 
+            t_msg_type[t_msg_cnt++] = ConstData.ARROW_TYPE_EAT; 
         }
 
         if(t_msg_cnt > 0)
@@ -634,7 +634,7 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
              // and the total count, so they stack apart.
              for(i=0;i<t_msg_cnt;i++)
              {
-                Create_Arrow(t_entity,(int)ConstData.ARROW_TOP,t_msg_type[i],t_player,right_cnt,i,t_msg_cnt,isForecast);
+                Create_Arrow(t_entity,ConstData.ARROW_TOP,t_msg_type[i],t_player,right_cnt,i,t_msg_cnt,isForecast);
             }
         }
     }
@@ -656,16 +656,16 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         // Forecast arrows are offset by Force_Cast_Down, so their ID1 differs from discard and
         // hand arrows.
         if(isForecast)
-            player_id += (int)ConstData.ARROW_FORECAST_START;
+            player_id += ConstData.ARROW_FORECAST_START;
 
         // ID1 packs player, slot and action into one int. arrow_type+1 gives a nonzero term even
         // for action 0. Each stride must exceed the largest value of the terms below it for the
         // fields to be told apart.
-        int t_id1 = player_id + Arrow_id1 * (int)ConstData.ARROW_ID1_SLOT + (arrow_type+1)*(int)ConstData.ARROW_ID1_TYPE;  
+        int t_id1 = player_id + Arrow_id1 * ConstData.ARROW_ID1_SLOT + (arrow_type+1)*ConstData.ARROW_ID1_TYPE;  
         newEntity.AddID1(t_id1);
 
         newEntity.AddPosition(new IntVector2(t_card.position.value.x,t_card.position.value.y));
-        newEntity.AddType((int)ConstData.TYPE_ARROW);
+        newEntity.AddType(ConstData.TYPE_ARROW);
         newEntity.AddAsset("Arrow");
     } 
 
@@ -682,14 +682,14 @@ public class ArrowSystem : ReactiveSystem<GameEntity>
         GameEntity newEntity = _context.CreateEntity();
         newEntity.AddID(Arrow_ID);
         if(isForecast)
-            player_id += (int)ConstData.ARROW_FORECAST_START;
+            player_id += ConstData.ARROW_FORECAST_START;
 
         // Adds the centre index and centre count to the same packing, using their own strides.
-        int t_id1 = player_id + right_cnt * (int)ConstData.ARROW_ID1_SLOT + (arrow_type+1)*(int)ConstData.ARROW_ID1_TYPE + up_id * (int)ConstData.ARROW_ID1_UP_ID + up_cnt * (int)ConstData.ARROW_ID1_UP_CNT;
+        int t_id1 = player_id + right_cnt * ConstData.ARROW_ID1_SLOT + (arrow_type+1)*ConstData.ARROW_ID1_TYPE + up_id * ConstData.ARROW_ID1_UP_ID + up_cnt * ConstData.ARROW_ID1_UP_CNT;
         newEntity.AddID1(t_id1);
 
         newEntity.AddPosition(new IntVector2(t_card.position.value.x,t_card.position.value.y));
-        newEntity.AddType((int)ConstData.TYPE_ARROW);
+        newEntity.AddType(ConstData.TYPE_ARROW);
         newEntity.AddAsset("Arrow");
     } 
 }

@@ -26,13 +26,13 @@ public class BackSystem : ReactiveSystem<GameEntity>
 
     protected override bool Filter(GameEntity entity)
     {
-        return entity.state.value == (int)ConstData.GAME_STATE_BACK_WAIT || entity.state.value == (int)ConstData.GAME_STATE_BACK;
+        return entity.state.value == ConstData.GAME_STATE_BACK_WAIT || entity.state.value == ConstData.GAME_STATE_BACK;
     }
 
     protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
     { 
         // Used only when no entity has state1.
-        int per_state = (int)ConstData.GAME_STATE_GAME_ENTER;  
+        int per_state = ConstData.GAME_STATE_GAME_ENTER;  
         
         foreach (var entity in _context.GetEntities().Where(e => e.hasState1))
         {
@@ -40,20 +40,20 @@ public class BackSystem : ReactiveSystem<GameEntity>
             break;    
         } 
 
-        if(_context.state.value == (int)ConstData.GAME_STATE_BACK)
+        if(_context.state.value == ConstData.GAME_STATE_BACK)
         {
             foreach (var entity in _context.GetEntities().Where(e => e.hasType))
             {
                 // Check_Ting repeats until no restored card (one with ID2) is still sorting. Then
                 // Random_Card lets ArrowSystem redraw and switch to state1.
-                if(entity.type.value == (int)ConstData.TYPE_CARD && entity.hasID2 && (entity.isCardSort))
+                if(entity.type.value == ConstData.TYPE_CARD && entity.hasID2 && (entity.isCardSort))
                 {
-                    _context.ReplaceState((int)ConstData.GAME_STATE_BACK);
+                    _context.ReplaceState(ConstData.GAME_STATE_BACK);
                     return ;
                 }
             }
             EntityService.singleton.Clear_Arrow();
-            _context.ReplaceState((int)ConstData.GAME_STATE_BACK_FORECAST_ARROW); 
+            _context.ReplaceState(ConstData.GAME_STATE_BACK_FORECAST_ARROW); 
 
             return ;
 
@@ -66,18 +66,18 @@ public class BackSystem : ReactiveSystem<GameEntity>
             return ;
         }
 
-        if(per_state == (int)ConstData.GAME_STATE_ANY_TOUCH_WAIT) //摸牌回退补提示
+        if(per_state == ConstData.GAME_STATE_ANY_TOUCH_WAIT) //摸牌回退补提示
         {
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_MSG && e.iD.value == (int)ConstData.MSG_ANY_GANG))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.iD.value == ConstData.MSG_ANY_GANG))
             {
                 entity.isDestroyed = true;
             }
 
         }
         // Undoing from a prompt state drops every message except those Check_Hu_Msg keeps.
-        if(per_state == (int)ConstData.GAME_STATE_TOUCH_MSG || per_state == (int)ConstData.GAME_STATE_OUT_MSG || per_state == (int)ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT) //回退到提示状态需要做按钮检查
+        if(per_state == ConstData.GAME_STATE_TOUCH_MSG || per_state == ConstData.GAME_STATE_OUT_MSG || per_state == ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT) //回退到提示状态需要做按钮检查
         {
-             foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_MSG))
+             foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG))
             {
                 if(!EntityService.singleton.Check_Hu_Msg(entity.iD.value,entity.iD1.value))
                 {
@@ -86,11 +86,11 @@ public class BackSystem : ReactiveSystem<GameEntity>
             }
         }
 
-        if(per_state == (int)ConstData.GAME_STATE_EAT_SEL_WAIT)
+        if(per_state == ConstData.GAME_STATE_EAT_SEL_WAIT)
         {
             // Cards owned from Cast_Left up to Cast_Left + 3 are destroyed before the snapshot is
             // applied.
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD && e.cardOwner.value >= (int)ConstData.OWNER_P1_EAT_SEL && e.cardOwner.value <= (int)ConstData.OWNER_P1_EAT_SEL + 3))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_P1_EAT_SEL && e.cardOwner.value <= ConstData.OWNER_P1_EAT_SEL + 3))
             {
                 entity.isDestroyed = true;
             }
@@ -104,13 +104,13 @@ public class BackSystem : ReactiveSystem<GameEntity>
         }
         
         // A step saved in Draw gets its interactive Touch_Gang_BG message recreated.
-        if(t_back.state == (int)ConstData.GAME_STATE_ANY_TOUCH_WAIT)
+        if(t_back.state == ConstData.GAME_STATE_ANY_TOUCH_WAIT)
         {
             GameEntity newEntity = _context.CreateEntity();
-            newEntity.AddID((int)ConstData.MSG_ANY_GANG);
+            newEntity.AddID(ConstData.MSG_ANY_GANG);
             newEntity.AddID1(0);
             newEntity.isInteractive = true;
-            newEntity.AddType((int)ConstData.TYPE_MSG);
+            newEntity.AddType(ConstData.TYPE_MSG);
             newEntity.AddAsset("msg"); 
         }
 
@@ -122,7 +122,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
         if(t_back.hu_flag == 1)
         {
             int t_dir = ParamService.Instance.Get_Hu_Dir();
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)(ConstData.TYPE_MSG) && e.iD.value == (int)ConstData.MSG_HU && e.iD1.value == t_dir))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_MSG && e.iD.value == ConstData.MSG_HU && e.iD1.value == t_dir))
             {
                 entity.isDestroyed = true;
             }
@@ -136,7 +136,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
             // ID2 indexes this card's snapshot row: data[1] screen dir, data[2] owner, data[3]
             // ID1, data[5] display state. isCardSort makes the card move back, and Check_Ting
             // waits for it.
-            if(entity.type.value == (int)ConstData.TYPE_CARD && entity.hasID2)
+            if(entity.type.value == ConstData.TYPE_CARD && entity.hasID2)
             {
                 int i = entity.iD2.value;
                 entity.isCardSort = true;
@@ -147,54 +147,54 @@ public class BackSystem : ReactiveSystem<GameEntity>
                 // data[5] then reapplies it only where the restored owner allows.
                 if(entity.hasOpenCardDisp)
                 {
-                    if(entity.openCardDisp.state == (int)ConstData.CLOSE_DISP_PENG_RECT)
+                    if(entity.openCardDisp.state == ConstData.CLOSE_DISP_PENG_RECT)
                     {
-                        entity.ReplaceCloseCardDisp((int)ConstData.CLOSE_DISP_PENG_RECT);
-                        entity.ReplaceOpenCardDisp((int)ConstData.GAME_KEY_NULL);
+                        entity.ReplaceCloseCardDisp(ConstData.CLOSE_DISP_PENG_RECT);
+                        entity.ReplaceOpenCardDisp(ConstData.GAME_KEY_NULL);
                     }
-                    else if(entity.openCardDisp.state == (int)ConstData.CLOSE_DESK_END)
+                    else if(entity.openCardDisp.state == ConstData.CLOSE_DESK_END)
                     {
-                        entity.ReplaceCloseCardDisp((int)ConstData.CLOSE_DESK_END);
-                        entity.ReplaceOpenCardDisp((int)ConstData.GAME_KEY_NULL);    
+                        entity.ReplaceCloseCardDisp(ConstData.CLOSE_DESK_END);
+                        entity.ReplaceOpenCardDisp(ConstData.GAME_KEY_NULL);    
                     }
-                    else if(entity.openCardDisp.state == (int)ConstData.CLOSE_DISP_GANG_SEL)
+                    else if(entity.openCardDisp.state == ConstData.CLOSE_DISP_GANG_SEL)
                     {
-                        entity.ReplaceCloseCardDisp((int)ConstData.CLOSE_DISP_GANG_SEL);
-                        entity.ReplaceOpenCardDisp((int)ConstData.GAME_KEY_NULL);
+                        entity.ReplaceCloseCardDisp(ConstData.CLOSE_DISP_GANG_SEL);
+                        entity.ReplaceOpenCardDisp(ConstData.GAME_KEY_NULL);
                     }
                 }
                 
-                if(t_back.t_data_set.back_data[i].data[5] == (int)ConstData.CLOSE_DISP_PENG_RECT)
+                if(t_back.t_data_set.back_data[i].data[5] == ConstData.CLOSE_DISP_PENG_RECT)
                 {
                  
                     // Back and Cast faces apply only to hand or Cast cards; Pig applies only to
                     // Drop cards.
-                    if((entity.cardOwner.value >= (int)ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= (int)ConstData.OWNER_GAME_PLAYER_4) || (entity.cardOwner.value >= (int)ConstData.OWNER_TOUCH_PLAYER_1 && entity.cardOwner.value <= (int)ConstData.OWNER_TOUCH_PLAYER_4))
+                    if((entity.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4) || (entity.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))
                     {
-                        entity.ReplaceOpenCardDisp((int)ConstData.CLOSE_DISP_PENG_RECT);
+                        entity.ReplaceOpenCardDisp(ConstData.CLOSE_DISP_PENG_RECT);
                     }
                 }
-                else if(t_back.t_data_set.back_data[i].data[5] == (int)ConstData.CLOSE_DESK_END)
+                else if(t_back.t_data_set.back_data[i].data[5] == ConstData.CLOSE_DESK_END)
                 {
-                    if(entity.cardOwner.value == (int)ConstData.OWNER_GAME_DESK)
-                        entity.ReplaceOpenCardDisp((int)ConstData.CLOSE_DESK_END);
+                    if(entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
+                        entity.ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
                 }
-                else if(t_back.t_data_set.back_data[i].data[5] == (int)ConstData.CLOSE_DISP_GANG_SEL)
+                else if(t_back.t_data_set.back_data[i].data[5] == ConstData.CLOSE_DISP_GANG_SEL)
                 {
-                    if((entity.cardOwner.value >= (int)ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= (int)ConstData.OWNER_GAME_PLAYER_4) || (entity.cardOwner.value >= (int)ConstData.OWNER_TOUCH_PLAYER_1 && entity.cardOwner.value <= (int)ConstData.OWNER_TOUCH_PLAYER_4))
+                    if((entity.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4) || (entity.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))
                     {
-                        entity.ReplaceOpenCardDisp((int)ConstData.CLOSE_DISP_GANG_SEL);
+                        entity.ReplaceOpenCardDisp(ConstData.CLOSE_DISP_GANG_SEL);
                     }
                 }
             } 
-            else if (entity.type.value == (int)ConstData.TYPE_CARD && entity.cardOwner.value >= (int)ConstData.OWNER_FORECAST_PLAYER_1 && entity.cardOwner.value <= (int)ConstData.OWNER_FORECAST_PLAYER_4)
+            else if (entity.type.value == ConstData.TYPE_CARD && entity.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4)
             {
                 // Forecast cards have no snapshot row; -1 makes Update_all_Forecast rebuild them.
                 entity.ReplaceID1(-1);
             }
         }     
     
-        if(t_back.state == (int)ConstData.GAME_STATE_TOUCH_MSG || t_back.state == (int)ConstData.GAME_STATE_EAT_SEL_WAIT || t_back.state == (int)ConstData.GAME_STATE_OUT_MSG || t_back.state == (int)ConstData.GAME_STATE_TOUCH_GANG_SEL)
+        if(t_back.state == ConstData.GAME_STATE_TOUCH_MSG || t_back.state == ConstData.GAME_STATE_EAT_SEL_WAIT || t_back.state == ConstData.GAME_STATE_OUT_MSG || t_back.state == ConstData.GAME_STATE_TOUCH_GANG_SEL)
         {
             int i;
             int del_sta;
@@ -203,7 +203,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
             del_sta = i = ParamService.Instance.Get_Card_cnt();
             for (; i < t_back.t_data_set.data_set_cnt; i++)
             {
-                if(t_back.t_data_set.back_data[i].data[0] != (int)ConstData.TYPE_MSG)
+                if(t_back.t_data_set.back_data[i].data[0] != ConstData.TYPE_MSG)
                 {
                     del_sta = i;
                     break;
@@ -216,9 +216,9 @@ public class BackSystem : ReactiveSystem<GameEntity>
                 newEntity.AddID(arrow_id);
                 newEntity.AddID1(t_id);
                 // Pass keeps its own ID but is placed at Pass1's position.
-                if (arrow_id == (int)ConstData.MSG_CAI_HUA) 
+                if (arrow_id == ConstData.MSG_CAI_HUA) 
                 {
-                    arrow_id = (int)ConstData.MSG_CHI;
+                    arrow_id = ConstData.MSG_CHI;
                 }
                 newEntity.AddPosition(CardPosService.Instance.Get_Msg_Pos(arrow_id,t_id));
                 newEntity.AddType(t_back.t_data_set.back_data[i].data[0]);
@@ -229,7 +229,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
             del_sta = i;
             // In Suc_Action the rows after the messages are rebuilt as Eat buttons: data[4] ID,
             // data[3] ID1, data[2] owner, data[0] type.
-            if(t_back.state == (int)ConstData.GAME_STATE_EAT_SEL_WAIT) //回退添加出牌按钮
+            if(t_back.state == ConstData.GAME_STATE_EAT_SEL_WAIT) //回退添加出牌按钮
             {
                 i = del_sta;
                 for (; i < t_back.t_data_set.data_set_cnt; i++)
@@ -252,20 +252,20 @@ public class BackSystem : ReactiveSystem<GameEntity>
         // index.
         if(t_back.ting_flag > 0)
         {
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)(ConstData.TYPE_TING) && e.iD1.value == t_back.cur_player))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_TING && e.iD1.value == t_back.cur_player))
             {
                 entity.isDestroyed = true;
             }
-            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)(ConstData.TYPE_TING_CARD) && e.screenDir.value == t_back.cur_player))
+            foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_TING_CARD && e.screenDir.value == t_back.cur_player))
             {
                 entity.isDestroyed = true;
             }
             if(t_back.ting_flag > 1 && t_cut_card_cnt > 0)
             {
                 GameEntity newEntity0 = _context.CreateEntity();
-                newEntity0.AddID((int)(ConstData.MSG_TING));
+                newEntity0.AddID(ConstData.MSG_TING);
                 newEntity0.AddID1(t_back.cur_player);
-                newEntity0.AddType((int)ConstData.TYPE_TING);
+                newEntity0.AddType(ConstData.TYPE_TING);
                 newEntity0.AddAsset("msg");
 
                 int t;
@@ -275,7 +275,7 @@ public class BackSystem : ReactiveSystem<GameEntity>
                     newEntity.AddID(t_cut_card_id[t]);
                     newEntity.AddID1(t);
                     newEntity.AddScreenDir(t_back.cur_player);
-                    newEntity.AddType(((int)ConstData.TYPE_TING_CARD));
+                    newEntity.AddType(ConstData.TYPE_TING_CARD);
                     newEntity.AddAsset("Ting");
                 }
             }   
@@ -288,6 +288,6 @@ public class BackSystem : ReactiveSystem<GameEntity>
             break;    
         } 
         ForeCastService.Instance.Update_all_Forecast(_context, true);
-        _context.ReplaceState((int)ConstData.GAME_STATE_BACK);
+        _context.ReplaceState(ConstData.GAME_STATE_BACK);
     }
 }

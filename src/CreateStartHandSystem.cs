@@ -114,11 +114,11 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         {
             switch (class_id)
             {
-                case (int)ConstData.START_HAND_NORMAL:
-                case (int)ConstData.START_HAND_ZHU14X13:
-                case (int)ConstData.START_HAND_EVERY_JUMP:
+                case ConstData.START_HAND_NORMAL:
+                case ConstData.START_HAND_ZHU14X13:
+                case ConstData.START_HAND_EVERY_JUMP:
                     foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                    && e.type.value == (int)ConstData.TYPE_CARD
+                    && e.type.value == ConstData.TYPE_CARD
                     && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
                     {
                         // Replacing ID1 with its own value still raises a replace event, so
@@ -139,7 +139,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         if (_context.state.value == ConstData.GAME_STATE_START_WAIT_1)
         {
             foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                    && e.type.value == (int)ConstData.TYPE_CARD
+                    && e.type.value == ConstData.TYPE_CARD
                     && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
             {
                 if (card.isCardSort)
@@ -166,25 +166,25 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     {
         if (ParamService.Instance.Get_Head2() == 1 && ParamService.Instance.Get_Hand_Zhang() == 13) {
 
-            return (int)ConstData.START_HAND_HEAD2;
+            return ConstData.START_HAND_HEAD2;
         }
 
         if (ParamService.Instance.Get_Any_Zhua() == 1) {
 
-            return (int)ConstData.START_HAND_ANY;
+            return ConstData.START_HAND_ANY;
         }
 
         if (ParamService.Instance.Get_Zhu14X13_Zhua() == 1) {
 
-            return (int)ConstData.START_HAND_ZHU14X13;
+            return ConstData.START_HAND_ZHU14X13;
         }
 
         if (ParamService.Instance.Get_Jump() == 3) {
 
-            return (int)ConstData.START_HAND_EVERY_JUMP;
+            return ConstData.START_HAND_EVERY_JUMP;
         }
 
-        return (int)ConstData.START_HAND_NORMAL;
+        return ConstData.START_HAND_NORMAL;
     }
 
     void do_start (GameContext _context)
@@ -202,11 +202,11 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         switch (_context.state.value) {
             case 65:
             case 67:
-            return (int)ConstData.START_HAND_HEAD2;
+            return ConstData.START_HAND_HEAD2;
             case ConstData.GAME_STATE_ANY_ZHUA:
-            return (int)ConstData.START_HAND_ANY;
+            return ConstData.START_HAND_ANY;
             default:
-            return (int)ConstData.START_HAND_HEAD2;
+            return ConstData.START_HAND_HEAD2;
             
         }
 
@@ -226,16 +226,16 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         switch (_context.state.value) {
 
             case 66:
-            return (int)ConstData.START_HAND_HEAD2;
+            return ConstData.START_HAND_HEAD2;
 
             case 69:
-            return (int)ConstData.START_HAND_ANY;
+            return ConstData.START_HAND_ANY;
 
             case 80:
-            return (int)ConstData.START_HAND_EVERY_JUMP;
+            return ConstData.START_HAND_EVERY_JUMP;
 
             default:
-            return (int)ConstData.START_HAND_HEAD2;
+            return ConstData.START_HAND_HEAD2;
         }
     }
 

@@ -27,7 +27,7 @@ public class DeskChangeSystem : ReactiveSystem<GameEntity> {
         // While any card owned by 1 still has isCardSort, re-set DeskChange so this system runs
         // again. Forecasts are refreshed only after sorting ends.
         foreach (var card in _context.GetEntities().Where(e=>e.hasType
-                && e.type.value == (int)ConstData.TYPE_CARD
+                && e.type.value == ConstData.TYPE_CARD
                 && e.cardOwner.value == 1))
             {
                 if (card.isCardSort)

@@ -40,7 +40,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         // The claimed tile is owned by 15; only the first one is used, and with none nothing
         // happens.
         foreach (var card in _context.GetEntities().Where(e => e.hasType
-                                                       && e.type.value == (int)ConstData.TYPE_CARD
+                                                       && e.type.value == ConstData.TYPE_CARD
                                                        && e.cardOwner.value == 15)) {
             peng_entity = card;
             get_peng_card = true;
@@ -56,7 +56,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
 
         //找到吃牌
         foreach (var card in _context.GetEntities().Where(e => e.hasType
-                                            && e.type.value == (int)ConstData.TYPE_CARD
+                                            && e.type.value == ConstData.TYPE_CARD
                                             && e.cardOwner.value == (24 + t_player_id))) {
             // Owner 24 + player marks the offered run choices, and t_eat holds at most 10 of them.
             // The selected one's group is iD1 / 10, e.g. iD1 37 gives group 3.
@@ -101,7 +101,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         t_zu_cnt = ParamService.Instance.Get_Hu_Dir(t_zu_info);
 
         foreach (var card in _context.GetEntities().Where(e=> e.hasType
-            && e.type.value ==(int)ConstData.TYPE_MSG
+            && e.type.value ==ConstData.TYPE_MSG
         )) {
             if (!DataOperateService.Instance.check_grp_exist(t_zu_info,t_zu_cnt,card.iD1.value)) {
                  card.isDestroyed = true;
@@ -148,7 +148,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
 
         foreach (var en in _context.GetEntities().Where(e=>
         e.hasType
-        && e.type.value == (int)ConstData.TYPE_CARD
+        && e.type.value == ConstData.TYPE_CARD
         && e.cardOwner.value == 3 + t_player_id)) {
 
             if(!have_eat1 && en.iD.value == eat1)
@@ -222,7 +222,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
 
         //手中及明牌是否有刚
         foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType
-                                            && e.type.value == (int)ConstData.TYPE_CARD
+                                            && e.type.value == ConstData.TYPE_CARD
                                             && e.cardOwner.value == 16 + curPlayer)) {
             t_put_pek_id[t_put_pek_cnt] = entity.iD.value;
             t_put_pek_cnt++;

@@ -27,7 +27,7 @@ public class EveryCaiSystem : ReactiveSystem<GameEntity> {
         if(_context.state.value == ConstData.GAME_STATE_EVERY_CAI_FINISH)
         {
             foreach (var card in _context.GetEntities().Where(e=> e.hasType
-            && e.type.value == (int)ConstData.TYPE_CARD
+            && e.type.value == ConstData.TYPE_CARD
             && e.cardOwner.value == 1)) {
                 card.ReplaceCardOwner(1);
             }

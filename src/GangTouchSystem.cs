@@ -45,7 +45,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             t_card_set[each_id] = null;
         }
         foreach (var id in _context.GetEntities().Where(e=>e.hasType
-                                                       && e.type.value == (int)ConstData.TYPE_CARD
+                                                       && e.type.value == ConstData.TYPE_CARD
                                                        && e.cardOwner.value == 1)) {
             //获取方向
             get_cnt = get_start_id(id.iD1.value,id.screenDir.value,click_id,card_cnt);
@@ -149,13 +149,13 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             return;
         }
         t_result.ReplaceOpenCardDisp(ConstData.CLOSE_DESK_END);
-        t_result.ReplaceCardOwner((int)ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
+        t_result.ReplaceCardOwner(ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
 
         // Relies on ENTOWNER's numeric order: every owner from Play1Out to Hand3 gets ID1 -1.
         foreach (var id in _context.GetEntities().Where(e=>e.hasType
-                                            && e.type.value == (int)ConstData.TYPE_CARD
-                                            && e.cardOwner.value >= (int)ConstData.OWNER_FORECAST_PLAYER_1
-                                            && e.cardOwner.value <= (int)ConstData.OWNER_FORECAST_PLAYER_4)) {
+                                            && e.type.value == ConstData.TYPE_CARD
+                                            && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1
+                                            && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4)) {
             id.ReplaceID1(-1);
         }
         // 可能有决听

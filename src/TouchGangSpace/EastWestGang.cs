@@ -230,9 +230,9 @@ namespace TouchGangSpace
 
             // Only the first entity owned as this player's drawn tile is used. With none, the
             // method returns false before changing anything.
-            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))//获取玩家摸到的牌
+            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))//获取玩家摸到的牌
             {
-                if (e.cardOwner.value == (int)ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id)
+                if (e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id)
                 {
                     pai = e;
                     break;
@@ -246,9 +246,9 @@ namespace TouchGangSpace
             {
                 adn[j] = -1;
             }
-            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
             {
-                if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                 {
                     x = e.iD.value;
                     if (x >= 27 && x <= 30)
@@ -288,7 +288,7 @@ namespace TouchGangSpace
                 // in this branch leaves the drawn tile already in the PENG slot.
                 pai.ReplaceID1(pos);
                 pai.ReplaceScreenDir(0);
-                pai.ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT+t_player_id);
+                pai.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT+t_player_id);
                 
                 //把东南西北移动到下方正确位置
                 for(j=0;j<3;j++)
@@ -296,9 +296,9 @@ namespace TouchGangSpace
                     // Only three group slots are needed because adn_cnt is 3 in this branch.
                     t_ex[j] = 0;
                 }
-                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
                 {
-                    if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                    if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                     {
                         x = e.iD.value;
                         if (x >= 27 && x <= 30)
@@ -338,10 +338,10 @@ namespace TouchGangSpace
                 {
                     t_pos = pos + j;
                     hu[j].ReplaceID1(t_pos);
-                    hu[j].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    hu[j].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 hu[2].ReplaceID1(pos-1);
-                hu[2].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                hu[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
             }
             else if (adn_cnt == 4)//手牌有东南西北
             {
@@ -350,9 +350,9 @@ namespace TouchGangSpace
                 {
                     t_ex[j] = 0;
                 }
-                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
                 {
-                    if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                    if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                     {
                         x = e.iD.value;
                         if (x >= 27 && x <= 30)
@@ -389,7 +389,7 @@ namespace TouchGangSpace
 
                 // In the four-in-hand case the drawn tile is not used for the kong. It becomes a
                 // hand tile and is sorted with the rest.
-                pai.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                pai.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                 hand[hand_cnt++] = pai;
 
                 //把东南西北移动到指定位置
@@ -400,17 +400,17 @@ namespace TouchGangSpace
                 // GANG tile share ID1 and are told apart only by owner.
                 hu[0].ReplaceID1(pos);//杠的牌的位置
                 hu[0].ReplaceScreenDir(0);
-                hu[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                hu[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
 
                 for (j = 0; j < 2; j++)
                 {
                     x = pos + j;
                     hu[j + 1].ReplaceID1(x);
-                    hu[j + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    hu[j + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 hu[3].ReplaceID1(pos-1);
-                hu[3].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                hu[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
             }
             else
             {
@@ -457,9 +457,9 @@ namespace TouchGangSpace
 
             GameEntity pai = null;
             int[] t_ex = new int[4];
-            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
             {
-                if (e.cardOwner.value == (int)ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id)
+                if (e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id)
                 {
                     pai = e;
                     break;
@@ -485,9 +485,9 @@ namespace TouchGangSpace
                         t_ex[j] = 1;
                     }
                 }
-                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
                 {
-                    if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                    if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                     {
                         x = e.iD.value;
                         if (x >= 27 && x <= 30)
@@ -528,16 +528,16 @@ namespace TouchGangSpace
 
                     pai.ReplaceID1(pos);
                     pai.ReplaceScreenDir(0);
-                    pai.ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                    pai.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                     for (j = 0; j < 2; j++)
                     {
                         t_pos = pos + j;
                         hu[j].ReplaceID1(t_pos);
-                        hu[j].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                        hu[j].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     hu[2].ReplaceID1(pos - 1);
-                    hu[2].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                    hu[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
                 else
                 {
@@ -550,9 +550,9 @@ namespace TouchGangSpace
                 {
                     t_ex[j] = 0;
                 }
-                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
                 {
-                    if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                    if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                     {
                         x = e.iD.value;
                         if (x >= 27 && x <= 30)
@@ -588,22 +588,22 @@ namespace TouchGangSpace
                 {
                     // As in the no-card version, the drawn tile joins the hand here because all
                     // four winds come from the hand.
-                    pai.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                    pai.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                     hand[hand_cnt++] = pai;
 
                     pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                     hu[0].ReplaceID1(pos);
                     hu[0].ReplaceScreenDir(0);
-                    hu[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                    hu[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                     for (j = 0; j < 2; j++)
                     {
                         t_pos = pos + j;
                         hu[j + 1].ReplaceID1(t_pos);
-                        hu[j + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                        hu[j + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     hu[3].ReplaceID1(pos - 1);
-                    hu[3].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                    hu[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
                 else
                 {
@@ -634,16 +634,16 @@ namespace TouchGangSpace
 
                                     pai.ReplaceID1(pos);
                                     pai.ReplaceScreenDir(0);
-                                    pai.ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                                    pai.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                                     for (j = 0; j < 2; j++)
                                     {
                                         t_pos = pos + j;
                                         hu[j].ReplaceID1(t_pos);
-                                        hu[j].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                                        hu[j].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                                     }
                                     hu[2].ReplaceID1(pos - 1);
-                                    hu[2].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                                    hu[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                                 }
                             }
                         }
@@ -698,9 +698,9 @@ namespace TouchGangSpace
                 adn[j] = -1;
             }
 
-            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
             {
-                if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                 {
                     x = e.iD.value;
                     if (x >= 27 && x <= 30)
@@ -720,9 +720,9 @@ namespace TouchGangSpace
                 {
                     tz[j] = 0;
                 }
-                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+                foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
                 {
-                    if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                    if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                     {
                         x = e.iD.value;
                         if (x >= 27 && x <= 30)
@@ -758,16 +758,16 @@ namespace TouchGangSpace
                 pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 hu[0].ReplaceID1(pos);
                 hu[0].ReplaceScreenDir(0);
-                hu[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                hu[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                 for (j = 0; j < 2; j++)
                 {
                     t_pos = pos + j;
                     hu[j + 1].ReplaceID1(t_pos);
-                    hu[j + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    hu[j + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 hu[3].ReplaceID1(pos - 1);
-                hu[3].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                hu[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
             }
             else
             {
@@ -817,9 +817,9 @@ namespace TouchGangSpace
             {
                 t_ex[j] = 0;
             }
-            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == (int)ConstData.TYPE_CARD))
+            foreach (var e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD))
             {
-                if (e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
+                if (e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)
                 {
                     x = e.iD.value;
                     if (x >= 27 && x <= 30)
@@ -857,16 +857,16 @@ namespace TouchGangSpace
                 pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 hu[0].ReplaceID1(pos);
                 hu[0].ReplaceScreenDir(0);
-                hu[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                hu[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                 for (j = 0; j < 2; j++)
                 {
                     t_pos = pos + j;
                     hu[j + 1].ReplaceID1(t_pos);
-                    hu[j + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    hu[j + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 hu[3].ReplaceID1(pos - 1);
-                hu[3].ReplaceCardOwner((int)ConstData.OWNER_P1_GANG + t_player_id);
+                hu[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
             }
             else
             {

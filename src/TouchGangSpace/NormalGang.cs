@@ -319,7 +319,7 @@ namespace TouchGangSpace
 
             // Hand tiles are split into copies of the pending tile and the rest. Only the rest are
             // re-sorted at the end.
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (y.iD.value == mGang.iD.value)
                 {
@@ -337,16 +337,16 @@ namespace TouchGangSpace
             {
                 int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 mGang.ReplaceID1(o_pos);
-                mGang.ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                mGang.ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                mGang.ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                mGang.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                 for (i = 0; i < 2; i++)
                 {
                     int p_pos = o_pos + i;
                     card_set[i].ReplaceID1(p_pos);
-                    card_set[i].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[i].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 card_set[2].ReplaceID1(o_pos - 1);
-                card_set[2].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                card_set[2].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
             }
             else
             {
@@ -354,7 +354,7 @@ namespace TouchGangSpace
                 int p_set_cnt = 0;
                 // The scan stops at two copies. p_set[0] is the first one met in entity order, not
                 // necessarily the lowest position.
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                 {
                     if (y.iD.value == mGang.iD.value)
                     {
@@ -370,7 +370,7 @@ namespace TouchGangSpace
                 if (p_set_cnt == 2)//碰杠
                 {
                     mGang.ReplaceID1(p_set[0].iD1.value - 1);
-                    mGang.ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                    mGang.ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 else
                 {
@@ -378,7 +378,7 @@ namespace TouchGangSpace
                     int copy_hand_cnt = EntityService.singleton.Get_Player_Hand(t_player_id, copy_hand);
                     int[] copy_peng = new int[20];
                     int copy_peng_cnt = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                     {
                         copy_peng[copy_peng_cnt++] = y.iD.value;
                     }
@@ -402,7 +402,7 @@ namespace TouchGangSpace
                         {
                             p_set_cnt = 0;
                             c_other_cnt = 0;
-                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                             {
                                 if (y.iD.value == w_card)
                                 {
@@ -415,12 +415,12 @@ namespace TouchGangSpace
                             }
                             // The pending tile becomes an ordinary hand tile and is sorted with
                             // the rest.
-                            mGang.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                            mGang.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                             c_other[c_other_cnt++] = mGang;
                             // The peng is scanned again for its position, and the hand copy goes
                             // one slot before it.
                             int tx = 0;
-                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG + t_player_id))
+                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                             {
                                 if (y.iD.value == w_card)
                                 {
@@ -429,7 +429,7 @@ namespace TouchGangSpace
                                 }
                             }
                             p_set[0].ReplaceID1(tx - 1);
-                            p_set[0].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                            p_set[0].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                         }
                     }
                     // Last option is four of a kind already in hand. Only the first reported id,
@@ -443,7 +443,7 @@ namespace TouchGangSpace
                         }
                         c_other_cnt = 0;
                         p_set_cnt = 0;
-                        foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                        foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                         {
                             if (y.iD.value == copy_hand[0])
                             {
@@ -460,23 +460,23 @@ namespace TouchGangSpace
                         }
                         // The pending tile joins the hand before the four are laid out, so it is
                         // sorted with the rest.
-                        mGang.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                        mGang.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                         c_other[c_other_cnt++] = mGang;
 
                         // Same layout as the three-plus-pending case, with the first hand copy in
                         // the pending tile's place: o_pos, o_pos, o_pos + 1 and o_pos - 1.
                         int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                         p_set[0].ReplaceID1(o_pos);
-                        p_set[0].ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                        p_set[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                        p_set[0].ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                        p_set[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                         for (i = 0; i < 2; i++)
                         {
                             int p_pos = o_pos + i;
                             p_set[i + 1].ReplaceID1(p_pos);
-                            p_set[i + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                            p_set[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                         }
                         p_set[3].ReplaceID1(o_pos - 1);
-                        p_set[3].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                        p_set[3].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                     }
                 }
             }
@@ -522,7 +522,7 @@ namespace TouchGangSpace
 
             if (mGang.iD.value == card)//暗杠
             {
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == mGang.iD.value)
                     {
@@ -537,23 +537,23 @@ namespace TouchGangSpace
                 {
                     int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                     mGang.ReplaceID1(o_pos);
-                    mGang.ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                    mGang.ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                    mGang.ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                    mGang.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                     for (i = 0; i < 2; i++)
                     {
                         int p_pos = o_pos + i;
                         card_set[i].ReplaceID1(p_pos);
-                        card_set[i].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                        card_set[i].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     card_set[2].ReplaceID1(o_pos - 1);
-                    card_set[2].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[2].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 else if (card_set_cnt == 0)
                 {
                     // No copies in hand, so the pending tile upgrades the Lian tile with the same
                     // id and goes one slot before it in Finished + Peng.
                     GameEntity l_entity = null;
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (e.iD.value == mGang.iD.value)
                         {
@@ -564,7 +564,7 @@ namespace TouchGangSpace
                     if (l_entity != null)
                     {
                         mGang.ReplaceID1(l_entity.iD1.value - 1);
-                        mGang.ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                        mGang.ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     else
                     {
@@ -578,7 +578,7 @@ namespace TouchGangSpace
             }
             else
             {
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == card)
                     {
@@ -593,28 +593,28 @@ namespace TouchGangSpace
                 {
                     // Four copies of card in hand. The pending tile is taken into the hand and
                     // sorted with the rest.
-                    mGang.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                    mGang.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                     c_other[c_other_cnt++] = mGang;
 
                     int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                     card_set[0].ReplaceID1(o_pos);
-                    card_set[0].ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                    card_set[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                    card_set[0].ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                    card_set[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                     for (i = 0; i < 2; i++)
                     {
                         int p_pos = o_pos + i;
                         card_set[i + 1].ReplaceID1(p_pos);
-                        card_set[i + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                        card_set[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     card_set[3].ReplaceID1(o_pos - 1);
-                    card_set[3].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[3].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 else if (card_set_cnt == 1)
                 {
                     // One copy in hand plus a Lian tile. That hand copy goes one slot before the
                     // Lian tile, and the pending tile joins the hand instead.
                     GameEntity l_entity = null;
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (e.iD.value == card)
                         {
@@ -624,11 +624,11 @@ namespace TouchGangSpace
                     }
                     if (l_entity != null)
                     {
-                        mGang.ReplaceCardOwner((int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
+                        mGang.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                         c_other[c_other_cnt++] = mGang;
 
                         card_set[0].ReplaceID1(l_entity.iD1.value - 1);
-                        card_set[0].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                        card_set[0].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                     }
                     else
                     {
@@ -670,7 +670,7 @@ namespace TouchGangSpace
             int copy_hand_cnt = EntityService.singleton.Get_Player_Hand(t_player_id, copy_hand);
             int[] copy_peng = new int[20];
             int copy_peng_cnt = 0;
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
             {
                 copy_peng[copy_peng_cnt++] = y.iD.value;
             }
@@ -692,7 +692,7 @@ namespace TouchGangSpace
                 {
                     card_set_cnt = 0;
                     c_other_cnt = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                     {
                         if (y.iD.value == w_card)
                         {
@@ -705,7 +705,7 @@ namespace TouchGangSpace
                     }
 
                     int tx = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                     {
                         if (y.iD.value == w_card)
                         {
@@ -716,7 +716,7 @@ namespace TouchGangSpace
                     // The hand copy goes one slot before the first peng tile with w_card met in
                     // entity order.
                     card_set[0].ReplaceID1(tx - 1);
-                    card_set[0].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[0].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                 }
             }
             if (!w_gang)//暗杠
@@ -728,7 +728,7 @@ namespace TouchGangSpace
                 }
                 c_other_cnt = 0;
                 card_set_cnt = 0;
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == copy_hand[0])
                     {
@@ -748,16 +748,16 @@ namespace TouchGangSpace
 
                 int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 card_set[0].ReplaceID1(o_pos);
-                card_set[0].ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                card_set[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                card_set[0].ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                card_set[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                 for (i = 0; i < 2; i++)
                 {
                     int p_pos = o_pos + i;
                     card_set[i + 1].ReplaceID1(p_pos);
-                    card_set[i + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 card_set[3].ReplaceID1(o_pos - 1);
-                card_set[3].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                card_set[3].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
             }
             int[] zhang_set = EntityService.singleton.Get_Card_Sort(c_other, c_other_cnt, t_player_id);
             for (i = 0; i < c_other_cnt; i++)
@@ -783,7 +783,7 @@ namespace TouchGangSpace
             int card_set_cnt = 0;
             int[] t_ids = new int[hand_zhang];
 
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (y.iD.value == card)
                 {
@@ -798,21 +798,21 @@ namespace TouchGangSpace
             {
                 int o_pos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 card_set[0].ReplaceID1(o_pos);
-                card_set[0].ReplaceScreenDir((int)ConstData.SCREEN_BOTTOM);
-                card_set[0].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG_OUT + t_player_id);
+                card_set[0].ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
+                card_set[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                 for (i = 0; i < 2; i++)
                 {
                     int p_pos = o_pos + i;
                     card_set[i + 1].ReplaceID1(p_pos);
-                    card_set[i + 1].ReplaceCardOwner((int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 card_set[3].ReplaceID1(o_pos - 1);
-                card_set[3].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                card_set[3].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
             }
             else if(card_set_cnt == 1)
             {
                 GameEntity l_entity = null;
-                foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == (int)ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                 {
                     if (e.iD.value == card)
                     {
@@ -823,7 +823,7 @@ namespace TouchGangSpace
                 if (l_entity != null)
                 {
                     card_set[0].ReplaceID1(l_entity.iD1.value - 1);
-                    card_set[0].ReplaceCardOwner((int)ConstData.OWNER_PENG_TO_GANG + (int)ConstData.OWNER_P1_PENG + t_player_id);
+                    card_set[0].ReplaceCardOwner(ConstData.OWNER_PENG_TO_GANG + ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 else
                 {
