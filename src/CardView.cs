@@ -83,15 +83,15 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if(_gameContext.state.value==23)
+        if(_gameContext.state.value==ConstData.GAME_STATE_PLAYER_ARROW)
         {
             return;
         }
-        if(_gameContext.state.value==16)
+        if(_gameContext.state.value==ConstData.GAME_STATE_OUT_MSG)
         {
             return;
         }
-        if(_gameContext.state.value==15)
+        if(_gameContext.state.value==ConstData.GAME_STATE_CHECK_OUT_MSG)
         {
             return;
         }
@@ -122,7 +122,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if(_gameContext.state.value==16)
+        if(_gameContext.state.value==ConstData.GAME_STATE_OUT_MSG)
         {
             return;
         }
@@ -532,7 +532,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         float z, u;
         bool fapai = false;
         // States 9 and 14 mark a deal placement, which clears ID1 after the layout.
-        if (_gameContext.state.value == 9 || _gameContext.state.value == 14)
+        if (_gameContext.state.value == ConstData.GAME_STATE_START_SORT || _gameContext.state.value == ConstData.GAME_STATE_OUT_SORT)
         {
             fapai = true;
         }
@@ -617,7 +617,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
 
         float z, u;
         bool fapai = false;
-        if (_gameContext.state.value == 9 || _gameContext.state.value == 14)
+        if (_gameContext.state.value == ConstData.GAME_STATE_START_SORT || _gameContext.state.value == ConstData.GAME_STATE_OUT_SORT)
         {
             fapai = true;
         }
@@ -1437,14 +1437,14 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
             head2_disp_not();
             return;
 		}
-        if (_gameContext.state.value == 67)
+        if (_gameContext.state.value == ConstData.GAME_STATE_HEAD2_WAIT)
         {
             head2_disp();
             return;
 		}
         // In states 68 and 69 only hand owners are laid out, using the counter-based layout. Every
         // other owner value is ignored.
-        if (_gameContext.state.value == 68 || _gameContext.state.value == 69)
+        if (_gameContext.state.value == ConstData.GAME_STATE_ANY_ZHUA || _gameContext.state.value == ConstData.GAME_STATE_ANY_ZHUA_FINISH)
         {
             if (value >= 3 && value <= 6)
             {
@@ -1458,7 +1458,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
             return;
         }
         // In state 46 owner changes do nothing here; OnID1 does the layout.
-        if (_gameContext.state.value == 46)
+        if (_gameContext.state.value == ConstData.GAME_STATE_BACK)
         {
             return;
         }
@@ -1510,7 +1510,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         // below.
         if (value == 1)
         {
-            if (_gameContext.state.value == 39 ||_gameContext.state.value == 43)
+            if (_gameContext.state.value == ConstData.GAME_STATE_CLEAR_MA ||_gameContext.state.value == ConstData.GAME_STATE_CLEAR_OUT_MA)
             {
                 if (g_entity.isSel)
                 {
@@ -1544,25 +1544,25 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         }
         // States 88, 67, 89 and 90 are handled before the resets below, so the touch animation,
         // ting markers and Cai marker are left as they were.
-        if (_gameContext.state.value == 88)
+        if (_gameContext.state.value == ConstData.GAME_STATE_START_WAIT_1)
         {
             disp_pos1();
             g_entity.isCardSort = false;
             return;
         }
-        if (_gameContext.state.value == 67)
+        if (_gameContext.state.value == ConstData.GAME_STATE_HEAD2_WAIT)
         {
             Back_Desk();
             return;
         }
-        if (_gameContext.state.value == 89)
+        if (_gameContext.state.value == ConstData.GAME_STATE_DESK_CHANGE)
         {
             // State 89 only tints. State 90 removes that tint and returns the tile to the 0.8
             // layout.
             disp_desk_change();
             return;
         }
-        if (_gameContext.state.value == 90)
+        if (_gameContext.state.value == ConstData.GAME_STATE_DESK_CHANGE_FINISH)
         {
             close_desk_change();
             Back_Desk();
@@ -1576,13 +1576,13 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if (_gameContext.state.value == 68 || _gameContext.state.value == 69)
+        if (_gameContext.state.value == ConstData.GAME_STATE_ANY_ZHUA || _gameContext.state.value == ConstData.GAME_STATE_ANY_ZHUA_FINISH)
         {
             return;
         }
         // In state 46 the tile is laid out from its current owner, with value as the slot. This
         // block runs before the negative check, so it acts even when value is negative.
-        if (_gameContext.state.value == 46)
+        if (_gameContext.state.value == ConstData.GAME_STATE_BACK)
         {
             if (entity.cardOwner.value >= 3 && entity.cardOwner.value <= 6)//回退玩家出牌
             {
@@ -1675,40 +1675,40 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         //出牌
         if (entity.cardOwner.value == 1)
         {
-            if (_gameContext.state.value == 33 || _gameContext.state.value == 32)
+            if (_gameContext.state.value == ConstData.GAME_STATE_ROTATE || _gameContext.state.value == ConstData.GAME_STATE_ROTATE_WAIT)
             {
                 Rotate();
                 return;
             }
-            if (_gameContext.state.value == 36)
+            if (_gameContext.state.value == ConstData.GAME_STATE_MA_COLOR)
             {
                 Ma_Color();
                 return;
             }
-            if (_gameContext.state.value == 35)
+            if (_gameContext.state.value == ConstData.GAME_STATE_MA_CLEAR_COLOR)
             {
                 Ma_Clear_Color();
                 return;
             }
-            if (_gameContext.state.value == 50)
+            if (_gameContext.state.value == ConstData.GAME_STATE_GUO_FINISH)
             {
                 Guo_Desk();
                 g_entity.isCardSort = false;
                 return;
             }
-            if (_gameContext.state.value == 65)
+            if (_gameContext.state.value == ConstData.GAME_STATE_HEAD2_START)
             {
                 Back_Desk();
                 g_entity.isCardSort = false;
                 return;
             }
-            if (_gameContext.state.value == 69)
+            if (_gameContext.state.value == ConstData.GAME_STATE_ANY_ZHUA_FINISH)
             {
                 Back_Desk();
                 g_entity.isCardSort = false;
                 return;
             }
-            if (_gameContext.state.value == 9)
+            if (_gameContext.state.value == ConstData.GAME_STATE_START_SORT)
             {
                 Back_Desk();
                 g_entity.isCardSort = false;

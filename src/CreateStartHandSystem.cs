@@ -34,18 +34,18 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         }
         // Raw state numbers are admitted alongside the named ones; 69 is not admitted here,
         // because it is only reached from inside Execute.
-        if (entity.state.value == 65
-            || entity.state.value == 67
-            || entity.state.value == 66) {
+        if (entity.state.value == ConstData.GAME_STATE_HEAD2_START
+            || entity.state.value == ConstData.GAME_STATE_HEAD2_WAIT
+            || entity.state.value == ConstData.GAME_STATE_HEAD2_FINISH) {
             return true;
         }
 
         if (entity.state.value == ConstData.GAME_STATE_ANY_ZHUA
-            || entity.state.value == 83) {
+            || entity.state.value == ConstData.GAME_STATE_ANY_ZHUA_FINISH_FRESH) {
             return true;
         }
 
-        if (entity.state.value == 80) {
+        if (entity.state.value == ConstData.GAME_STATE_EVERY_JUMP_FINISH) {
             return true;
         }
 
@@ -256,7 +256,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         int total_zhua = Person23Service.Instance.Get_Any_Zhua_Cnt();
         if (CardPosService.Instance.Get_Any_Zhua_Pos()[0] >= total_zhua)
         {
-            _context.ReplaceState(69);
+            _context.ReplaceState(ConstData.GAME_STATE_ANY_ZHUA_FINISH);
         }
     }
 

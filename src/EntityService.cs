@@ -567,11 +567,11 @@ public class EntityService {
 	}
 
 	public void EnterParam(){
-		_context.ReplaceState(29);
+		_context.ReplaceState(ConstData.GAME_STATE_PARAM);
 	}
 
 	public void EnterGame(){
-		_context.ReplaceState(0);
+		_context.ReplaceState(ConstData.GAME_STATE_GAME_ENTER);
 	}
 
 	/// <summary>

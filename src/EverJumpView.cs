@@ -40,12 +40,12 @@ public class EverJumpView : MonoBehaviour, IView, IDestroyedListener
 
 		g_entity.ReplaceID(k);
         // From state 81 the flow returns to 65. Every other state moves on to 80.
-        if (_gameContext.state.value == 81)
+        if (_gameContext.state.value == ConstData.GAME_STATE_HEAD2_EVERY_JUMP)
         {
-            _gameContext.ReplaceState(65);
+            _gameContext.ReplaceState(ConstData.GAME_STATE_HEAD2_START);
             return;
         }
-        _gameContext.ReplaceState(80);		
+        _gameContext.ReplaceState(ConstData.GAME_STATE_EVERY_JUMP_FINISH);		
 	}
     /// <summary>
     /// There is no entity check here, so any destroyed event this view receives tears it down.

@@ -116,7 +116,7 @@ public class EveryCaiSetView : MonoBehaviour, IView
         g_entity.Destroy();
         GameObject.Destroy(gameObject);
         // The state change comes after the view and its entity are gone.
-        _gameContext.ReplaceState(58);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_EVERY_CAI_FINISH);
     }
     /// <summary>
     /// Inverse of Get_Cai_Code. Codes 0–8 are wan, 9–17 pin, 18–26 sou, 27–30 the winds and 31–33

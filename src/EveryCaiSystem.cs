@@ -31,7 +31,7 @@ public class EveryCaiSystem : ReactiveSystem<GameEntity> {
             && e.cardOwner.value == 1)) {
                 card.ReplaceCardOwner(1);
             }
-            _context.ReplaceState(30);
+            _context.ReplaceState(ConstData.GAME_STATE_CHECK_TOUCH_MSG);
         }else
         {
             // DispGUISystem turns this Asset into the EveryCai prefab, but only in a

@@ -53,7 +53,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
 		
 		Eable_Cai();
         // In state 46 a seat change only refreshes the marker and does not move the tile.
-        if(_gameContext.state.value == 46)
+        if(_gameContext.state.value == ConstData.GAME_STATE_BACK)
         {
             return;
         }
@@ -73,7 +73,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
 
 		Eable_Cai();
         // In state 46 the red TingHu tint is not reapplied after a move.
-        if (_gameContext.state.value == 46)
+        if (_gameContext.state.value == ConstData.GAME_STATE_BACK)
         {
             if (value < 0)
             {

@@ -163,7 +163,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
 
         // Only the first entity with state1 is set to 30.
         foreach (var gamestate in _context.GetEntities().Where(e=> e.hasState1)) {
-        gamestate.state1.value = 30;
+        gamestate.state1.value = ConstData.GAME_STATE_CHECK_TOUCH_MSG;
         break;
         }
         _context.ReplaceState(ConstData.GAME_STATE_FORECAST_ARROW);

@@ -133,7 +133,7 @@ public class GearView : MonoBehaviour, IView, ICloseCardDispListener
         // A product ID that is not allowed raises NetState 18, but the level is still applied.
         if( is_eee_flag(ParamService.Instance.Get_Product_ID()) == false)
         {
-            _gameContext.ReplaceNetState(18);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_SET_CARD);
         }
         _gameContext.ReplaceGear(gear);
         destroy();

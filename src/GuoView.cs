@@ -32,7 +32,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 
 	public void Exit_Click() {
 		g_entity.ReplaceID (12);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 	}
 
 	public void AllDongGuo() {
@@ -46,7 +46,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 		}
 		g_entity.ReplaceID (0);
 		g_entity.ReplaceID2 (g_dongdrop.value);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 		g_dongdrop.value = 0;
 	}
 
@@ -59,7 +59,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 		}
 		g_entity.ReplaceID (1);
 		g_entity.ReplaceID2 (g_zhangdrop.value);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 		g_zhangdrop.value = 0;
 	}
 
@@ -72,7 +72,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 		}
 		g_entity.ReplaceID (2);
 		g_entity.ReplaceID2 (g_donghalfdrop.value);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 		g_donghalfdrop.value = 0;
 	}
 
@@ -81,7 +81,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 			return;
 		}
 		g_entity.ReplaceID (13);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 	}
 
 
@@ -166,12 +166,12 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 		// Writes ID in place rather than replacing it, so only the state replacement below raises
 		// a change.
 		g_entity.iD.value = 10;
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 	}
 
 	public void OnResetClick() {
 		g_entity.iD.value = 11;
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 	}
 
 	void Start() {
@@ -229,7 +229,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 				g_entity.iD2.value = 2;
 				g_entity.data.value[0] = id2;
 				g_entity.data.value[1] = card_pos[0];
-				_gameContext.ReplaceState (27);
+				_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 			}
 			t_guo.SetEnable (false);
 			for (int i = 0; i < card_pos_cnt; ++i) {
@@ -296,7 +296,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 				g_entity.data.value[0] = id2;
 				g_entity.data.value[1] = card_pos[0];
 				g_entity.data.value[2] = card_pos[1];
-				_gameContext.ReplaceState (27);
+				_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 			}
 			t_guo.SetEnable (false);
 			for (int i = 0; i < card_pos_cnt; ++i) {
@@ -318,7 +318,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 		g_entity.iD.value = 5;
 		g_entity.iD2.value = 1;
 		g_entity.data.value[0] = CardPosService.Instance.Get_Guo_Dir ( t_guo.ID1);
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 	}
 
 
@@ -459,7 +459,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 			g_entity.data.value[idx++] = card_pos[j];
 		}
 		g_entity.iD2.value = idx;
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 
 		Clear_guo_card ();
 	}
@@ -550,7 +550,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 			g_entity.data.value[idx++] = card_pos[i];
 		}
 		g_entity.iD2.value = idx;
-		_gameContext.ReplaceState (27);
+		_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 
 		Clear_guo_card ();
 	}
@@ -618,7 +618,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 				g_entity.data.value[idx++] = card_pos[i];
 			}
 			g_entity.iD2.value = idx;
-			_gameContext.ReplaceState (27);
+			_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 		}
 		t_guo.SetEnable (false);
 		for (int i = 0; i < card_pos_cnt; ++i) {
@@ -694,7 +694,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 				g_entity.data.value[idx++] = card_pos[i];
 			}
 			g_entity.iD2.value = idx;
-			_gameContext.ReplaceState (27);
+			_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 		}
 
 
@@ -746,7 +746,7 @@ public class GuoView : MonoBehaviour,IView,IDestroyedListener {
 					g_entity.data.value[idx++] = card_pos[i];
 				}
 				g_entity.iD2.value = idx;
-				_gameContext.ReplaceState (27);
+				_gameContext.ReplaceState (ConstData.GAME_STATE_GUO);
 			}
 
 			for (int i = 0; i < card_pos_cnt; ++i) {

@@ -36,7 +36,7 @@ public class HuSystem : ReactiveSystem<GameEntity>
             ForeCastService.Instance.Update_all_Forecast(_context, false);
             foreach (var amp2 in _context.GetEntities().Where(e => (e.hasState1)))
             {
-                amp2.state1.value = 10;
+                amp2.state1.value = ConstData.GAME_STATE_TOUCH_WAIT;
                 break;
             }
             _context.ReplaceState(ConstData.GAME_STATE_BACK_FORECAST_ARROW);

@@ -176,11 +176,11 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     zhu_card[i1].isDestroyed = true;
                 }
             }
-            _contexts.game.ReplaceState(6);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_ZHU);
         }
         else
         {
-            _contexts.game.ReplaceState(5);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_SELECT_ZHU);
             Do_Ma(input);
         }
     }
@@ -188,7 +188,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         // The stage advances to 7 before the scan, so any click moves on, even one that hits no
         // owner-1 tile.
-        _contexts.game.ReplaceState(7);
+        _contexts.game.ReplaceState(ConstData.GAME_STATE_START_WAIT);
         foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
@@ -208,12 +208,12 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             }
         }
         // Stage 68 is kept, so every click can add one more selected tile.
-        _contexts.game.ReplaceState(68);
+        _contexts.game.ReplaceState(ConstData.GAME_STATE_ANY_ZHUA);
     }
     private void do_start_head2_hand(InputComponent input)
     {
         // As in do_start_hand, the stage advances to 65 whether or not a tile was hit.
-        _contexts.game.ReplaceState(65);
+        _contexts.game.ReplaceState(ConstData.GAME_STATE_HEAD2_START);
         foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
@@ -238,7 +238,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     if (!t_entity.position.value.Equals(new IntVector2(input.x, input.y))) continue;
                     t_entity.isSel = true;
                     EntityService.singleton.Out_Backup();
-                    _contexts.game.ReplaceState(12);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_OUT_WAIT);
                     break;
                 }
                 else if (t_entity.cardOwner.value == (7 + _contexts.game.curPlayer.player_id))
@@ -246,7 +246,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     if (!t_entity.position.value.Equals(new IntVector2(input.x, input.y))) continue;
                     t_entity.isSel = true;
                     EntityService.singleton.Out_Backup();
-                    _contexts.game.ReplaceState(12);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_OUT_WAIT);
                     break;
                 }
                 else if (t_entity.cardOwner.value == 1)
@@ -397,7 +397,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     t_entity.isSel = true;
                     touch_msg = true;
                     EntityService.singleton.Msg_Backup();
-                    _contexts.game.ReplaceState(31);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_TOUCH_MSG);
                     break;
                 }
             }
@@ -412,7 +412,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     if (!t_entity.position.value.Equals(new IntVector2(input.x, input.y))) continue;
                     t_entity.isSel = true;
                     EntityService.singleton.Msg_Out_Backup();
-                    _contexts.game.ReplaceState(60);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_TOUCH_SELF_MSG);
                     break;
                 }
                 else if (t_entity.cardOwner.value == (7 + _contexts.game.curPlayer.player_id))
@@ -420,7 +420,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     if (!t_entity.position.value.Equals(new IntVector2(input.x, input.y))) continue;
                     t_entity.isSel = true;
                     EntityService.singleton.Msg_Out_Backup();
-                    _contexts.game.ReplaceState(60);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_TOUCH_SELF_MSG);
                     break;
                 }
                 else if (t_entity.cardOwner.value == 1)
@@ -450,7 +450,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     t_entity.isSel = true;
                     touch_msg = true;
                     EntityService.singleton.Msg_Backup();
-                    _contexts.game.ReplaceState(78);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_PENG_AFTER_GANG);
                     break;
                 }
             }
@@ -462,7 +462,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 {
                     t_entity.isSel = true;
                     EntityService.singleton.Msg_Out_Backup();
-                    _contexts.game.ReplaceState(77);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_PENG_AFTER_OUT);
                     break;
                 }
             }
@@ -484,11 +484,11 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     {    // 只能杠
                         t_entity.isSel = true;
                         EntityService.singleton.Msg_Backup();
-                        if (_contexts.game.state.value == 62)
+                        if (_contexts.game.state.value == ConstData.GAME_STATE_TOUCH_GANG_SEL)
                         {
-                            _contexts.game.ReplaceState(31);
+                            _contexts.game.ReplaceState(ConstData.GAME_STATE_TOUCH_MSG);
                         } else
-                            _contexts.game.ReplaceState(78);
+                            _contexts.game.ReplaceState(ConstData.GAME_STATE_PENG_AFTER_GANG);
                         break;
                     }
                 }
@@ -503,7 +503,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Shortcut_Msg(GameEntity inputEntity)
     {
         int msg_id;
-        if (_contexts.game.state.value == 16)
+        if (_contexts.game.state.value == ConstData.GAME_STATE_OUT_MSG)
         {
             if (inputEntity.iD.value == 0)
             {
@@ -529,7 +529,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 return;
             }
         }
-        else if (_contexts.game.state.value == 31)
+        else if (_contexts.game.state.value == ConstData.GAME_STATE_TOUCH_MSG)
         {
             if (inputEntity.iD.value == 2)
             {
@@ -554,7 +554,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     /// </summary>
     private void Do_Mouse_Middle(InputComponent input)
     {
-        if (_contexts.game.state.value == 11)
+        if (_contexts.game.state.value == ConstData.GAME_STATE_TOUCH)
         {
             foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && (e.cardOwner.value >= 3 && e.cardOwner.value <= 3 + 3)))
             {
@@ -583,7 +583,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             {
                 t_entity.isSel = true;
                 EntityService.singleton.Out_Backup();
-                _contexts.game.ReplaceState(19);
+                _contexts.game.ReplaceState(ConstData.GAME_STATE_PENG_OUT);
                 break;
             }
         }
@@ -601,7 +601,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             {
                 t_entity.isSel = true;
                 EntityService.singleton.Eat_Sel_Backup();
-                _contexts.game.ReplaceState(22);
+                _contexts.game.ReplaceState(ConstData.GAME_STATE_EAT_SEL);
                 break;
             }
         }
@@ -612,7 +612,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 if (EntityService.singleton.check_eat_card_sel(t_entity.iD.value, player_id))
                 {
                     EntityService.singleton.Eat_Sel_Backup();
-                    _contexts.game.ReplaceState(22);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_EAT_SEL);
                     break;
                 }
             }
@@ -644,7 +644,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 e.state1.value = _contexts.game.state.value;
                 break;
             }
-            _contexts.game.ReplaceState(37);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_MA);
             return;
         }
         foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 28))
@@ -662,7 +662,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 e.state1.value = _contexts.game.state.value;
                 break;
             }
-            _contexts.game.ReplaceState(38);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_CLEAR_MA_WAIT);
             return;
         }
     }
@@ -679,7 +679,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 e.state1.value = _contexts.game.state.value;
                 break;
             }
-            _contexts.game.ReplaceState(41);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_OUT_MA);
             return true;
         }
         return false;
@@ -700,7 +700,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 e.state1.value = _contexts.game.state.value;
                 break;
             }
-            _contexts.game.ReplaceState(89);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_DESK_CHANGE);
             return true;
         }
         return false;
@@ -745,7 +745,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                         t_entity.isSel = false;
                         t_entity.isCardSort = true;
                         one.isCardSort = true;
-                        _contexts.game.ReplaceState(90);
+                        _contexts.game.ReplaceState(ConstData.GAME_STATE_DESK_CHANGE_FINISH);
                     }
                 }
             }
@@ -765,7 +765,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 e.state1.value = _contexts.game.state.value;
                 break;
             }
-            _contexts.game.ReplaceState(42);
+            _contexts.game.ReplaceState(ConstData.GAME_STATE_CLEAR_OUT_MA_WAIT);
             return true;
         }
         return false;
@@ -783,7 +783,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 {
                     EntityService.singleton.Out_Backup();
                     t_entity.isSel = true;
-                    _contexts.game.ReplaceState(52);
+                    _contexts.game.ReplaceState(ConstData.GAME_STATE_ANY_TOUCH);
                     break;
                 }
             }

@@ -63,11 +63,11 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
     public void OnState(GameEntity entity, int value)
     {
         // State 59 quits the application from any screen.
-        if (_gameContext.state.value == 28)
+        if (_gameContext.state.value == ConstData.GAME_STATE_MAIN)
         {
             this.gameObject.SetActive(true);
         }  
-        else if(_gameContext.state.value == 59)
+        else if(_gameContext.state.value == ConstData.GAME_STATE_APP_EXIT)
         {
             win_close();
         }
@@ -76,12 +76,12 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
     public void OnNetState(GameEntity entity, int value)
     {
         // netState changes are ignored unless state is 28.
-        if(_gameContext.state.value != 28)
+        if(_gameContext.state.value != ConstData.GAME_STATE_MAIN)
         {
             return;
         }
 
-        if(_gameContext.netState.value == 12)
+        if(_gameContext.netState.value == ConstData.GAME_STATE_NET_CHECK_PRODUCT_OK)
         {
             this.do_user_eee();
 
@@ -89,34 +89,34 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
             if(CardPosService.Instance.get_eee_flag() == 0)
             {
                 this.gameObject.SetActive(false);
-                _gameContext.ReplaceNetState(0);
-                _gameContext.ReplaceState(0);
+                _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
+                _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_ENTER);
                 return;
             }
 
             // 延后打开
-            _gameContext.ReplaceNetState(22);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_ON);
             this.Invoke ("wait_light_on", 1.0f); 
         }
-        else if(_gameContext.netState.value == 27)
+        else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON_ERROR)
         {
             // netState 27 cancels the pending wait and returns both states to 0.
             this.CancelInvoke("wait_light_on");
             this.gameObject.SetActive(false);
-            _gameContext.ReplaceNetState(0);
-            _gameContext.ReplaceState(0);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
+            _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_ENTER);
         }
-        else if(_gameContext.netState.value == 24) 
+        else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON_OK) 
         {
             this.CancelInvoke("wait_light_on");
             CardPosService.Instance.set_light_flag(1);
             this.gameObject.SetActive(false);
-            _gameContext.ReplaceNetState(26);
-            _gameContext.ReplaceState(0);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_FINISH);
+            _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_ENTER);
         }
-        else if(_gameContext.netState.value == 13) 
+        else if(_gameContext.netState.value == ConstData.GAME_STATE_NET_CHECK_PRODUCT_FALSE) 
         {
-            _gameContext.ReplaceNetState(0);
+            _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
            MouseService.Instance.msgbox(0);
         }
     }
@@ -127,8 +127,8 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
     private void wait_light_on()
     {
         this.gameObject.SetActive(false);
-        _gameContext.ReplaceNetState(26);
-        _gameContext.ReplaceState(0);
+        _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_LIGHT_FINISH);
+        _gameContext.ReplaceState(ConstData.GAME_STATE_GAME_ENTER);
     }
 
     void Start()
@@ -179,20 +179,20 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
     // 系统创建机制
     public void OnParamclick()
     {
-       if(_gameContext.state.value == 28)
+       if(_gameContext.state.value == ConstData.GAME_STATE_MAIN)
        {
             this.gameObject.SetActive(false);
-            _gameContext.ReplaceState(29);
+            _gameContext.ReplaceState(ConstData.GAME_STATE_PARAM);
        }
     }
 
     public void OnGameclick()
     {
-       if(_gameContext.state.value == 28)
+       if(_gameContext.state.value == ConstData.GAME_STATE_MAIN)
        {
             // Starting is allowed only from netState 0, so repeated clicks while a request is in
             // progress do nothing.
-            if(_gameContext.netState.value == 0)
+            if(_gameContext.netState.value == ConstData.GAME_STATE_NET_NULL)
             {
                 int imode = 0;
                 // Uses Windows' own connection state. imode receives its flags but is not read
@@ -217,11 +217,11 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
                     return;
                 }
 
-                if(_gameContext.netState.value == 0)
+                if(_gameContext.netState.value == ConstData.GAME_STATE_NET_NULL)
                 {
                     UnityEngine.Debug.Log("OnGameclick");
                     // netState 11 hands the request on; the outcome comes back through OnNetState.
-                    _gameContext.ReplaceNetState(11);
+                    _gameContext.ReplaceNetState(ConstData.GAME_STATE_NET_CHECK_PRODUCT);
                 }
             }
        }
@@ -229,7 +229,7 @@ public class Main : MonoBehaviour, IView, IStateListener, INetStateListener
 
     public void OnExit()
     {
-       if(_gameContext.state.value == 28)
+       if(_gameContext.state.value == ConstData.GAME_STATE_MAIN)
        {
             Application.Quit();
        }

@@ -124,7 +124,7 @@ public class MsgView : MonoBehaviour, IView, IDestroyedListener , ISelListener
     private void Do_Msg()
     {
             // 按键按下  状态转移
-            _gameContext.ReplaceState(17);
+            _gameContext.ReplaceState(ConstData.GAME_STATE_ACCEPT_MSG);
     }
 
     private void Disp_Ting()

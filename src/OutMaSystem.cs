@@ -23,30 +23,30 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		if (entity.state.value == 91)
+		if (entity.state.value == ConstData.GAME_STATE_OUT_MA_SET)
 		{
 			return true;
 		}
-		if (entity.state.value == 92)
+		if (entity.state.value == ConstData.GAME_STATE_SEL_ZHU_MA_SET)
 		{
 			return true;
 		}
-		return entity.state.value == 41 ||
-			entity.state.value == 42 ||
-			entity.state.value == 43;
+		return entity.state.value == ConstData.GAME_STATE_OUT_MA ||
+			entity.state.value == ConstData.GAME_STATE_CLEAR_OUT_MA_WAIT ||
+			entity.state.value == ConstData.GAME_STATE_CLEAR_OUT_MA;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
 	{
 		GameEntity t_entity = null;
 
-		if (_context.state.value == 43)
+		if (_context.state.value == ConstData.GAME_STATE_CLEAR_OUT_MA)
 		{
 			// While a selected owner-1 card remains, state 43 is set again so this system runs
 			// again, until no card is selected.
 			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1 select e)
 			{
-				_context.ReplaceState(43);
+				_context.ReplaceState(ConstData.GAME_STATE_CLEAR_OUT_MA);
 				return;
 			}
 
@@ -56,11 +56,11 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 			}
 
 			ForeCastService.Instance.Update_all_Forecast(_context, true);
-			_context.ReplaceState(44);
+			_context.ReplaceState(ConstData.GAME_STATE_FORECAST_ARROW);
 			return;
 		}
 
-		if (_context.state.value == 42)
+		if (_context.state.value == ConstData.GAME_STATE_CLEAR_OUT_MA_WAIT)
 		{
 			// State 42 moves only the first selected owner-28 card back to owner 1. With none
 			// selected the state stays 42.
@@ -75,11 +75,11 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 				return;
 			}
 			t_entity.ReplaceCardOwner(1);
-			_context.ReplaceState(43);
+			_context.ReplaceState(ConstData.GAME_STATE_CLEAR_OUT_MA);
 			return;
 		}
 
-		if (_context.state.value == 91 || _context.state.value == 92)
+		if (_context.state.value == ConstData.GAME_STATE_OUT_MA_SET || _context.state.value == ConstData.GAME_STATE_SEL_ZHU_MA_SET)
 		{
 			bool is_find = false;
 			// States 91 and 92 move every selected owner-1 card to 28, not only the first. If none
@@ -120,7 +120,7 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 
 		// State 92 resumes the state held by the first State1 entity. Without one it falls back to
 		// the current value.
-		if (_context.state.value == 92)
+		if (_context.state.value == ConstData.GAME_STATE_SEL_ZHU_MA_SET)
 		{
 			int t_state = _context.state.value;
 
@@ -135,6 +135,6 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 		}
 
 		ForeCastService.Instance.Update_all_Forecast(_context, true);
-		_context.ReplaceState(44);
+		_context.ReplaceState(ConstData.GAME_STATE_FORECAST_ARROW);
 	}
 }

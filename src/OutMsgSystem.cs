@@ -24,7 +24,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return entity.state.value == 15;
+		return entity.state.value == ConstData.GAME_STATE_CHECK_OUT_MSG;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -42,7 +42,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 		// No owner-15 card yet: state 15 is set again so this system runs again.
 		if (!is_find)
 		{
-			_context.ReplaceState(15);
+			_context.ReplaceState(ConstData.GAME_STATE_CHECK_OUT_MSG);
 			return;
 		}
 
@@ -56,7 +56,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 			return;
 		}
 
-		_context.ReplaceState(16);
+		_context.ReplaceState(ConstData.GAME_STATE_OUT_MSG);
 
 		int t_state1 = 1;
 		int t_csh_dir = 0;
@@ -167,7 +167,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 		int c_player = _context.curPlayer.player_id;
 		c_player = EntityService.singleton.Get_Next_Player(c_player);
 		_context.ReplaceCurPlayer(c_player);
-		_context.ReplaceState(10);
+		_context.ReplaceState(ConstData.GAME_STATE_TOUCH_WAIT);
 	}
 
 	/// <summary>

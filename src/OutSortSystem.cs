@@ -24,7 +24,7 @@ public class OutSortSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return entity.state.value == 14;
+		return entity.state.value == ConstData.GAME_STATE_OUT_SORT;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -51,7 +51,7 @@ public class OutSortSystem : ReactiveSystem<GameEntity>
 
 		if (!is_find)
 		{
-			_context.ReplaceState(14);
+			_context.ReplaceState(ConstData.GAME_STATE_OUT_SORT);
 			return;
 		}
 
@@ -67,7 +67,7 @@ public class OutSortSystem : ReactiveSystem<GameEntity>
 		// Only the first State1 entity receives 15 before the server wait.
 		foreach (GameEntity t in from e in _context.GetEntities() where e.hasState1 select e)
 		{
-			t.state1.value = 15;
+			t.state1.value = ConstData.GAME_STATE_CHECK_OUT_MSG;
 			break;
 		}
 

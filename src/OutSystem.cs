@@ -23,7 +23,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return entity.state.value == 12;
+		return entity.state.value == ConstData.GAME_STATE_OUT_WAIT;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -56,7 +56,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 
 			foreach (GameEntity t in from e in _context.GetEntities() where e.hasState1 select e)
 			{
-				t.state1.value = 15;
+				t.state1.value = ConstData.GAME_STATE_CHECK_OUT_MSG;
 				break;
 			}
 
@@ -99,6 +99,6 @@ public class OutSystem : ReactiveSystem<GameEntity>
 		t_id = 3 + _context.curPlayer.player_id;
 		t_entity.ReplaceCardOwner(t_id);
 
-		_context.ReplaceState(14);
+		_context.ReplaceState(ConstData.GAME_STATE_OUT_SORT);
 	}
 }

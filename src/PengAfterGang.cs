@@ -24,11 +24,11 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		if (entity.state.value == 76 || entity.state.value == 77)
+		if (entity.state.value == ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT || entity.state.value == ConstData.GAME_STATE_PENG_AFTER_OUT)
 		{
 			return true;
 		}
-		if (entity.state.value == 78)
+		if (entity.state.value == ConstData.GAME_STATE_PENG_AFTER_GANG)
 		{
 			return true;
 		}
@@ -39,14 +39,14 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 	{
 		int t_player = _context.curPlayer.player_id;
 
-		if (_context.state.value == 77)
+		if (_context.state.value == ConstData.GAME_STATE_PENG_AFTER_OUT)
 		{
 			Clear_Msg();
-			_context.ReplaceState(19);
+			_context.ReplaceState(ConstData.GAME_STATE_PENG_OUT);
 			return;
 		}
 
-		if (_context.state.value == 76)
+		if (_context.state.value == ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT)
 		{
 			show_gang(t_player);
 			player_sound(ConstData.MSG_GANG);
@@ -85,7 +85,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 			else
 			{
 				// Nothing selected: state 78 is set again so this system runs again.
-				_context.ReplaceState(78);
+				_context.ReplaceState(ConstData.GAME_STATE_PENG_AFTER_GANG);
 			}
 		}
 		else
@@ -109,7 +109,7 @@ public class PengAfterGang : ReactiveSystem<GameEntity>
 				{
 					temp_gang[i].ReplaceOpenCardDisp(5);
 				}
-				_context.ReplaceState(84);
+				_context.ReplaceState(ConstData.GAME_STATE_PENG_AFTER_GANG_SEL);
 			}
 		}
 	}

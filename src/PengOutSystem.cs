@@ -24,7 +24,7 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return entity.state.value == 19;
+		return entity.state.value == ConstData.GAME_STATE_PENG_OUT;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -48,7 +48,7 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 		if (is_find == false)
 		{
 			// Nothing selected: state 19 is set again so this system runs again.
-			_context.ReplaceState(19);
+			_context.ReplaceState(ConstData.GAME_STATE_PENG_OUT);
 			return;
 		}
 
@@ -63,7 +63,7 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 		// An empty hand skips sorting but still moves to state 15.
 		if (i_pai_cnt <= 0)
 		{
-			_context.ReplaceState(15);
+			_context.ReplaceState(ConstData.GAME_STATE_CHECK_OUT_MSG);
 			return;
 		}
 
@@ -73,6 +73,6 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 			temp_pai[i].ReplaceID1(cardsort[i]);
 		}
 
-		_context.ReplaceState(15);
+		_context.ReplaceState(ConstData.GAME_STATE_CHECK_OUT_MSG);
 	}
 }

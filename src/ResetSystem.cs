@@ -26,7 +26,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 
 	protected override bool Filter(GameEntity entity)
 	{
-		return entity.state.value == 48;
+		return entity.state.value == ConstData.GAME_STATE_RESET;
 	}
 
 	protected override void Execute(System.Collections.Generic.List<GameEntity> entities)
@@ -55,7 +55,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 
 		int[] temp_code = CardPosService.Instance.Get_Backup_Card_Code();
 		int[] temp_dir = CardPosService.Instance.Get_Backup_Card_Data();
-		_context.ReplaceState(4);
+		_context.ReplaceState(ConstData.GAME_STATE_EXERCISE);
 
 		ParamService.Instance.Get_Dir_cnt();
 

@@ -44,7 +44,7 @@ public class RulerClick : MonoBehaviour, IPointerClickHandler
                 if((g_entity.screenDir.value == this.screen) && (g_entity.iD1.value == (2 * this.id)))
                 {
                      // 按键按下  状态转移
-                    _gameContext.ReplaceState(7);
+                    _gameContext.ReplaceState(ConstData.GAME_STATE_START_WAIT);
                     g_entity.isSel = true;
                     return;
                 }

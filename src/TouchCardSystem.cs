@@ -112,7 +112,7 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
                 break;
             }
 
-            _context.ReplaceState( 24);
+            _context.ReplaceState( ConstData.GAME_STATE_TOUCH_ARROW);
         }
 
 

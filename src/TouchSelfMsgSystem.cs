@@ -37,7 +37,7 @@ public class TouchSelfMsgSystem : ReactiveSystem<GameEntity>
         // with neither.
         Clear_Msg();
         close_peng_gang_rect();
-        _context.ReplaceState(12);
+        _context.ReplaceState(ConstData.GAME_STATE_OUT_WAIT);
     }
 
     //清除消息

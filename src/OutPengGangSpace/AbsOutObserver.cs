@@ -139,7 +139,7 @@ namespace OutPengGangSpace {
             // If a flower replacement is due, this sets state 74 itself and returns -1, which
             // stops do_peng_gang before state 23.
             if (HuaService.Instance.check_bu_hua(_context)) {
-                _context.ReplaceState(74);
+                _context.ReplaceState(ConstData.GAME_STATE_PENG_OUT_HUA);
                 return -1;
             }
             int ret = 18;

@@ -159,7 +159,7 @@ namespace OutPengGangSpace {
             }
 
             // State 23 is set last, after state1 holds the state that follows it.
-            _context.ReplaceState(23);
+            _context.ReplaceState(ConstData.GAME_STATE_PLAYER_ARROW);
 
         }
 

@@ -224,7 +224,7 @@ namespace StartHandSpace
                     return;
                 }
 
-                if (_context.state.value == 69)
+                if (_context.state.value == ConstData.GAME_STATE_ANY_ZHUA_FINISH)
                 {
                     do_any_jump_1(_context, t_entity_set, start_entity, zhu_side, double_single, t_screen_dir, t_dir_id);
                 }
@@ -255,7 +255,7 @@ namespace StartHandSpace
                     card.ReplaceCardOwner(card.cardOwner.value);
                 }
 
-                _context.ReplaceState(9);
+                _context.ReplaceState(ConstData.GAME_STATE_START_SORT);
                 return;
             }
 
@@ -275,7 +275,7 @@ namespace StartHandSpace
             }
 
             CardPosService.Instance.clear_jump();
-            _context.ReplaceState(68);
+            _context.ReplaceState(ConstData.GAME_STATE_ANY_ZHUA);
         }
 
         /// <summary>

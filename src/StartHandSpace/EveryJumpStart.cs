@@ -11,7 +11,7 @@ namespace StartHandSpace
         public override void do_start_hand(GameEntity[] t_entity_set, int t_screen_dir, int t_dir_id)
         {
             GameContext _context = get_context();
-            if (_context.state.value == 80)
+            if (_context.state.value == ConstData.GAME_STATE_EVERY_JUMP_FINISH)
             {
                 do_every_hand(_context, t_entity_set, t_screen_dir, t_dir_id);
             }
@@ -21,7 +21,7 @@ namespace StartHandSpace
                 GameEntity asset_entity = _context.CreateEntity();
                 asset_entity.AddID(1);
                 asset_entity.AddAsset("EveryJump");
-                _context.ReplaceState(79);
+                _context.ReplaceState(ConstData.GAME_STATE_EVERY_JUMP);
             }
         }
 
