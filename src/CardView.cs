@@ -75,11 +75,11 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if (g_entity.cardOwner.value == 1)
+        if (g_entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
         {
             return;
         }
-        if (g_entity.cardOwner.value !=3+_gameContext.curPlayer.player_id) 
+        if (g_entity.cardOwner.value !=ConstData.OWNER_GAME_PLAYER_1+_gameContext.curPlayer.player_id) 
         {
             return;
         }
@@ -118,7 +118,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if (g_entity.cardOwner.value == 28)
+        if (g_entity.cardOwner.value == ConstData.OWNER_GAME_MA)
         {
             return;
         }
@@ -126,7 +126,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         {
             return;
         }
-        if (g_entity.cardOwner.value == 1)
+        if (g_entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
         {
             return;
         }
@@ -1432,7 +1432,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         Disable_Touch_Ani();
         // Owners 37 to 40 hide the object. State 67 shows it again, but only if it was hidden this
         // way.
-        if(g_entity.cardOwner.value >= 37 && g_entity.cardOwner.value <= 40)
+        if(g_entity.cardOwner.value >= ConstData.OWNER_GAME_DESK_HEAD2_1 && g_entity.cardOwner.value <= ConstData.OWNER_GAME_DESK_HEAD2_4)
 		{
             head2_disp_not();
             return;
@@ -1572,7 +1572,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         Disable_Touch_Ani();
         disable_ting();
         Eable_Cai();
-        if (g_entity.cardOwner.value >= 37 && g_entity.cardOwner.value <= 40)
+        if (g_entity.cardOwner.value >= ConstData.OWNER_GAME_DESK_HEAD2_1 && g_entity.cardOwner.value <= ConstData.OWNER_GAME_DESK_HEAD2_4)
         {
             return;
         }
@@ -1584,7 +1584,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         // block runs before the negative check, so it acts even when value is negative.
         if (_gameContext.state.value == ConstData.GAME_STATE_BACK)
         {
-            if (entity.cardOwner.value >= 3 && entity.cardOwner.value <= 6)//回退玩家出牌
+            if (entity.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)//回退玩家出牌
             {
                 Player_back(value);
                 g_entity.isCardSort = false;
@@ -1599,63 +1599,63 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
                 Close_Peng_Gang_Rect();
 				return;
 			}
-            else if(entity.cardOwner.value == 1)
+            else if(entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
             {
                 Back_Desk();
                 g_entity.isCardSort = false;
                 return;
             }
-            else if (entity.cardOwner.value >= 7 &&  entity.cardOwner.value <= 10)
+            else if (entity.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 &&  entity.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4)
             {
                 Eable_Touch_Ani();
                 Close_Ma_Color();
                 Player_Touch(entity, entity.cardOwner.value);
                 return;
             }
-            else if (entity.cardOwner.value == 15)
+            else if (entity.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG)
             {
                 Eable_Touch_Ani();
                 Disp_Out_Msg(entity, value);
                 g_entity.isCardSort = false;
                 return;
             }
-            else if (entity.cardOwner.value == 2)
+            else if (entity.cardOwner.value == ConstData.OWNER_GAME_OUT)
             {
                 Disp_Out(entity, value);
                 g_entity.isCardSort = false;
                 return;
             }
-            else if (entity.cardOwner.value >= 16 && entity.cardOwner.value <= 19)
+            else if (entity.cardOwner.value >= ConstData.OWNER_P1_PENG && entity.cardOwner.value <= ConstData.OWNER_P4_PENG)
             {
                 Disp_PENG(entity, entity.cardOwner.value, 0);
                 g_entity.isCardSort = false;
                 return;
             }
-			else if (entity.cardOwner.value >= 33 && entity.cardOwner.value <= 36)
+			else if (entity.cardOwner.value >= ConstData.OWNER_P1_GANG && entity.cardOwner.value <= ConstData.OWNER_P4_GANG)
 			{
 				Disp_PENG(entity, entity.cardOwner.value, 0);
 				g_entity.isCardSort = false;
 				return;
 			}
-			else if (entity.cardOwner.value >= 20 && entity.cardOwner.value <= 23)
+			else if (entity.cardOwner.value >= ConstData.OWNER_P1_PENG_OUT && entity.cardOwner.value <= ConstData.OWNER_P4_PENG_OUT)
 			{
 				Disp_PENG(entity, entity.cardOwner.value, 1);
 				g_entity.isCardSort = false;
 				return;
 			}
-			else if (entity.cardOwner.value == 28)
+			else if (entity.cardOwner.value == ConstData.OWNER_GAME_MA)
             {
                 Disp_Ma();
                 g_entity.isCardSort = false;
                 return;
             }
-            else if (entity.cardOwner.value >= 29 && entity.cardOwner.value <= 32)
+            else if (entity.cardOwner.value >= ConstData.OWNER_P1_HU && entity.cardOwner.value <= ConstData.OWNER_P4_HU)
             {
                 Disp_HU(entity);
                 g_entity.isCardSort = false;
                 return;
             }
-            else if(entity.cardOwner.value >= 41 && entity.cardOwner.value <= 44)
+            else if(entity.cardOwner.value >= ConstData.OWNER_GAME_HUA_1 && entity.cardOwner.value <= ConstData.OWNER_GAME_HUA_4)
 			{
                 g_entity.isCardSort = false;
                 return;
@@ -1673,7 +1673,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
             return;
         }
         //出牌
-        if (entity.cardOwner.value == 1)
+        if (entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
         {
             if (_gameContext.state.value == ConstData.GAME_STATE_ROTATE || _gameContext.state.value == ConstData.GAME_STATE_ROTATE_WAIT)
             {
@@ -1717,7 +1717,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
             return;
         }
         //排序
-        if (entity.cardOwner.value >= 3 && entity.cardOwner.value <= 6)
+        if (entity.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && entity.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)
         {
             player_sort(value);
             int player = entity.cardOwner.value - 3;

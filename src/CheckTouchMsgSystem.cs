@@ -116,7 +116,7 @@ public sealed class CheckTouchMsgSystem : ReactiveSystem<GameEntity>
             GameEntity[] touch_entities = _context.GetEntities();
             GameEntity touch = null;
             foreach (var e in touch_entities.Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
-            e.cardOwner.value >= 7 && e.cardOwner.value <= 10))
+            e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))
             {
                 touch = e;
                 break;

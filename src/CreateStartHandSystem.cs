@@ -119,7 +119,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
                 case ConstData.START_HAND_EVERY_JUMP:
                     foreach (var card in _context.GetEntities().Where(e=>e.hasType
                     && e.type.value == ConstData.TYPE_CARD
-                    && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
+                    && (e.cardOwner.value == ConstData.OWNER_GAME_DESK || e.cardOwner.value == ConstData.OWNER_GAME_MA)))
                     {
                         // Replacing ID1 with its own value still raises a replace event, so
                         // listeners re-place each card.
@@ -140,7 +140,7 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
         {
             foreach (var card in _context.GetEntities().Where(e=>e.hasType
                     && e.type.value == ConstData.TYPE_CARD
-                    && (e.cardOwner.value == 1 || e.cardOwner.value == 28)))
+                    && (e.cardOwner.value == ConstData.OWNER_GAME_DESK || e.cardOwner.value == ConstData.OWNER_GAME_MA)))
             {
                 if (card.isCardSort)
                 {

@@ -28,7 +28,7 @@ public class DeskChangeSystem : ReactiveSystem<GameEntity> {
         // again. Forecasts are refreshed only after sorting ends.
         foreach (var card in _context.GetEntities().Where(e=>e.hasType
                 && e.type.value == ConstData.TYPE_CARD
-                && e.cardOwner.value == 1))
+                && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 if (card.isCardSort)
                 {

@@ -41,7 +41,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         // happens.
         foreach (var card in _context.GetEntities().Where(e => e.hasType
                                                        && e.type.value == ConstData.TYPE_CARD
-                                                       && e.cardOwner.value == 15)) {
+                                                       && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG)) {
             peng_entity = card;
             get_peng_card = true;
             break;
@@ -52,7 +52,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         // Claimed tile goes to the meld position, face toward the player, owner 20 + player.
         peng_entity.ReplaceID1(CardPosService.Instance.Get_Peng_Pos(t_player_id));
         peng_entity.ReplaceScreenDir(ConstData.SCREEN_BOTTOM);
-        peng_entity.ReplaceCardOwner(20 + t_player_id);
+        peng_entity.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
         //找到吃牌
         foreach (var card in _context.GetEntities().Where(e => e.hasType
@@ -149,7 +149,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         foreach (var en in _context.GetEntities().Where(e=>
         e.hasType
         && e.type.value == ConstData.TYPE_CARD
-        && e.cardOwner.value == 3 + t_player_id)) {
+        && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id)) {
 
             if(!have_eat1 && en.iD.value == eat1)
             {
@@ -173,7 +173,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
             for(each_cnt=0;each_cnt<t_eat_cnt;++each_cnt)
             {
                 t_eat_sort[each_cnt].ReplaceID1(st_pos);
-                t_eat_sort[each_cnt].ReplaceCardOwner(16 + t_player_id);
+                t_eat_sort[each_cnt].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 st_pos++;
             }
         }
@@ -223,7 +223,7 @@ public class EatSelSystem : ReactiveSystem<GameEntity> {
         //手中及明牌是否有刚
         foreach (GameEntity entity in _context.GetEntities().Where(e => e.hasType
                                             && e.type.value == ConstData.TYPE_CARD
-                                            && e.cardOwner.value == 16 + curPlayer)) {
+                                            && e.cardOwner.value == ConstData.OWNER_P1_PENG + curPlayer)) {
             t_put_pek_id[t_put_pek_cnt] = entity.iD.value;
             t_put_pek_cnt++;
         }

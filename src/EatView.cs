@@ -89,7 +89,7 @@ public class EatView : MonoBehaviour, IView, IDestroyedListener
         int j = t % 2;
         Vector3 newvec;
         // Owners other than 24–27 get no position change and no Position component.
-        if(g_entity.cardOwner.value == 24)
+        if(g_entity.cardOwner.value == ConstData.OWNER_P1_EAT_SEL)
         {
             x = x_left_up;
             y = y_left_up;                                   
@@ -101,7 +101,7 @@ public class EatView : MonoBehaviour, IView, IDestroyedListener
             // once per entity.
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 25)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_P2_EAT_SEL)
         {
             x = x_right_up;
             y = y_right_up;
@@ -111,7 +111,7 @@ public class EatView : MonoBehaviour, IView, IDestroyedListener
             transform.localPosition = newvec;
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 26)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_P3_EAT_SEL)
         {
             // Seat 26 grows left and down from its corner. The other three seats grow right and
             // up.
@@ -123,7 +123,7 @@ public class EatView : MonoBehaviour, IView, IDestroyedListener
             transform.localPosition = newvec;
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 27)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_P4_EAT_SEL)
         {
             x = x_left_low;
             y = y_left_low;

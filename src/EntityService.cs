@@ -107,7 +107,7 @@ public class EntityService {
 		foreach (var e in _context.GetEntities()) {
 			// Counts only owner 20 + player cards facing screen direction 0 and treats each as a
 			// set of three. Example: 2 such cards give 6.
-			if (e.hasType && e.type.value == ConstData.TYPE_CARD &&   e.cardOwner.value == 20+player &&e.screenDir.value==0) {
+			if (e.hasType && e.type.value == ConstData.TYPE_CARD &&   e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT+player &&e.screenDir.value==0) {
 				i++;
 			}
 		}
@@ -129,7 +129,7 @@ public class EntityService {
 		int t_gang_cnt = 0;
 		foreach(var e in _context.GetEntities()){
 			if(e.hasType &&   e.type.value==ConstData.TYPE_CARD){
-				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value == 20 + player) {
+				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + player) {
 					i++;
 					t_card[t_card_cnt++] = e.iD.value;
 				}
@@ -155,7 +155,7 @@ public class EntityService {
 		int card_index = 0;
 		foreach(var e in _context.GetEntities()){
 			if(e.hasType &&e.type.value==ConstData.TYPE_CARD){				
-				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value==20+player || e.cardOwner.value==ConstData.OWNER_P1_GANG+player) {
+				if (e.cardOwner.value==ConstData.OWNER_P1_PENG+player || e.cardOwner.value==ConstData.OWNER_P1_PENG_OUT+player || e.cardOwner.value==ConstData.OWNER_P1_GANG+player) {
 					card [card_index++] = e.iD.value;
 				}
 			}

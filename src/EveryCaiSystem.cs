@@ -28,8 +28,8 @@ public class EveryCaiSystem : ReactiveSystem<GameEntity> {
         {
             foreach (var card in _context.GetEntities().Where(e=> e.hasType
             && e.type.value == ConstData.TYPE_CARD
-            && e.cardOwner.value == 1)) {
-                card.ReplaceCardOwner(1);
+            && e.cardOwner.value == ConstData.OWNER_GAME_DESK)) {
+                card.ReplaceCardOwner(ConstData.OWNER_GAME_DESK);
             }
             _context.ReplaceState(ConstData.GAME_STATE_CHECK_TOUCH_MSG);
         }else

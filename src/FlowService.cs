@@ -147,7 +147,7 @@ public class FlowService {
                 t_entity_set[player].ReplaceID1(live_cnt);
                 // Moves the bonus tile to that seat's bonus area (owner 41 + seat). iD1 holds its
                 // index there.
-                t_entity_set[player].ReplaceCardOwner(41 + player_dir[0]);
+                t_entity_set[player].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player_dir[0]);
 
                 var er = get_repair(t_entity_set, idx,delta,player_dir[0]);                       
                 if (er == null)
@@ -193,7 +193,7 @@ public class FlowService {
 
                     live_cnt = EntityService.singleton.Get_Player_Hua_Cnt(player_dir[c]);
                     t_entity_set[player].ReplaceID1(live_cnt);
-                    t_entity_set[player].ReplaceCardOwner(41 + player_dir[c]);
+                    t_entity_set[player].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player_dir[c]);
 
                     var er = get_repair(t_entity_set, idx, delta, player_dir[c]);
                     if (er == null)
@@ -279,7 +279,7 @@ public class FlowService {
                     //find in, deal
                     live_cnt = EntityService.singleton.Get_Player_Hua_Cnt(player_dir[c]);
                     t_entity_set[player].ReplaceID1(live_cnt);
-                    t_entity_set[player].ReplaceCardOwner(41 + player_dir[c]);
+                    t_entity_set[player].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player_dir[c]);
 
                     tmp_player[0] = 0;//if we can't deal hua ,this set 1
                     // Takes the next wall tile whether it is a bonus tile or not. tmp_player[0]
@@ -365,7 +365,7 @@ public class FlowService {
                 {
                     id = EntityService.singleton.Get_Player_Hua_Cnt(player);
                     t_entity_set[idx[c]].ReplaceID1(id);
-                    t_entity_set[idx[c]].ReplaceCardOwner(41 + player);
+                    t_entity_set[idx[c]].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player);
                     t_entity_set[idx[c]] = null;
                 }
                 else

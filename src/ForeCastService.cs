@@ -23,8 +23,8 @@ public class ForeCastService {
         //retrieve all entities by type
         var entities = _context.GetEntities()
                 .Where(e => e.hasType && e.type.value == 0 &&
-                e.cardOwner.value >= 11 &&
-                e.cardOwner.value <= 14);
+                e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
+                e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
 
         //reset all id1
         foreach (var e in entities) {
@@ -121,8 +121,8 @@ public class ForeCastService {
     public void Close_ForeCast_TingHu(GameContext _context) {
         var entities = _context.GetEntities()
                 .Where(e => e.hasType && e.type.value == 0 &&
-                e.cardOwner.value >= 11 &&
-                e.cardOwner.value <= 14);
+                e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
+                e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
 
         foreach (var e in entities) {
             e.ReplaceCloseCardDisp(1);
@@ -160,8 +160,8 @@ public class ForeCastService {
         //change id1
         var entities = _context.GetEntities()
                 .Where(e => e.hasType && e.type.value == 0 &&
-                e.cardOwner.value >= 11 &&
-                e.cardOwner.value <= 14);
+                e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
+                e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
         
         int next_owner;
         foreach (var e in entities) {
@@ -246,7 +246,7 @@ public class ForeCastService {
                 entity.AddID(hand.iD.value);
                 // iD1 is the round, so each seat's queue runs 0..9.
                 entity.AddID1(c);
-                entity.AddCardOwner(11 + current_owner);
+                entity.AddCardOwner(ConstData.OWNER_FORECAST_PLAYER_1 + current_owner);
                 entity.AddType(0);
                 entity.AddAsset("ForeCast");
                 cur_pos += jump_cnt[0] + 1;
@@ -308,7 +308,7 @@ public class ForeCastService {
 
                 entity.AddID(item.iD.value);
                 entity.AddID1(c);
-                entity.AddCardOwner(11 + out_pos);
+                entity.AddCardOwner(ConstData.OWNER_FORECAST_PLAYER_1 + out_pos);
                 entity.AddType(0);
                 entity.AddAsset("ForeCast");
                 pos += jump_cnt[0] + 1;

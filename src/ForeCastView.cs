@@ -189,7 +189,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
         float x ; 
         float y;
         int t = g_entity.iD1.value; 
-        if (g_entity.cardOwner.value == 11)
+        if (g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_1)
         {
             x = x_start7;
             y = y_start7;           
@@ -199,7 +199,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             // Only Link calls this method, so Add is used. Later moves use ReplacePosition.
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 12)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_2)
         {
             x = x_start13;
             y = y_start13;
@@ -210,7 +210,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             transform.Rotate(new Vector3(0, 0, 90));
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 13)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_3)
         {
             x = x_start8;
             y = y_start8;
@@ -219,7 +219,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             transform.localPosition = newvec;
             g_entity.AddPosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 14)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_4)
         {
             x = x_start14;
             y = y_start14;
@@ -243,7 +243,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
         float x; 
         float y;
         int t = g_entity.iD1.value; 
-        if (g_entity.cardOwner.value == 11)
+        if (g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_1)
         {
             x = x_start7;
             y = y_start7;           
@@ -252,7 +252,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             transform.localPosition = newvec;
             g_entity.ReplacePosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 12)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_2)
         {
             x = x_start13;
             y = y_start13;
@@ -262,7 +262,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             // Slot moves keep the current rotation. Only Update_Forecast_Player resets it.
             g_entity.ReplacePosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 13)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_3)
         {
             x = x_start8;
             y = y_start8;
@@ -271,7 +271,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             transform.localPosition = newvec;
             g_entity.ReplacePosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
         }
-        else if(g_entity.cardOwner.value == 14)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_4)
         {
             x = x_start14;
             y = y_start14;
@@ -294,7 +294,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
         float x; 
         float y;
         int t = g_entity.iD1.value; 
-        if (g_entity.cardOwner.value == 11)
+        if (g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_1)
         {
             x = x_start7;
             y = y_start7;           
@@ -306,7 +306,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             // turned.
             transform.localRotation = Quaternion.Euler(0, 0, 0);
         }
-        else if(g_entity.cardOwner.value == 12)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_2)
         {
             x = x_start13;
             y = y_start13;
@@ -316,7 +316,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             g_entity.ReplacePosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
             transform.localRotation = Quaternion.Euler(0, 0, 90);
         }
-        else if(g_entity.cardOwner.value == 13)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_3)
         {
             x = x_start8;
             y = y_start8;
@@ -326,7 +326,7 @@ public class ForeCastView : MonoBehaviour, IView, IID1Listener, ICardOwnerListen
             g_entity.ReplacePosition(new IntVector2(transform.localPosition.x, transform.localPosition.y));
             transform.localRotation = Quaternion.Euler(0, 0, 0);
         }
-        else if(g_entity.cardOwner.value == 14)
+        else if(g_entity.cardOwner.value == ConstData.OWNER_FORECAST_PLAYER_4)
         {
             x = x_start14;
             y = y_start14;

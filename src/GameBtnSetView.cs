@@ -980,7 +980,7 @@ public partial class GameBtnSetView : MonoBehaviour, IView,
       y = rightButtomPosition.y - y1;
     }
     bool is_ok = false;
-    foreach (var e in _gameContext.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1))
+    foreach (var e in _gameContext.GetEntities().Where(e=>e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
     {
       if (e.position.value.x >= x1 && e.position.value.x <= x1 + x && e.position.value.y >= y1 && e.position.value.y <= y1 + y)
       {

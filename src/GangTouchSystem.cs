@@ -46,7 +46,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
         }
         foreach (var id in _context.GetEntities().Where(e=>e.hasType
                                                        && e.type.value == ConstData.TYPE_CARD
-                                                       && e.cardOwner.value == 1)) {
+                                                       && e.cardOwner.value == ConstData.OWNER_GAME_DESK)) {
             //获取方向
             get_cnt = get_start_id(id.iD1.value,id.screenDir.value,click_id,card_cnt);
             if (get_cnt >= card_cnt) {
@@ -97,7 +97,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
                     t_card_set[t_gang_touch_id[each_id]].ReplaceID1(t_huaCnt);
                     // Owner 41 + player is the flower area; ID1 is the current flower count, so
                     // flowers line up in order.
-                    t_card_set[t_gang_touch_id[each_id]].ReplaceCardOwner(41 + _context.curPlayer.player_id);
+                    t_card_set[t_gang_touch_id[each_id]].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + _context.curPlayer.player_id);
                     t_card_set[t_gang_touch_id[each_id]]=null;
                     t_result = Get_Gang_Touch(t_card_set,t_hua_idx,t_hua_idx_cnt);
                 }
@@ -131,7 +131,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
                     t_result.ReplaceCloseCardDisp(ConstData.CLOSE_DESK_END);
                     t_huaCnt = EntityService.singleton.Get_Player_Hua_Cnt(_context.curPlayer.player_id);
                     t_card_set[t_gang_touch_id[each_id]].ReplaceID1(t_huaCnt);
-                    t_card_set[t_gang_touch_id[each_id]].ReplaceCardOwner(41 + _context.curPlayer.player_id);
+                    t_card_set[t_gang_touch_id[each_id]].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + _context.curPlayer.player_id);
                     // Clearing t_result keeps the loop going to the next slot in the order.
                     t_result = null;
                 }else
@@ -191,7 +191,7 @@ public class GangTouchSystem : ReactiveSystem<GameEntity> {
             }
             t_tmp_huaCnt = EntityService.singleton.Get_Player_Hua_Cnt(_context.curPlayer.player_id);
             t_ret.ReplaceID1(t_tmp_huaCnt);
-            t_ret.ReplaceCardOwner(41 + _context.curPlayer.player_id);
+            t_ret.ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + _context.curPlayer.player_id);
             t_ret = null;
             _context.touchPos.cur_pos++;
         }

@@ -42,7 +42,7 @@ public class HuaService {
 		int player = _context.curPlayer.player_id;
 		int replace=EntityService.singleton.Get_Player_Hua_Cnt(player);
 		t_entity.ReplaceID1(replace);
-		t_entity.ReplaceCardOwner(41 + player);
+		t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player);
 		//补花观察
 		int card_cnt = ParamService.Instance.Get_Card_cnt ();
 		int temp_pos = 0;
@@ -56,7 +56,7 @@ public class HuaService {
 		}
 		// Wall tiles are stored by draw position. A position past the wall ends the draw with
 		// null.
-		foreach(GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 1))
+		foreach(GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
 		{
 			temp_pos=CardPosService.Instance.get_start_id(e.iD1.value,e.screenDir.value,start_pos,card_cnt);
 			if(temp_pos>=card_cnt)
@@ -96,7 +96,7 @@ public class HuaService {
 					{
 						replace=EntityService.singleton.Get_Player_Hua_Cnt(player);
 						temp_entity[touch_pai_id[j]].ReplaceID1(replace);
-						temp_entity[touch_pai_id[j]].ReplaceCardOwner(41 + player);
+						temp_entity[touch_pai_id[j]].ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player);
 						continue;
 					}
 					gang=temp_entity[touch_pai_id[j]];
@@ -143,7 +143,7 @@ public class HuaService {
 				{
 					replace=EntityService.singleton.Get_Player_Hua_Cnt(player);
 					gang.ReplaceID1(replace);
-					gang.ReplaceCardOwner(41 + player);
+					gang.ReplaceCardOwner(ConstData.OWNER_GAME_HUA_1 + player);
 					gang = null;
 					continue;
 				}

@@ -81,7 +81,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         int cur_player = _context.curPlayer.player_id;
         
         // The current player's hand is owner 3 + player id.
-        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + cur_player))
+        foreach (var entity in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + cur_player))
         {
             int t_id = entity.iD.value;
             if (ParamService.Instance.check_is_hua(t_id))
@@ -146,7 +146,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         int start = _context.touchPos.start_pos;
         int pre_valid_cnt = 0;
         GameEntity t_entity = null;
-        foreach (var entity in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1)))
+        foreach (var entity in _context.GetEntities().Where(e => (e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK)))
         {
             pre_valid_pos = get_start_id(entity.iD1.value, entity.screenDir.value, start, card_cnt);
             if (pre_valid_pos >= card_cnt)
@@ -205,7 +205,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         }
         if (t_entity != null)
         {
-            t_entity.ReplaceCardOwner(3 + cur_player);
+            t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + cur_player);
         }
     }
     /// <summary>
@@ -238,7 +238,7 @@ public class HuaSystem : ReactiveSystem<GameEntity>
         _context.ReplaceTouchPos(pre_start, cur_pos);
         if (t_entity != null)
         {
-            t_entity.ReplaceCardOwner(3 + cur_player);
+            t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + cur_player);
         }
     }
     private int get_start_id(int t_id, int t_screen_dir , int start , int card_cnt)

@@ -189,7 +189,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         // The stage advances to 7 before the scan, so any click moves on, even one that hits no
         // owner-1 tile.
         _contexts.game.ReplaceState(ConstData.GAME_STATE_START_WAIT);
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -200,7 +200,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
 
     private void do_any_zhua(InputComponent input)
     {
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -214,7 +214,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         // As in do_start_hand, the stage advances to 65 whether or not a tile was hit.
         _contexts.game.ReplaceState(ConstData.GAME_STATE_HEAD2_START);
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -249,7 +249,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     _contexts.game.ReplaceState(ConstData.GAME_STATE_OUT_WAIT);
                     break;
                 }
-                else if (t_entity.cardOwner.value == 1)
+                else if (t_entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
                 {     // FA player
                     if (_contexts.game.speciaKey.value == 1)
                     {
@@ -258,7 +258,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     else
                         if (Do_Ma(t_entity, input)) break;
                 }
-                else if (t_entity.cardOwner.value == 28)
+                else if (t_entity.cardOwner.value == ConstData.OWNER_GAME_MA)
                 {
                     if (Do_Clear_Ma(t_entity, input)) break;
                 }
@@ -269,7 +269,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         // Takes the ID of the first owner-15 tile. It stays 0 when there is none.
         int out_card = 0;
-        foreach (GameEntity e1 in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 15))
+        foreach (GameEntity e1 in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG))
         {
             out_card = e1.iD.value;
             break;
@@ -423,11 +423,11 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                     _contexts.game.ReplaceState(ConstData.GAME_STATE_TOUCH_SELF_MSG);
                     break;
                 }
-                else if (t_entity.cardOwner.value == 1)
+                else if (t_entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
                 {     // FA player
                     if (Do_Ma(t_entity, input)) break;
                 }
-                else if (t_entity.cardOwner.value == 28)
+                else if (t_entity.cardOwner.value == ConstData.OWNER_GAME_MA)
                 {
                     if (Do_Clear_Ma(t_entity, input)) break;
                 }
@@ -556,7 +556,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         if (_contexts.game.state.value == ConstData.GAME_STATE_TOUCH)
         {
-            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && (e.cardOwner.value >= 3 && e.cardOwner.value <= 3 + 3)))
+            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)))
             {
                 if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
                 {
@@ -629,7 +629,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         if (ParamService.Instance.Get_Head2() == 1) return;
         if (ParamService.Instance.Get_Any_Zhua() == 1) return;
         if (ParamService.Instance.Get_Zhu14X13_Zhua() == 1) return;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -647,7 +647,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             _contexts.game.ReplaceState(ConstData.GAME_STATE_MA);
             return;
         }
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 28))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_MA))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -717,7 +717,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         {        // FA player
             if (t_entity.hasPosition)
             {
-                if (t_entity.cardOwner.value == 1 )
+                if (t_entity.cardOwner.value == ConstData.OWNER_GAME_DESK )
                 {
                     if (t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
                     {
@@ -732,7 +732,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         {        // FA player
             if (t_entity.hasPosition)
             {
-                if ( t_entity.cardOwner.value == 1)
+                if ( t_entity.cardOwner.value == ConstData.OWNER_GAME_DESK)
                 {
                     if (t_entity.isSel && t_entity!=one)
                     {
@@ -775,7 +775,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     /// </summary>
     private void Do_Any_Gang(InputComponent input)
     {
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == 1))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition)
             {

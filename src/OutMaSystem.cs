@@ -44,13 +44,13 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 		{
 			// While a selected owner-1 card remains, state 43 is set again so this system runs
 			// again, until no card is selected.
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1 select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK select e)
 			{
 				_context.ReplaceState(ConstData.GAME_STATE_CLEAR_OUT_MA);
 				return;
 			}
 
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 11 && e.cardOwner.value <= 14 select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4 select e)
 			{
 				t.ReplaceID1(-1);
 			}
@@ -64,7 +64,7 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 		{
 			// State 42 moves only the first selected owner-28 card back to owner 1. With none
 			// selected the state stays 42.
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 28 select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_MA select e)
 			{
 				t_entity = t;
 				break;
@@ -74,7 +74,7 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 			{
 				return;
 			}
-			t_entity.ReplaceCardOwner(1);
+			t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_DESK);
 			_context.ReplaceState(ConstData.GAME_STATE_CLEAR_OUT_MA);
 			return;
 		}
@@ -84,10 +84,10 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 			bool is_find = false;
 			// States 91 and 92 move every selected owner-1 card to 28, not only the first. If none
 			// moved, nothing else happens.
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1 select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK select e)
 			{
 				t.isSel = false;
-				t.ReplaceCardOwner(28);
+				t.ReplaceCardOwner(ConstData.OWNER_GAME_MA);
 				is_find = true;
 			}
 
@@ -98,7 +98,7 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 		}
 		else
 		{
-			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 1 select e)
+			foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK select e)
 			{
 				t.isSel = false;
 				t_entity = t;
@@ -110,10 +110,10 @@ public class OutMaSystem : ReactiveSystem<GameEntity>
 				return;
 			}
 
-			t_entity.ReplaceCardOwner(28);
+			t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_MA);
 		}
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 11 && e.cardOwner.value <= 14 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4 select e)
 		{
 			t.ReplaceID1(-1);
 		}

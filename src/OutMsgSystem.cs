@@ -32,7 +32,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 		bool is_find = false;
 		GameEntity t_entity = null;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 15 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG select e)
 		{
 			t_entity = t;
 			is_find = true;
@@ -162,7 +162,7 @@ public class OutMsgSystem : ReactiveSystem<GameEntity>
 
 		int t_out = EntityService.singleton.Get_Out_Cnt();
 		t_entity.ReplaceID1(t_out);
-		t_entity.ReplaceCardOwner(2);
+		t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_OUT);
 
 		int c_player = _context.curPlayer.player_id;
 		c_player = EntityService.singleton.Get_Next_Player(c_player);

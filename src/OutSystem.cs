@@ -33,7 +33,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 
 		// A selected card with owner 7 to 10 is discarded directly, with 15 stored in State1 for
 		// after the server wait.
-		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 7 && e.cardOwner.value <= 10 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4 select e)
 		{
 			t_entity = t;
 			t_entity.isSel = false;
@@ -51,7 +51,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 				t.ReplaceID1(t.iD1.value);
 			}
 
-			t_entity.ReplaceCardOwner(15);
+			t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_OUT_MSG);
 			EntityService.singleton.Clear_Arrow();
 
 			foreach (GameEntity t in from e in _context.GetEntities() where e.hasState1 select e)
@@ -67,7 +67,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 		is_find = false;
 		// Otherwise a selected hand card (owner 3 to 6) is discarded. The owner 7 + player card
 		// then joins hand 3 + player, and state 14 re-sorts it.
-		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 3 && e.cardOwner.value <= 6 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4 select e)
 		{
 			t_entity = t;
 			t_entity.isSel = false;
@@ -80,7 +80,7 @@ public class OutSystem : ReactiveSystem<GameEntity>
 			return;
 		}
 
-		t_entity.ReplaceCardOwner(15);
+		t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_OUT_MSG);
 		int t_id = 7 + _context.curPlayer.player_id;
 		is_find = false;
 

@@ -37,7 +37,7 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 		int[] cardsort = new int[t_card_cnt];
 		GameEntity t_entity = null;
 
-		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= 3 && e.cardOwner.value <= 6 select e)
+		foreach (GameEntity t in from e in _context.GetEntities() where e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4 select e)
 		{
 			t_entity = t;
 			t_entity.isSel = false;
@@ -52,7 +52,7 @@ public class PengOutSystem : ReactiveSystem<GameEntity>
 			return;
 		}
 
-		t_entity.ReplaceCardOwner(15);
+		t_entity.ReplaceCardOwner(ConstData.OWNER_GAME_OUT_MSG);
 
 		int t_id = 3 + _context.curPlayer.player_id;
 		foreach (GameEntity t in from e in _context.GetEntities() where e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == t_id select e)

@@ -67,7 +67,7 @@ public class ResetSystem : ReactiveSystem<GameEntity>
 			t_entity.AddID(temp_code[temp_dir[i]]);
 			t_entity.AddScreenDir(CardPosService.Instance.get_card_screen(i));
 			t_entity.AddID1(CardPosService.Instance.get_card_id1(i));
-			t_entity.AddCardOwner(1);
+			t_entity.AddCardOwner(ConstData.OWNER_GAME_DESK);
 			t_entity.AddID2(i);
 			t_entity.AddType(ConstData.TYPE_CARD);
 			t_entity.isInteractive = true;

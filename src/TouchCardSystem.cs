@@ -96,7 +96,7 @@ public class TouchCardSystem : ReactiveSystem<GameEntity>
             t_entity.isCardSort = true;
             // The drawn card moves to owner 7 + player id, the slot the message systems read as
             // that player's card about to be played.
-            t_entity.ReplaceCardOwner( 7 + _context.curPlayer.player_id);
+            t_entity.ReplaceCardOwner( ConstData.OWNER_TOUCH_PLAYER_1 + _context.curPlayer.player_id);
             // touchPos moves past the card taken, so the next draw starts after it.
             cur_pos = cur_pos + 1;
             _context.ReplaceTouchPos( start_pos, cur_pos);

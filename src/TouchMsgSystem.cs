@@ -213,7 +213,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int t_hu_pos = t_entity.iD1.value;
             int cur_player = _context.curPlayer.player_id;
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + cur_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + cur_player))
             {
                 t_card = card;
                 is_get_entity = true;
@@ -225,7 +225,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 return;
             }
 
-            t_card.ReplaceCardOwner( 29 + t_hu_pos);
+            t_card.ReplaceCardOwner( ConstData.OWNER_P1_HU + t_hu_pos);
 
             ParamService.Instance.Add_HU( t_hu_pos);
 
@@ -259,18 +259,18 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
 
             int t_player = _context.curPlayer.player_id;
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player))
             {
                 t_hand_card[t_hnd_card_cnt++] = card;
             }
 
             t_peng_cnt = 0;
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 16 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player))
             {
                 t_peng_cards[t_peng_cnt++] = card.iD.value;
             }
 
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + t_player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player))
             {
                 send_card = card;
                 break;
@@ -370,7 +370,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int player = _context.curPlayer.player_id;
 
             GameEntity t_send_card = null; //准备出牌的牌
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + player))
             {
                 t_send_card = card;
                 break;
@@ -391,7 +391,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int t_hnd_card_cnt = 0;
             GameEntity cai_card = null;  //财花
             int[] cai_des_id = new int[hand_zhang];
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + player))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
             {
                 // Once one cai card is found, every later card stays in hand, even another cai
                 // card, so only one is set aside per call.
@@ -416,7 +416,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             }
 
             Set_Cai_Hua(_context, cai_card, player);
-            t_send_card.ReplaceCardOwner( 3 + player);
+            t_send_card.ReplaceCardOwner( ConstData.OWNER_GAME_PLAYER_1 + player);
             // One card left the hand and the pending card joins it, so the count equals the hand
             // size before the call.
             t_hand_card[t_hnd_card_cnt++] = t_send_card;  //待出牌变为手牌
@@ -441,7 +441,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int hua_cnt = EntityService.singleton.Get_Player_Hua_Cnt(player);
 
             t_entity.ReplaceID1( hua_cnt);
-            t_entity.ReplaceCardOwner( 41 + player);  //改为采花
+            t_entity.ReplaceCardOwner( ConstData.OWNER_GAME_HUA_1 + player);  //改为采花
         }
 
     }
@@ -502,7 +502,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             int peng_start, t_card_grp_id;
 
             GameEntity liang_card = null;
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 7 + t_player_id))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 liang_card = card;
                 break;
@@ -519,7 +519,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
             {
                 t_grop[i] = -1;
             }
-            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
+            foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if(card.iD.value >= 31 && card.iD.value <= 33)
                 {
@@ -562,13 +562,13 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 int peng_pos = CardPosService.Instance.Get_Peng_Pos( t_player_id);
                 liang_card.ReplaceID1( peng_pos);
                 liang_card.ReplaceScreenDir( 0);
-                liang_card.ReplaceCardOwner( 20 + t_player_id);
+                liang_card.ReplaceCardOwner( ConstData.OWNER_P1_PENG_OUT + t_player_id);
                 // Until the re-sort, t_des_id serves as a per-kind "already taken" flag, indexed
                 // by position in t_grop.
                 t_des_id[0] = 0; //风牌
                 t_des_id[1] = 0; //用掉的那种风牌
 
-                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
+                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (card.iD.value >= 31 && card.iD.value <= 33)
                     {
@@ -608,7 +608,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                 {
                     t_card_grp_id = peng_pos + i;
                     t_peng_card[i].ReplaceID1( t_card_grp_id);
-                    t_peng_card[i].ReplaceCardOwner( 16 + t_player_id);
+                    t_peng_card[i].ReplaceCardOwner( ConstData.OWNER_P1_PENG + t_player_id);
                 }
             }
             else if( t_grop_cnt == 3)
@@ -619,7 +619,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                     t_des_id[i] = 0;
                 }
 
-                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == 3 + t_player_id))
+                foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (card.iD.value >= 31 && card.iD.value <= 33)
                     {
@@ -652,19 +652,19 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
                     return;
                 }
 
-                liang_card.ReplaceCardOwner( 3 + t_player_id);
+                liang_card.ReplaceCardOwner( ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                 t_hand_card[t_hnd_card_cnt++] = liang_card;
 
                 peng_start = CardPosService.Instance.Get_Peng_Pos( t_player_id);
                 t_peng_card[0].ReplaceID1( peng_start);
                 t_peng_card[0].ReplaceScreenDir( 0);
-                t_peng_card[0].ReplaceCardOwner( 20 + t_player_id);
+                t_peng_card[0].ReplaceCardOwner( ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
                 for (i = 0; i < 2; i++)
                 {
                     n = peng_start + i;
                     t_peng_card[i + 1].ReplaceID1( n);
-                    t_peng_card[i + 1].ReplaceCardOwner( 16 + t_player_id);
+                    t_peng_card[i + 1].ReplaceCardOwner( ConstData.OWNER_P1_PENG + t_player_id);
                 }
 
             }
@@ -714,8 +714,8 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
         {
             //先闭合
             foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
-                && ((e.cardOwner.value >= 3 && e.cardOwner.value <= 6)
-                || ((e.cardOwner.value >= 7) && e.cardOwner.value <= 10))))
+                && ((e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)
+                || ((e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1) && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))))
             {
                 // Covers owners 3 to 10. CloseCardDisp keeps which open state the card was in,
                 // DISPLAY or DISPLAY_SWAP, before the card is set to OCLOSE_CARD. Cards in any
@@ -743,7 +743,7 @@ public class TouchMsgSystem : ReactiveSystem<GameEntity>
         {
             // Covers owners 11 to 14, and only cards whose open state is 1.
             foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
-                && e.cardOwner.value >= 11 && e.cardOwner.value <= 14))
+                && e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4))
             {
                 if (card.hasOpenCardDisp && card.openCardDisp.state == 1)
                 {

@@ -63,8 +63,8 @@ public class TouchSelfMsgSystem : ReactiveSystem<GameEntity>
     {
         //先闭合
         foreach (var card in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD
-            && ((e.cardOwner.value >= 3 && e.cardOwner.value <= 6)
-            || ((e.cardOwner.value >= 7) && e.cardOwner.value <= 10))))
+            && ((e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)
+            || ((e.cardOwner.value >= ConstData.OWNER_TOUCH_PLAYER_1) && e.cardOwner.value <= ConstData.OWNER_TOUCH_PLAYER_4))))
         {
             if (card.hasOpenCardDisp)
             {

@@ -22,7 +22,7 @@ namespace OutPengGangSpace {
             g_peng_cnt = 0;
             foreach (var e in _context.GetEntities().Where(e =>
             e.hasType && e.type.value == 0
-            && e.cardOwner.value == 3 + t_player_id
+            && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id
             )) {
                 if (e.iD.value == card && g_peng_cnt < repeat) {
                     g_peng[g_peng_cnt++] = e;
@@ -72,11 +72,11 @@ namespace OutPengGangSpace {
                 }
                 for (int k = 0; k < hu_cnt; k++) {
                     g_peng[k].ReplaceID1(peng_pos++);
-                    g_peng[k].ReplaceCardOwner(16 + t_player_id);
+                    g_peng[k].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
                 if (g_peng_cnt > 2) {
                     g_peng[2].ReplaceID1(peng_scroll_pos);
-                    g_peng[2].ReplaceCardOwner(33 + t_player_id);
+                    g_peng[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
             }
             // The rest of the hand is given new order positions and flagged isCardSort.
@@ -106,7 +106,7 @@ namespace OutPengGangSpace {
             int p_cnt = 0;
             foreach (var e in _context.GetEntities().Where(e =>
             e.hasType && e.type.value == 0
-            && e.cardOwner.value == 16 + curPlayer
+            && e.cardOwner.value == ConstData.OWNER_P1_PENG + curPlayer
             )) {
                 p_peng[p_cnt++] = e.iD.value;
             }

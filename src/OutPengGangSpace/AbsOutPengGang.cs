@@ -113,7 +113,7 @@ namespace OutPengGangSpace {
             bool isOk = false;
             foreach (var e in _context.GetEntities().Where(e =>
             e.hasType && e.type.value == 0
-            && e.cardOwner.value == 15
+            && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG
             )) {
                 t_out = e;
                 isOk = true;
@@ -129,7 +129,7 @@ namespace OutPengGangSpace {
             // The discard takes the claimer's meld position and owner 20 + seat.
             t_out.ReplaceID1(CardPosService.Instance.Get_Peng_Pos(t_player_id));
             t_out.ReplaceScreenDir(0);
-            t_out.ReplaceCardOwner(20 + t_player_id);
+            t_out.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
 
             notifySort(_context, t_out, t_player_id, repeat);
             // This runs before ReplaceCurPlayer because it reads curPlayer as the discarding seat.

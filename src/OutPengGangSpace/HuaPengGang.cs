@@ -54,7 +54,7 @@ namespace OutPengGangSpace {
             }
             foreach (var e in _context.GetEntities().Where(e =>
             e.hasType && e.type.value == 0
-            && e.cardOwner.value == 3 + t_player_id
+            && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id
             )) {
                 if (e.iD.value >= t_low && e.iD.value <= t_high && g_peng_cnt < repeat) {
                     g_peng[g_peng_cnt++] = e;

@@ -193,7 +193,7 @@ namespace StartHandSpace
                 int start_cnt = 0;
                 // Only tiles of type 0 with owner 1 on the chosen screen count, and the search
                 // stops once both tiles of the pair are found.
-                IEnumerable<GameEntity> entities = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == 1));
+                IEnumerable<GameEntity> entities = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK));
                 foreach (GameEntity entity in entities)
                 {
                     if (t_screen_dir == entity.screenDir.value)
@@ -237,7 +237,7 @@ namespace StartHandSpace
             }
             else if (state == 83)
             {   //手牌
-                IEnumerable<GameEntity> caries = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value >= 3) && (e.cardOwner.value <= 6));
+                IEnumerable<GameEntity> caries = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1) && (e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4));
                 foreach (GameEntity card in caries)
                 {
                     // Waits while any hand tile still carries isCardSort, which state 69 sets on
@@ -304,7 +304,7 @@ namespace StartHandSpace
                 int i;
                 for (i = 0; i < 2; i++)
                 {
-                    t_entity[i].ReplaceCardOwner(3 + player);
+                    t_entity[i].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + player);
                 }
 
                 any_pos[2] += 2;
@@ -366,7 +366,7 @@ namespace StartHandSpace
             // The first player_cnt wall tiles go one per seat, starting with touch-order seat 0
             // and following get_next_player. isCardSort holds back state 83 while it is set.
             int player = CardPosService.Instance.get_touch_sort(t_zhu_screen_dir)[0];
-            start_entities[0].ReplaceCardOwner(3 + player);
+            start_entities[0].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + player);
             start_entities[0].isCardSort = true;
             int start_player = 0;
             int jump_cnt = player_cnt - 1;
@@ -374,7 +374,7 @@ namespace StartHandSpace
             {
                 start_player = get_next_player(t_zhu_screen_dir, start_player);
                 player = CardPosService.Instance.get_touch_sort(t_zhu_screen_dir)[start_player];
-                start_entities[i + 1].ReplaceCardOwner(3 + player);
+                start_entities[i + 1].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + player);
                 start_entities[i + 1].isCardSort = true;
             }
 

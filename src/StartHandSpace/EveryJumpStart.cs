@@ -48,7 +48,7 @@ namespace StartHandSpace
             _context.ReplaceTouchPos(start_pos, -1);
             int pos = 0;
             int start_cnt = 0;
-            foreach (GameEntity _entity in _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == 1)))
+            foreach (GameEntity _entity in _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK)))
             {
                 pos = TouchSortService.Instance.get_start_id(_entity.iD1.value, _entity.screenDir.value, start_pos, card_cnt);
                 // A tile mapped past the wall ends the deal before any owner changes, with the
@@ -97,7 +97,7 @@ namespace StartHandSpace
                                 return;
                             }
 
-                            card_entity.ReplaceCardOwner(3 + touch_id);
+                            card_entity.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + touch_id);
                             // The read index moves by screen_iD[0] + 1 as set by Get_Hand, not
                             // always by one.
                             start_cnt += screen_iD[0] + 1;
@@ -120,7 +120,7 @@ namespace StartHandSpace
                             return;
                         }
 
-                        t_entity_set[start_cnt++].ReplaceCardOwner(3 + touch_id);
+                        t_entity_set[start_cnt++].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + touch_id);
                     }
                 }
             }

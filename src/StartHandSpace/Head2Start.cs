@@ -76,7 +76,7 @@ namespace StartHandSpace
                     foreach (GameEntity e in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD))
                     {
                         // Waits while any selected card still has an owner from 37 to 40.
-                        if (e.cardOwner.value >= 37 && e.cardOwner.value <= 40)
+                        if (e.cardOwner.value >= ConstData.OWNER_GAME_DESK_HEAD2_1 && e.cardOwner.value <= ConstData.OWNER_GAME_DESK_HEAD2_4)
                         {
                             return;
                         }
@@ -194,7 +194,7 @@ namespace StartHandSpace
                     {
                         for (int k = 0; k < t_start_cnt; k++)
                         {
-                            Get_Hand(t_entity_set, t_new, t_card_cnt, idx).ReplaceCardOwner(3 + t_id);
+                            Get_Hand(t_entity_set, t_new, t_card_cnt, idx).ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_id);
                             t_new += idx[0] + 1;
                         }
                     }
@@ -212,7 +212,7 @@ namespace StartHandSpace
                 {
                     for (int i = 0; i < t_start_one; i++)
                     {
-                        t_entity_set[t_new++].ReplaceCardOwner(3 + t_id);
+                        t_entity_set[t_new++].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_id);
                     }
                 }
             }

@@ -21,7 +21,7 @@ namespace StartHandSpace
             
             foreach (var e in System.Linq.Enumerable.Where(context.GetEntities(),
                 e => e.hasType && e.type.value == 0 && 
-                e.cardOwner.value == 1))
+                e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 // Any wall tile that maps to card_cnt or beyond aborts the whole deal.
                 t = TouchSortService.Instance.get_start_id(e.iD1.value, e.screenDir.value, e_id, card_cnt);
@@ -79,7 +79,7 @@ namespace StartHandSpace
                                 return;
                             }
                             
-                            e.ReplaceCardOwner(3 + t);
+                            e.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t);
                             c_ind += jump_cnt[0] + 1;
                         }
                     }
@@ -101,7 +101,7 @@ namespace StartHandSpace
                         {
                             return;
                         }
-                        t_entity_set[c_ind++].ReplaceCardOwner(3 + t);
+                        t_entity_set[c_ind++].ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t);
                     }
                 }
             }

@@ -68,7 +68,7 @@ namespace StartHandSpace
                         }
                         else
                         {
-                            this_card.ReplaceCardOwner(3 + j);
+                            this_card.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + j);
                         }
                         index += t_new[0] + 1;
                     }

@@ -310,7 +310,7 @@ namespace TouchGangSpace
             GameEntity e_touch = null;
             // Tiles under owner 3+player are split into those in the range (e_hua, at most 5) and
             // the rest (e_hand). A sixth tile in the range throws.
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3 + player))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -321,7 +321,7 @@ namespace TouchGangSpace
                     e_hand[e_hand_cnt++] = c1;
                 }
             }
-            foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7 + player))
+            foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + player))
             {
                 e_touch = c2;
                 break;
@@ -342,21 +342,21 @@ namespace TouchGangSpace
                 // that gives 6, 6, 7 and 5.
                 e_hua[0].ReplaceID1(startPos);
                 e_hua[0].ReplaceScreenDir(0);
-                e_hua[0].ReplaceCardOwner(20 + player);
+                e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + player);
 
                 for (i = 0; i < 2; i++)
                 {
                     i_pos = startPos + i;
                     e_hua[i + 1].ReplaceID1(i_pos);
-                    e_hua[i + 1].ReplaceCardOwner(16 + player);
+                    e_hua[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + player);
                 }
 
                 e_hua[3].ReplaceID1(startPos - 1);
-                e_hua[3].ReplaceCardOwner(33 + player);
+                e_hua[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
 
                 // The drawn tile moves to owner 3+player and joins the re-sort with the rest of
                 // the hand.
-                e_touch.ReplaceCardOwner(3 + player);
+                e_touch.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + player);
                 e_hand[e_hand_cnt] = e_touch;
                 e_hand_cnt++;
             }
@@ -371,16 +371,16 @@ namespace TouchGangSpace
                     startPos = CardPosService.Instance.Get_Peng_Pos(player);
                     e_touch.ReplaceID1(startPos);
                     e_touch.ReplaceScreenDir(0);
-                    e_touch.ReplaceCardOwner(20 + player);
+                    e_touch.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + player);
                     for (i = 0; i < 2; i++)
                     {
                         i_pos = startPos + i;
                         e_hua[i].ReplaceID1(i_pos);
-                        e_hua[i].ReplaceCardOwner(16 + player);
+                        e_hua[i].ReplaceCardOwner(ConstData.OWNER_P1_PENG + player);
                     }
 
                     e_hua[2].ReplaceID1(startPos - 1);
-                    e_hua[2].ReplaceCardOwner(33 + player);
+                    e_hua[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
                 }
             }
             else
@@ -389,7 +389,7 @@ namespace TouchGangSpace
                 // tiles of the range under owner 16+player.
                 int peng_hua_cnt = 0;
                 int peng_pos = -1;
-                foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 16 + player))
+                foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
                 {
                     if (c3.iD.value >= start && c3.iD.value <= end)
                     {
@@ -410,9 +410,9 @@ namespace TouchGangSpace
                     {
                         check = true;
                         e_hua[0].ReplaceID1(peng_pos - 1);
-                        e_hua[0].ReplaceCardOwner(33 + player);
+                        e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
 
-                        e_touch.ReplaceCardOwner(3 + player);
+                        e_touch.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + player);
                         e_hand[e_hand_cnt] = e_touch;
                         e_hand_cnt++;
                     }
@@ -423,7 +423,7 @@ namespace TouchGangSpace
                         check = true;
 
                         e_touch.ReplaceID1(peng_pos - 1);
-                        e_touch.ReplaceCardOwner(33 + player);
+                        e_touch.ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace TouchGangSpace
             int startPos;
             int i_pos;
             GameEntity e_touch = null;
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7 + t_player_id))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 e_touch = c1;
                 break;
@@ -500,7 +500,7 @@ namespace TouchGangSpace
             if (e_touch.iD.value == card)
             {
                 // 全部手牌转移
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3 + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -518,23 +518,23 @@ namespace TouchGangSpace
                     // The drawn tile leads the meld and does not join the hand.
                     e_touch.ReplaceID1(startPos);
                     e_touch.ReplaceScreenDir(0);
-                    e_touch.ReplaceCardOwner(20 + t_player_id);
+                    e_touch.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                     for (i = 0; i < 2; i++)
                     {
                         i_pos = startPos + i;
                         e_hua[i].ReplaceID1(i_pos);
-                        e_hua[i].ReplaceCardOwner(16 + t_player_id);
+                        e_hua[i].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
 
                     e_hua[2].ReplaceID1(startPos - 1);
-                    e_hua[2].ReplaceCardOwner(33 + t_player_id);
+                    e_hua[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
                 else if (e_hua_cnt == 0)
                 {
                     // With no tiles of the group in hand, the drawn tile completes an existing
                     // meld found by its owner 20+player tile.
                     GameEntity pengtouch = null;
-                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 20 + t_player_id))
+                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (c3.iD.value >= start && c3.iD.value <= end)
                         {
@@ -548,7 +548,7 @@ namespace TouchGangSpace
                     {
                         // startPos不变
                         e_touch.ReplaceID1(pengtouch.iD1.value - 1);
-                        e_touch.ReplaceCardOwner(33 + t_player_id);
+                        e_touch.ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                     }
                     else
                     {
@@ -563,7 +563,7 @@ namespace TouchGangSpace
             else
             {
                 // 全部手牌转移
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3 + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -579,22 +579,22 @@ namespace TouchGangSpace
                 // tile goes into the hand.
                 if (e_hua_cnt == 4)
                 {
-                    e_touch.ReplaceCardOwner(3 + t_player_id);
+                    e_touch.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                     e_hand[e_hand_cnt++] = e_touch;
                     // 转移碰牌
                     startPos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                     e_hua[0].ReplaceID1(startPos);
                     e_hua[0].ReplaceScreenDir(0);
-                    e_hua[0].ReplaceCardOwner(20 + t_player_id);
+                    e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                     for (i = 0; i < 2; i++)
                     {
                         i_pos = startPos + i;
                         e_hua[i + 1].ReplaceID1(i_pos);
-                        e_hua[i + 1].ReplaceCardOwner(16 + t_player_id);
+                        e_hua[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                     }
 
                     e_hua[3].ReplaceID1(startPos - 1);
-                    e_hua[3].ReplaceCardOwner(33 + t_player_id);
+                    e_hua[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
                 else if (e_hua_cnt == 3)
                 {
@@ -606,15 +606,15 @@ namespace TouchGangSpace
                         startPos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                         e_touch.ReplaceID1(startPos);
                         e_touch.ReplaceScreenDir(0);
-                        e_touch.ReplaceCardOwner(20 + t_player_id);
+                        e_touch.ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                         for (i = 0; i < 2; i++)
                         {
                             i_pos = startPos + i;
                             e_hua[i].ReplaceID1(i_pos);
-                            e_hua[i].ReplaceCardOwner(16 + t_player_id);
+                            e_hua[i].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                         }
                         e_hua[2].ReplaceID1(startPos - 1);
-                        e_hua[2].ReplaceCardOwner(33 + t_player_id);
+                        e_hua[2].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                     }
                     else
                     {
@@ -626,7 +626,7 @@ namespace TouchGangSpace
                     // One in hand completes an existing meld, and the drawn tile goes back to the
                     // hand.
                     GameEntity pengtouch = null;
-                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 20 + t_player_id))
+                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (c3.iD.value >= start && c3.iD.value <= end)
                         {
@@ -636,11 +636,11 @@ namespace TouchGangSpace
                     }
                     if (pengtouch != null)
                     {
-                        e_touch.ReplaceCardOwner(3 + t_player_id);
+                        e_touch.ReplaceCardOwner(ConstData.OWNER_GAME_PLAYER_1 + t_player_id);
                         e_hand[e_hand_cnt++] = e_touch;
 
                         e_hua[0].ReplaceID1(pengtouch.iD1.value - 1);
-                        e_hua[0].ReplaceCardOwner(33 + t_player_id);
+                        e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                     }
                     else
                     {
@@ -682,7 +682,7 @@ namespace TouchGangSpace
             int startPos;
             int i_pos;
             bool check = false;
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3 + player))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -700,24 +700,24 @@ namespace TouchGangSpace
                 startPos = CardPosService.Instance.Get_Peng_Pos(player);
                 e_hua[0].ReplaceID1(startPos);
                 e_hua[0].ReplaceScreenDir(0);
-                e_hua[0].ReplaceCardOwner(20 + player);
+                e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + player);
 
                 for (i = 0; i < 2; i++)
                 {
                     i_pos = startPos + i;
                     e_hua[i + 1].ReplaceID1(i_pos);
-                    e_hua[i + 1].ReplaceCardOwner(16 + player);
+                    e_hua[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + player);
                 }
 
                 e_hua[3].ReplaceID1(startPos - 1);
-                e_hua[3].ReplaceCardOwner(33 + player);
+                e_hua[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
 
             }
             else
             {
                 int peng_hua_cnt = 0;
                 int peng_pos = -1;
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 16 + player))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -736,7 +736,7 @@ namespace TouchGangSpace
                     // 再转移碰牌
                     check = true;
                     e_hua[0].ReplaceID1(peng_pos - 1);
-                    e_hua[0].ReplaceCardOwner(33 + player);
+                    e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_GANG + player);
                 }
             }
 
@@ -789,7 +789,7 @@ namespace TouchGangSpace
             int[] sort_pos = new int[max_hand];
             int i_pos;
 
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 3 + t_player_id))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -808,21 +808,21 @@ namespace TouchGangSpace
                 int startPos = CardPosService.Instance.Get_Peng_Pos(t_player_id);
                 e_hua[0].ReplaceID1(startPos);
                 e_hua[0].ReplaceScreenDir(0);
-                e_hua[0].ReplaceCardOwner(20 + t_player_id);
+                e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_PENG_OUT + t_player_id);
                 for (i = 0; i < 2; i++)
                 {
                     i_pos = startPos + i;
                     e_hua[i + 1].ReplaceID1(i_pos);
-                    e_hua[i + 1].ReplaceCardOwner(16 + t_player_id);
+                    e_hua[i + 1].ReplaceCardOwner(ConstData.OWNER_P1_PENG + t_player_id);
                 }
 
                 e_hua[3].ReplaceID1(startPos - 1);
-                e_hua[3].ReplaceCardOwner(33 + t_player_id);
+                e_hua[3].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
             }
             else if (e_hua_cnt == 1)
             {
                 GameEntity pengtouch = null;
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 20 + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -835,7 +835,7 @@ namespace TouchGangSpace
                     // The owner 20+player tile marks the meld start, so the added tile goes at
                     // start minus one.
                     e_hua[0].ReplaceID1(pengtouch.iD1.value - 1);
-                    e_hua[0].ReplaceCardOwner(33 + t_player_id);
+                    e_hua[0].ReplaceCardOwner(ConstData.OWNER_P1_GANG + t_player_id);
                 }
                 else
                 {

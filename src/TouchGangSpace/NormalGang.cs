@@ -306,7 +306,7 @@ namespace TouchGangSpace
             int j;
             GameEntity mGang = null;
 
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7 + t_player_id))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 mGang = e;
                 break;
@@ -509,7 +509,7 @@ namespace TouchGangSpace
             int[] t_ids = new int[hand_zhang];
             GameEntity mGang = null;
 
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == 7 + t_player_id))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 mGang = e;
                 break;
