@@ -67,7 +67,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         // Hover highlights only type 0 or untyped tiles in the current player's own hand (owner 3
         // + player_id), and never in states 15, 16 or 23. While a claim or gang selection tint is
         // on, hover is skipped so cyan does not replace it.
-        if (g_entity.hasType&&g_entity.type.value != 0)
+        if (g_entity.hasType&&g_entity.type.value != ConstData.TYPE_CARD)
         {
             return;
         }
@@ -110,7 +110,7 @@ public class CardView : MonoBehaviour, IView, ICardOwnerListener, IID1Listener, 
         // Exit restores white. It skips owner 28 so the grey from Disp_Ma stays, and skips the
         // selection flags for the same reason. Unlike OnMouseEnter, it has no seat or state 15/23
         // check.
-        if (g_entity.hasType && g_entity.type.value != 0)
+        if (g_entity.hasType && g_entity.type.value != ConstData.TYPE_CARD)
         {
             return;
         }

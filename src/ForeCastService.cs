@@ -22,7 +22,7 @@ public class ForeCastService {
     public void Update_all_Forecast(GameContext _context,bool player_add = true) {
         //retrieve all entities by type
         var entities = _context.GetEntities()
-                .Where(e => e.hasType && e.type.value == 0 &&
+                .Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
                 e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
                 e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
 
@@ -49,7 +49,7 @@ public class ForeCastService {
 
         //change id1
         var entities = _context.GetEntities()
-                .Where(e => e.hasType && e.type.value == 0 &&
+                .Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
                 e.cardOwner.value == t_player_id);
 
         // After a seat draws, its queue moves up by one. player_id_cnt counts the entries so that
@@ -101,7 +101,7 @@ public class ForeCastService {
         forecast.AddID(t_entity.iD.value);
         forecast.AddID1(player_id_cnt - 1);
         forecast.AddCardOwner(t_player_id);
-        forecast.AddType(0);
+        forecast.AddType(ConstData.TYPE_CARD);
         forecast.AddAsset("ForeCast");
     }
 
@@ -120,7 +120,7 @@ public class ForeCastService {
 
     public void Close_ForeCast_TingHu(GameContext _context) {
         var entities = _context.GetEntities()
-                .Where(e => e.hasType && e.type.value == 0 &&
+                .Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
                 e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
                 e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
 
@@ -159,7 +159,7 @@ public class ForeCastService {
 
         //change id1
         var entities = _context.GetEntities()
-                .Where(e => e.hasType && e.type.value == 0 &&
+                .Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD &&
                 e.cardOwner.value >= ConstData.OWNER_FORECAST_PLAYER_1 &&
                 e.cardOwner.value <= ConstData.OWNER_FORECAST_PLAYER_4);
         
@@ -247,7 +247,7 @@ public class ForeCastService {
                 // iD1 is the round, so each seat's queue runs 0..9.
                 entity.AddID1(c);
                 entity.AddCardOwner(ConstData.OWNER_FORECAST_PLAYER_1 + current_owner);
-                entity.AddType(0);
+                entity.AddType(ConstData.TYPE_CARD);
                 entity.AddAsset("ForeCast");
                 cur_pos += jump_cnt[0] + 1;
 
@@ -309,7 +309,7 @@ public class ForeCastService {
                 entity.AddID(item.iD.value);
                 entity.AddID1(c);
                 entity.AddCardOwner(ConstData.OWNER_FORECAST_PLAYER_1 + out_pos);
-                entity.AddType(0);
+                entity.AddType(ConstData.TYPE_CARD);
                 entity.AddAsset("ForeCast");
                 pos += jump_cnt[0] + 1;
 

@@ -56,7 +56,7 @@ public class HuaService {
 		}
 		// Wall tiles are stored by draw position. A position past the wall ends the draw with
 		// null.
-		foreach(GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+		foreach(GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
 		{
 			temp_pos=CardPosService.Instance.get_start_id(e.iD1.value,e.screenDir.value,start_pos,card_cnt);
 			if(temp_pos>=card_cnt)

@@ -154,7 +154,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         int zhu_card_num = 0;
         int sel_card_idx = -1;
 
-        foreach (GameEntity e in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 1))
+        foreach (GameEntity e in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_SELECT_ZHU))
         {           // card_type == 1 is zhuang
             if (e.hasPosition && e.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -189,7 +189,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         // The stage advances to 7 before the scan, so any click moves on, even one that hits no
         // owner-1 tile.
         _contexts.game.ReplaceState(ConstData.GAME_STATE_START_WAIT);
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -200,7 +200,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
 
     private void do_any_zhua(InputComponent input)
     {
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -214,7 +214,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         // As in do_start_hand, the stage advances to 65 whether or not a tile was hit.
         _contexts.game.ReplaceState(ConstData.GAME_STATE_HEAD2_START);
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -229,7 +229,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     /// </summary>
     private void do_out(InputComponent input)
     {
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && (e.type.value == 0)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && (e.type.value == ConstData.TYPE_CARD)))
         {        // FA player
             if (t_entity.hasPosition)
             {
@@ -269,7 +269,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         // Takes the ID of the first owner-15 tile. It stays 0 when there is none.
         int out_card = 0;
-        foreach (GameEntity e1 in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG))
+        foreach (GameEntity e1 in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG))
         {
             out_card = e1.iD.value;
             break;
@@ -278,7 +278,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         // A claim prompt can be chosen by clicking the prompt itself, or by clicking a matching
         // hand tile, which check_gang_pon maps to prompt 1 or 2. Here iD holds the prompt kind and
         // iD1 the player it belongs to.
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 2))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_MSG))
         {        // CARD_MSG card
             if (t_entity.hasPosition)
             {
@@ -319,7 +319,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         }
         GameEntity[] same_card = new GameEntity[10];
         int same_cnt = 0;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (3 + player)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player)))
         {        // p player
             if (t_entity.iD.value == out_card)
                 same_card[same_cnt++] = t_entity;
@@ -357,7 +357,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             same_begin = 38;
             same_end = 41;
         }
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (3 + player)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player)))
         {        // p player
             if ((t_entity.iD.value >= same_begin) && (t_entity.iD.value <= same_end))
                 same_card[same_cnt++] = t_entity;
@@ -388,7 +388,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Touch_Msg(InputComponent input)
     {
         bool touch_msg = false;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 2))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_MSG))
         {        // FAs player
             if (t_entity.hasPosition)
             {
@@ -403,7 +403,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             }
         }
         if (touch_msg) return;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD))
         {        // FA player
             if (t_entity.hasPosition)
             {
@@ -441,7 +441,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Peng_Ater_Gang(InputComponent input)
     {   // 碰后马上报杠、抢杠胡、自风碰直接杠
         bool touch_msg = false;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 2))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_MSG))
         {        // FA s player
             if (t_entity.hasPosition)
             {
@@ -456,7 +456,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             }
         }
         if (touch_msg) return;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0)) {      // FA player
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD)) {      // FA player
             if (t_entity.hasPosition && t_entity.cardOwner.value == (3 + _contexts.game.curPlayer.player_id))            {
                 if (t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
                 {
@@ -474,7 +474,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     /// </summary>
     private void Do_Touch_Gang_Sel(InputComponent input)
     {   // 碰出现杠时选择杠
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 &&  (e.cardOwner.value == (3 + _contexts.game.curPlayer.player_id) || e.cardOwner.value == (7 + _contexts.game.curPlayer.player_id))))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD &&  (e.cardOwner.value == (3 + _contexts.game.curPlayer.player_id) || e.cardOwner.value == (7 + _contexts.game.curPlayer.player_id))))
         {      // FA player
             if (t_entity.hasPosition && t_entity.hasOpenCardDisp)
             {
@@ -522,7 +522,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 msg_id = 4;
             }
             else return;
-            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 2 && e.iD.value == msg_id))
+            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_MSG && e.iD.value == msg_id))
             {        // CARD_MSG card
                 t_entity.isSel = true;
                 EntityService.singleton.Msg_Backup();
@@ -540,7 +540,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 msg_id = 5;
             }
             else return;
-            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 2 && e.iD.value == msg_id))
+            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_MSG && e.iD.value == msg_id))
             {        // CARD_MSG card
                 t_entity.isSel = true;
                 EntityService.singleton.Msg_Backup();
@@ -556,7 +556,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     {
         if (_contexts.game.state.value == ConstData.GAME_STATE_TOUCH)
         {
-            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)))
+            foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1 && e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4)))
             {
                 if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
                 {
@@ -577,7 +577,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Peng_Out(InputComponent input)
     {
         int player_id = _contexts.game.curPlayer.player_id;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (3 + player_id)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player_id)))
         {
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -595,7 +595,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Chi_Sel(InputComponent input)
     {
         int player_id = _contexts.game.curPlayer.player_id;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (24 + player_id)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (24 + player_id)))
         {     // container is sel
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -605,7 +605,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
                 break;
             }
         }
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (3 + player_id)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + player_id)))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -629,7 +629,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         if (ParamService.Instance.Get_Head2() == 1) return;
         if (ParamService.Instance.Get_Any_Zhua() == 1) return;
         if (ParamService.Instance.Get_Zhu14X13_Zhua() == 1) return;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -647,7 +647,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             _contexts.game.ReplaceState(ConstData.GAME_STATE_MA);
             return;
         }
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_MA))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_MA))
         {        // FA player
             if (t_entity.hasPosition && t_entity.position.value.Equals(new IntVector2(input.x, input.y)))
             {
@@ -713,7 +713,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private void Do_Desk_Change_Finish(InputComponent input)
     {
         GameEntity one=null;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD))
         {        // FA player
             if (t_entity.hasPosition)
             {
@@ -728,7 +728,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
             }
         }
         if (one == null) return;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD))
         {        // FA player
             if (t_entity.hasPosition)
             {
@@ -775,7 +775,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     /// </summary>
     private void Do_Any_Gang(InputComponent input)
     {
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
         {        // FA player
             if (t_entity.hasPosition)
             {
@@ -832,7 +832,7 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
     private int get_hand_cnt(int id)
     {
         int idx = 0;
-        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == 0 && e.cardOwner.value == (3 + _contexts.game.curPlayer.player_id)))
+        foreach (GameEntity t_entity in _contexts.game.GetEntities().Where(e => (e.hasType) && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == (3 + _contexts.game.curPlayer.player_id)))
         {        // FA player
             if( t_entity.iD.value == id)
             {

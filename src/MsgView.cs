@@ -19,7 +19,7 @@ public class MsgView : MonoBehaviour, IView, IDestroyedListener , ISelListener
         g_entity = tmp;
         _gameContext = (GameContext)context;
 
-        if(tmp.type.value == 5)
+        if(tmp.type.value == ConstData.TYPE_TING)
         {
             // 听牌标记
             Disp_Ting();

@@ -106,7 +106,7 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 			}
 			gameEntity_card.AddCardOwner(ConstData.OWNER_GAME_DESK);
 			gameEntity_card.AddID2(i);
-			gameEntity_card.AddType(0);
+			gameEntity_card.AddType(ConstData.TYPE_CARD);
 			gameEntity_card.isInteractive = true;
 			gameEntity_card.AddAsset("Card");
 		}
@@ -132,7 +132,7 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 
 
 		GameEntity gameEntity_state = _context.CreateEntity();
-		gameEntity_state.AddType(1);
+		gameEntity_state.AddType(ConstData.TYPE_SELECT_ZHU);
 		gameEntity_state.AddAsset("select_zhuang");
 
 		for (i = 0; i < 4; i++)
@@ -144,7 +144,7 @@ public class NetGameSystem : ReactiveSystem<GameEntity>
 				gameEntity_state.AddID(i);
 				gameEntity_state.AddPosition(Get_dir_pos(i));
 				gameEntity_state.isInteractive = true;
-				gameEntity_state.AddType(1);
+				gameEntity_state.AddType(ConstData.TYPE_SELECT_ZHU);
 				gameEntity_state.AddAsset("zhu");
 			}
 		}

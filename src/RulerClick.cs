@@ -33,7 +33,7 @@ public class RulerClick : MonoBehaviour, IPointerClickHandler
             return;
         }
         GameEntity[] gameEntities = _gameContext.GetEntities().
-            Where(e => (e.hasType == true && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK)).ToArray();
+            Where(e => (e.hasType == true && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK)).ToArray();
 
         foreach(var g_entity in gameEntities)
         {

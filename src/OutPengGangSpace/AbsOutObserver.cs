@@ -21,7 +21,7 @@ namespace OutPengGangSpace {
             g_hand_cnt = 0;
             g_peng_cnt = 0;
             foreach (var e in _context.GetEntities().Where(e =>
-            e.hasType && e.type.value == 0
+            e.hasType && e.type.value == ConstData.TYPE_CARD
             && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id
             )) {
                 if (e.iD.value == card && g_peng_cnt < repeat) {
@@ -105,7 +105,7 @@ namespace OutPengGangSpace {
             int[] p_peng = new int[30];
             int p_cnt = 0;
             foreach (var e in _context.GetEntities().Where(e =>
-            e.hasType && e.type.value == 0
+            e.hasType && e.type.value == ConstData.TYPE_CARD
             && e.cardOwner.value == ConstData.OWNER_P1_PENG + curPlayer
             )) {
                 p_peng[p_cnt++] = e.iD.value;

@@ -112,7 +112,7 @@ namespace OutPengGangSpace {
             GameEntity t_out = null;
             bool isOk = false;
             foreach (var e in _context.GetEntities().Where(e =>
-            e.hasType && e.type.value == 0
+            e.hasType && e.type.value == ConstData.TYPE_CARD
             && e.cardOwner.value == ConstData.OWNER_GAME_OUT_MSG
             )) {
                 t_out = e;

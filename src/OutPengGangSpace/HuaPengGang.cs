@@ -53,7 +53,7 @@ namespace OutPengGangSpace {
                 t_high = 41;
             }
             foreach (var e in _context.GetEntities().Where(e =>
-            e.hasType && e.type.value == 0
+            e.hasType && e.type.value == ConstData.TYPE_CARD
             && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id
             )) {
                 if (e.iD.value >= t_low && e.iD.value <= t_high && g_peng_cnt < repeat) {

@@ -193,7 +193,7 @@ namespace StartHandSpace
                 int start_cnt = 0;
                 // Only tiles of type 0 with owner 1 on the chosen screen count, and the search
                 // stops once both tiles of the pair are found.
-                IEnumerable<GameEntity> entities = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK));
+                IEnumerable<GameEntity> entities = _context.GetEntities().Where(e => e.hasType && (e.type.value == ConstData.TYPE_CARD) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK));
                 foreach (GameEntity entity in entities)
                 {
                     if (t_screen_dir == entity.screenDir.value)
@@ -237,7 +237,7 @@ namespace StartHandSpace
             }
             else if (state == 83)
             {   //手牌
-                IEnumerable<GameEntity> caries = _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1) && (e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4));
+                IEnumerable<GameEntity> caries = _context.GetEntities().Where(e => e.hasType && (e.type.value == ConstData.TYPE_CARD) && (e.cardOwner.value >= ConstData.OWNER_GAME_PLAYER_1) && (e.cardOwner.value <= ConstData.OWNER_GAME_PLAYER_4));
                 foreach (GameEntity card in caries)
                 {
                     // Waits while any hand tile still carries isCardSort, which state 69 sets on

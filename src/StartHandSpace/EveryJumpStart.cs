@@ -48,7 +48,7 @@ namespace StartHandSpace
             _context.ReplaceTouchPos(start_pos, -1);
             int pos = 0;
             int start_cnt = 0;
-            foreach (GameEntity _entity in _context.GetEntities().Where(e => e.hasType && (e.type.value == 0) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK)))
+            foreach (GameEntity _entity in _context.GetEntities().Where(e => e.hasType && (e.type.value == ConstData.TYPE_CARD) && (e.cardOwner.value == ConstData.OWNER_GAME_DESK)))
             {
                 pos = TouchSortService.Instance.get_start_id(_entity.iD1.value, _entity.screenDir.value, start_pos, card_cnt);
                 // A tile mapped past the wall ends the deal before any owner changes, with the

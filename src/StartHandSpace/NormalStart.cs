@@ -20,7 +20,7 @@ namespace StartHandSpace
             context.ReplaceTouchPos(e_id, -1);
             
             foreach (var e in System.Linq.Enumerable.Where(context.GetEntities(),
-                e => e.hasType && e.type.value == 0 && 
+                e => e.hasType && e.type.value == ConstData.TYPE_CARD && 
                 e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 // Any wall tile that maps to card_cnt or beyond aborts the whole deal.

@@ -341,7 +341,7 @@ namespace StartHandSpace
         {
             int ret = 0;
             var t_e = _context.GetEntities();
-            foreach (var e in System.Linq.Enumerable.Where(t_e, e => e.isSel && e.hasType && e.type.value == 1))
+            foreach (var e in System.Linq.Enumerable.Where(t_e, e => e.isSel && e.hasType && e.type.value == ConstData.TYPE_SELECT_ZHU))
             {
                 if (e.hasPosition && e.hasID)
                 {

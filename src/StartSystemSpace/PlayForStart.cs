@@ -28,7 +28,7 @@ namespace StartSystemSpace
             int t_dir_id = 0;
             // Only the first selected Me tile is used, and its selection is cleared so it is read
             // once. Without one, direction and id both stay 0.
-            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 t_screen_dir = t_entity.screenDir.value;
                 t_dir_id = t_entity.iD1.value;
@@ -65,7 +65,7 @@ namespace StartSystemSpace
             int[] ret = new int[2];
             int t_screen_dir = 0;
             int t_dir_id = 0;
-            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
+            foreach (GameEntity t_entity in _context.GetEntities().Where(e => e.isSel && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_DESK))
             {
                 t_screen_dir = t_entity.screenDir.value;
                 t_dir_id = t_entity.iD1.value;

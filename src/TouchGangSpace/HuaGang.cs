@@ -310,7 +310,7 @@ namespace TouchGangSpace
             GameEntity e_touch = null;
             // Tiles under owner 3+player are split into those in the range (e_hua, at most 5) and
             // the rest (e_hand). A sixth tile in the range throws.
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -321,7 +321,7 @@ namespace TouchGangSpace
                     e_hand[e_hand_cnt++] = c1;
                 }
             }
-            foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + player))
+            foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + player))
             {
                 e_touch = c2;
                 break;
@@ -389,7 +389,7 @@ namespace TouchGangSpace
                 // tiles of the range under owner 16+player.
                 int peng_hua_cnt = 0;
                 int peng_pos = -1;
-                foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
+                foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
                 {
                     if (c3.iD.value >= start && c3.iD.value <= end)
                     {
@@ -485,7 +485,7 @@ namespace TouchGangSpace
             int startPos;
             int i_pos;
             GameEntity e_touch = null;
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 e_touch = c1;
                 break;
@@ -500,7 +500,7 @@ namespace TouchGangSpace
             if (e_touch.iD.value == card)
             {
                 // 全部手牌转移
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -534,7 +534,7 @@ namespace TouchGangSpace
                     // With no tiles of the group in hand, the drawn tile completes an existing
                     // meld found by its owner 20+player tile.
                     GameEntity pengtouch = null;
-                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (c3.iD.value >= start && c3.iD.value <= end)
                         {
@@ -563,7 +563,7 @@ namespace TouchGangSpace
             else
             {
                 // 全部手牌转移
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -626,7 +626,7 @@ namespace TouchGangSpace
                     // One in hand completes an existing meld, and the drawn tile goes back to the
                     // hand.
                     GameEntity pengtouch = null;
-                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity c3 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (c3.iD.value >= start && c3.iD.value <= end)
                         {
@@ -682,7 +682,7 @@ namespace TouchGangSpace
             int startPos;
             int i_pos;
             bool check = false;
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + player))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -717,7 +717,7 @@ namespace TouchGangSpace
             {
                 int peng_hua_cnt = 0;
                 int peng_pos = -1;
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + player))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {
@@ -789,7 +789,7 @@ namespace TouchGangSpace
             int[] sort_pos = new int[max_hand];
             int i_pos;
 
-            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+            foreach (GameEntity c1 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (c1.iD.value >= start && c1.iD.value <= end)
                 {
@@ -822,7 +822,7 @@ namespace TouchGangSpace
             else if (e_hua_cnt == 1)
             {
                 GameEntity pengtouch = null;
-                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                foreach (GameEntity c2 in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                 {
                     if (c2.iD.value >= start && c2.iD.value <= end)
                     {

@@ -306,7 +306,7 @@ namespace TouchGangSpace
             int j;
             GameEntity mGang = null;
 
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 mGang = e;
                 break;
@@ -319,7 +319,7 @@ namespace TouchGangSpace
 
             // Hand tiles are split into copies of the pending tile and the rest. Only the rest are
             // re-sorted at the end.
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (y.iD.value == mGang.iD.value)
                 {
@@ -354,7 +354,7 @@ namespace TouchGangSpace
                 int p_set_cnt = 0;
                 // The scan stops at two copies. p_set[0] is the first one met in entity order, not
                 // necessarily the lowest position.
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                 {
                     if (y.iD.value == mGang.iD.value)
                     {
@@ -378,7 +378,7 @@ namespace TouchGangSpace
                     int copy_hand_cnt = EntityService.singleton.Get_Player_Hand(t_player_id, copy_hand);
                     int[] copy_peng = new int[20];
                     int copy_peng_cnt = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                     {
                         copy_peng[copy_peng_cnt++] = y.iD.value;
                     }
@@ -402,7 +402,7 @@ namespace TouchGangSpace
                         {
                             p_set_cnt = 0;
                             c_other_cnt = 0;
-                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                             {
                                 if (y.iD.value == w_card)
                                 {
@@ -420,7 +420,7 @@ namespace TouchGangSpace
                             // The peng is scanned again for its position, and the hand copy goes
                             // one slot before it.
                             int tx = 0;
-                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
+                            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                             {
                                 if (y.iD.value == w_card)
                                 {
@@ -443,7 +443,7 @@ namespace TouchGangSpace
                         }
                         c_other_cnt = 0;
                         p_set_cnt = 0;
-                        foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                        foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                         {
                             if (y.iD.value == copy_hand[0])
                             {
@@ -509,7 +509,7 @@ namespace TouchGangSpace
             int[] t_ids = new int[hand_zhang];
             GameEntity mGang = null;
 
-            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
+            foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_TOUCH_PLAYER_1 + t_player_id))
             {
                 mGang = e;
                 break;
@@ -522,7 +522,7 @@ namespace TouchGangSpace
 
             if (mGang.iD.value == card)//暗杠
             {
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == mGang.iD.value)
                     {
@@ -553,7 +553,7 @@ namespace TouchGangSpace
                     // No copies in hand, so the pending tile upgrades the Lian tile with the same
                     // id and goes one slot before it in Finished + Peng.
                     GameEntity l_entity = null;
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (e.iD.value == mGang.iD.value)
                         {
@@ -578,7 +578,7 @@ namespace TouchGangSpace
             }
             else
             {
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == card)
                     {
@@ -614,7 +614,7 @@ namespace TouchGangSpace
                     // One copy in hand plus a Lian tile. That hand copy goes one slot before the
                     // Lian tile, and the pending tile joins the hand instead.
                     GameEntity l_entity = null;
-                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                    foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                     {
                         if (e.iD.value == card)
                         {
@@ -670,7 +670,7 @@ namespace TouchGangSpace
             int copy_hand_cnt = EntityService.singleton.Get_Player_Hand(t_player_id, copy_hand);
             int[] copy_peng = new int[20];
             int copy_peng_cnt = 0;
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
             {
                 copy_peng[copy_peng_cnt++] = y.iD.value;
             }
@@ -692,7 +692,7 @@ namespace TouchGangSpace
                 {
                     card_set_cnt = 0;
                     c_other_cnt = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                     {
                         if (y.iD.value == w_card)
                         {
@@ -705,7 +705,7 @@ namespace TouchGangSpace
                     }
 
                     int tx = 0;
-                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
+                    foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG + t_player_id))
                     {
                         if (y.iD.value == w_card)
                         {
@@ -728,7 +728,7 @@ namespace TouchGangSpace
                 }
                 c_other_cnt = 0;
                 card_set_cnt = 0;
-                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+                foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
                 {
                     if (y.iD.value == copy_hand[0])
                     {
@@ -783,7 +783,7 @@ namespace TouchGangSpace
             int card_set_cnt = 0;
             int[] t_ids = new int[hand_zhang];
 
-            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
+            foreach (GameEntity y in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_GAME_PLAYER_1 + t_player_id))
             {
                 if (y.iD.value == card)
                 {
@@ -812,7 +812,7 @@ namespace TouchGangSpace
             else if(card_set_cnt == 1)
             {
                 GameEntity l_entity = null;
-                foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == 0 && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
+                foreach (GameEntity e in _context.GetEntities().Where(e => e.hasType && e.type.value == ConstData.TYPE_CARD && e.cardOwner.value == ConstData.OWNER_P1_PENG_OUT + t_player_id))
                 {
                     if (e.iD.value == card)
                     {
