@@ -80,17 +80,17 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
             case ConstData.GAME_STATE_START_WAIT:
             do_start_wait(_context);
             break;
-            case 65:
-            case 67:
+            case ConstData.GAME_STATE_HEAD2_START:
+            case ConstData.GAME_STATE_HEAD2_WAIT:
             case ConstData.GAME_STATE_ANY_ZHUA:
             do_start(_context);
             break;
-            case 66:
-            case 69:
-            case 80:
+            case ConstData.GAME_STATE_HEAD2_FINISH:
+            case ConstData.GAME_STATE_ANY_ZHUA_FINISH:
+            case ConstData.GAME_STATE_EVERY_JUMP_FINISH:
             do_finish(_context);
             break;
-            case 83:
+            case ConstData.GAME_STATE_ANY_ZHUA_FINISH_FRESH:
             do_any_end(_context);
             break;
             case ConstData.GAME_STATE_START_WAIT_1:
@@ -200,8 +200,8 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     int get_start_class(GameContext _context)
     {
         switch (_context.state.value) {
-            case 65:
-            case 67:
+            case ConstData.GAME_STATE_HEAD2_START:
+            case ConstData.GAME_STATE_HEAD2_WAIT:
             return ConstData.START_HAND_HEAD2;
             case ConstData.GAME_STATE_ANY_ZHUA:
             return ConstData.START_HAND_ANY;
@@ -225,13 +225,13 @@ public class CreateStartHandSystem : ReactiveSystem<GameEntity> {
     {
         switch (_context.state.value) {
 
-            case 66:
+            case ConstData.GAME_STATE_HEAD2_FINISH:
             return ConstData.START_HAND_HEAD2;
 
-            case 69:
+            case ConstData.GAME_STATE_ANY_ZHUA_FINISH:
             return ConstData.START_HAND_ANY;
 
-            case 80:
+            case ConstData.GAME_STATE_EVERY_JUMP_FINISH:
             return ConstData.START_HAND_EVERY_JUMP;
 
             default:

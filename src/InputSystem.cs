@@ -55,69 +55,69 @@ public class InputSystem : ReactiveSystem<GameEntity>, ICleanupSystem
         // dropped, and the input entity is still destroyed.
         switch (_contexts.game.state.value)
         {
-            case 5:
+            case ConstData.GAME_STATE_SELECT_ZHU:
                 {
                     Do_select_zhu(input);
                 }
                 break;
-            case 6:
+            case ConstData.GAME_STATE_ZHU:
                 {
                     do_start_hand(input);
                 }
                 break;
-            case 68:
+            case ConstData.GAME_STATE_ANY_ZHUA:
                 {
                     do_any_zhua(input);
                 }
                 break;
-            case 64:
+            case ConstData.GAME_STATE_HEAD2_POS:
                 {
                     do_start_head2_hand(input);
                 }
                 break;
-            case 11:
-            case 55:
+            case ConstData.GAME_STATE_TOUCH:
+            case ConstData.GAME_STATE_GANG_OUT:
                 {
                     do_out(input);
                 }
                 break;
-            case 16:
+            case ConstData.GAME_STATE_OUT_MSG:
                 {
                     Do_Msg(input);
                 }
                 break;
-            case 31:
+            case ConstData.GAME_STATE_TOUCH_MSG:
                 {
                     Do_Touch_Msg(input);
                 }
                 break;
-            case 76:
+            case ConstData.GAME_STATE_PENG_AFTER_GANG_WAIT:
                 {
                     Do_Peng_Ater_Gang(input);
                 }
                 break;
-            case 62:
-            case 84:
+            case ConstData.GAME_STATE_TOUCH_GANG_SEL:
+            case ConstData.GAME_STATE_PENG_AFTER_GANG_SEL:
                 {
                     Do_Touch_Gang_Sel(input);
                 }
                 break;
-            case 18:
+            case ConstData.GAME_STATE_PENG_OUT_WAIT:
                 {
                     Do_Peng_Out(input);
                 }
                 break;
-            case 21:
+            case ConstData.GAME_STATE_EAT_SEL_WAIT:
                 {
                     Do_Chi_Sel(input);
                 }
                 break;
-            case 51:
+            case ConstData.GAME_STATE_ANY_TOUCH_WAIT:
                 {
                     Do_Any_Gang(input);
                 }
                 break;
-            case 89:
+            case ConstData.GAME_STATE_DESK_CHANGE:
                 {
                     Do_Desk_Change_Finish(input);
                 }
