@@ -28,6 +28,7 @@ public class ToolbarTests
         j["EatRule"]["Eat"] = 0;
         j["PonRule"]["Peng"] = 0;
         j["GangRule"]["MingGang"] = 0;
+        j["GangRule"]["AnGang"] = 0;
         j["HuRule"]["PingHu"] = 0;
     };
 
@@ -91,8 +92,9 @@ public class ToolbarTests
             Assert.True(PeerTests.Until(() => game.netState.value != ConstData.GAME_STATE_NET_LIGHT_ON, false));
             Assert.True(PeerTests.Until(() => game.state.value == ConstData.GAME_STATE_GAME_WAIT && game.netState.value == 0));
             bar.Exit_Click();
-            Scene.Frames(1);
             Assert.Equal(ConstData.GAME_STATE_GAME_WAIT, game.state.value);
+            Assert.Equal(ConstData.GAME_STATE_NET_LIGHT_OFF, game.netState.value);
+            Scene.Frames(1);
             // No frames while the relay answers: the 1 s fallback would leave without it.
             Assert.True(PeerTests.Until(() => game.netState.value != ConstData.GAME_STATE_NET_LIGHT_OFF, false));
             Scene.Frames(1);
@@ -174,16 +176,18 @@ public class ToolbarTests
         bar.Cai_Set_Click();
         Scene.Frames(1);
         Assert.Equal(ConstData.GAME_STATE_EVERY_CAI_SET, game.state.value);
-        Player.Press(every.transform.Find("OneTwoCaiSelGrp/wan5").gameObject);
+        // The face of a wall tile: the choice refreshes the wall's tiles.
+        int face = Cards(ConstData.OWNER_GAME_DESK).First(e => e.iD.value < 9).iD.value;
+        Player.Press(every.transform.Find("OneTwoCaiSelGrp/wan" + (face + 1)).gameObject);
         every.Exit_Click();
         Scene.Frames(10);
         Assert.Equal(ConstData.GAME_STATE_TOUCH, game.state.value);
         int[] cai = new int[2];
         Assert.Equal(1, ParamService.Instance.Get_Cai(cai));
-        Assert.Equal(4, cai[0]);
+        Assert.Equal(face, cai[0]);
         // The wild card's marker on its tiles.
         Assert.Contains(PlayerLoop.ActiveObjects(), g => g.GetComponent<CardView>() != null && g.GetEntityLink().entity is GameEntity e
-            && e.iD.value == 4 && g.transform.Find("Cai").gameObject.activeSelf);
+            && e.iD.value == face && g.transform.Find("Cai").gameObject.activeSelf);
     }
 
     // Two wild cards a hand: a tile pressed again is unpicked from whichever slot holds it.
