@@ -12,59 +12,52 @@ namespace StartHandSpace
     public class AnyStart : StartHand
     {    
         /// <summary>
+        /// Moves the tile in slot first to slot last and the tiles after it down by one. Each
+        /// position stays with its slot, so every moved tile takes the position of the slot it
+        /// lands in.
+        /// </summary>
+        private void Rotate_Slots(GameEntity[] t_entity_set, int first, int last)
+        {
+            GameEntity tmp_entity = t_entity_set[first];
+            int tmp_screen = tmp_entity.screenDir.value;
+            int tmp_id = tmp_entity.iD1.value;
+            for (int i = first; i < last; i++)
+            {
+                int next_screen = t_entity_set[i + 1].screenDir.value;
+                int next_id = t_entity_set[i + 1].iD1.value;
+                t_entity_set[i + 1].ReplaceScreenDir(tmp_screen);
+                t_entity_set[i + 1].ReplaceID1(tmp_id);
+                tmp_screen = next_screen;
+                tmp_id = next_id;
+                t_entity_set[i] = t_entity_set[i + 1];
+            }
+
+            tmp_entity.ReplaceScreenDir(tmp_screen);
+            tmp_entity.ReplaceID1(tmp_id);
+            t_entity_set[last] = tmp_entity;
+        }
+
+        /// <summary>
         /// Reorders wall slots by the jump count. Player count + 1 slots are read, and jump 0 reads
         /// slot 4, so the array needs at least five entries.
         /// </summary>
         public void Player_jump(GameEntity[] t_entity_set, int jump)
         {
             int i;
-            GameEntity tmp_entity;
             int player_cnt = Person23Service.Instance.Get_Player_Cnt();
             if ((jump == 1) && (player_cnt > 2))
             {
                 // Jump 1 takes slot 2 out of the order and shifts slots 3 to player_cnt down by
                 // one. The removed tile is put back at player_cnt, and each tile takes the
                 // position of the slot it lands in.
-                tmp_entity = t_entity_set[2];
-                int tmp_screen = tmp_entity.screenDir.value;
-                int tmp_id = tmp_entity.iD1.value;
-                for (i = 2; i < player_cnt; i++)
-                {
-                    int next_screen = t_entity_set[i + 1].screenDir.value;
-                    int next_id = t_entity_set[i + 1].iD1.value;
-                    t_entity_set[i + 1].ReplaceScreenDir(tmp_screen);
-                    t_entity_set[i + 1].ReplaceID1(tmp_id);
-                    tmp_screen = next_screen;
-                    tmp_id = next_id;
-                    t_entity_set[i] = t_entity_set[i + 1];
-                }
-
-                tmp_entity.ReplaceScreenDir(tmp_screen);
-                tmp_entity.ReplaceID1(tmp_id);
-                t_entity_set[player_cnt] = tmp_entity;
+                Rotate_Slots(t_entity_set, 2, player_cnt);
                 return;
             }
 
             if (jump == 2)
             {
                 // Jump 2 does the same, starting from slot 1.
-                tmp_entity = t_entity_set[1];
-                int tmp_screen = tmp_entity.screenDir.value;
-                int tmp_id = tmp_entity.iD1.value;
-                for (i = 1; i < player_cnt; i++)
-                {
-                    int next_screen = t_entity_set[i + 1].screenDir.value;
-                    int next_id = t_entity_set[i + 1].iD1.value;
-                    t_entity_set[i + 1].ReplaceScreenDir(tmp_screen);
-                    t_entity_set[i + 1].ReplaceID1(tmp_id);
-                    tmp_screen = next_screen;
-                    tmp_id = next_id;
-                    t_entity_set[i] = t_entity_set[i + 1];
-                }
-
-                tmp_entity.ReplaceScreenDir(tmp_screen);
-                tmp_entity.ReplaceID1(tmp_id);
-                t_entity_set[player_cnt] = tmp_entity;
+                Rotate_Slots(t_entity_set, 1, player_cnt);
                 return;
             }
 
