@@ -134,8 +134,8 @@ public class CaiLink3 : ILink
 		return remain_a_group_cnt;
 	}
 	/// <summary>
-	/// Works like Remove_Link, with three differences. It needs at least three tiles. It logs the
-	/// sorted group. It tries a run only when the tile can start one.
+	/// Works like Remove_Link, with two differences. It needs at least three tiles from i on. It
+	/// logs the sorted group.
 	/// </summary>
 	public int Remove_Link1(int grp_id,int[] t_remain_group,int t_remain_a_group_cnt,IFilter t_filter)
 	{
@@ -164,7 +164,7 @@ public class CaiLink3 : ILink
 		
 		int i = 0;
 		int RemoveStatus = 0;
-		while (remain_a_group_cnt >= 3)
+		while (i + 3 <= remain_a_group_cnt)
 		{
 			if (temp_data[i] == temp_data[i+1] && temp_data[i]==temp_data[i+2])
             {
@@ -176,21 +176,14 @@ public class CaiLink3 : ILink
 				}
 				continue;
 			}
-			if (Check_3link(temp_data[i]))
-             {
-				RemoveStatus=Remove_3link(temp_data,remain_a_group_cnt,temp_data[i]);
-                if (RemoveStatus < 0)
+			RemoveStatus=Remove_3link(temp_data,remain_a_group_cnt,temp_data[i]);
+			if (RemoveStatus >= 0)
+            {
+                remain_a_group_cnt =RemoveStatus;
+				if (remain_a_group_cnt == 0)
                 {
-                    i++;
-                }
-                else
-                {
-                    remain_a_group_cnt =RemoveStatus;
-					if (remain_a_group_cnt == 0)
-                    {
-						break;
-					}
-				} 
+					break;
+				}
 			}else
             {
                 if (reply_jang > 0)
