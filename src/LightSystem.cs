@@ -70,6 +70,12 @@ public class LightSystem : ReactiveSystem<GameEntity>
             int port = 8100; //端口
             string host = ParamService.Instance.Get_Set().Product.Server; //IP
 
+            // A link still open from an earlier request is ended before the new one replaces it.
+            if (socketSend != null)
+            {
+                c_thread.Abort();
+                socketSend.Close();
+            }
             socketSend = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);  //创建Socket
             IPEndPoint ip_end_point = new IPEndPoint(IPAddress.Parse(host), port);  //服务器端口和IP
 
@@ -83,6 +89,12 @@ public class LightSystem : ReactiveSystem<GameEntity>
         catch
         {
             Debug.Log("连接错误!!!");
+            // The socket that failed to connect is closed and cleared, so no later state finds it.
+            if (socketSend != null)
+            {
+                socketSend.Close();
+                socketSend = null;
+            }
             // A failed connect turns LIGHT_ON into LIGHT_ON_ERROR and LIGHT_OFF into
             // LIGHT_OFF_ERROR.
             if (this._context.netState.value == ConstData.GAME_STATE_NET_LIGHT_ON)
@@ -99,7 +111,7 @@ public class LightSystem : ReactiveSystem<GameEntity>
 	/// <summary>
 	/// Runs on the background thread. A zero-length read means the controller closed the
 	/// connection, so the loop ends, the socket is closed and NetState goes back to
-	/// GAME_STATE_NET_NULL. An exception on one read skips to the next read.
+	/// GAME_STATE_NET_NULL. An exception ends the loop the same way.
 	/// </summary>
 	private void Received(object o)
 	{
@@ -156,7 +168,7 @@ public class LightSystem : ReactiveSystem<GameEntity>
 		    }
 		    catch
 		    {
-		        continue;
+		        break;
 		    }
 		}
 

@@ -90,6 +90,11 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
         catch
         {
             Debug.Log("连接错误!!!");
+            if (socketSend != null)
+            {
+                socketSend.Close();
+                socketSend = null;
+            }
             _context.ReplaceNetState(ConstData.GAME_STATE_NET_NULL);
         }
     }
@@ -144,7 +149,7 @@ public class NetCardCnt : ReactiveSystem<GameEntity>
             }
             catch
             {
-
+                break;
             }
         }
         Debug.Log("---------NetCardCnt-----Received---CLOSE-----");
